@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the canvas tied to the current main camera, so it finds a new one after a scene change.
+/// </summary>
+public class FindCamera : MonoBehaviour
+{
+    private Canvas seftCanvas;
+    private void Awake()
+    {
+        seftCanvas = GetComponent<Canvas>();
+    }
+    void Update()
+    {
+        // Runs each frame until a camera is found. While Camera.main is null, the check repeats
+        // every frame.
+        if (seftCanvas.worldCamera == null)
+        {
+            seftCanvas.worldCamera = Camera.main;
+            seftCanvas.sortingLayerName = "UI";
+        }
+    }
+
+}

@@ -1,0 +1,115 @@
+using System;
+using Simple_Utility_Template;
+using UnityEngine;
+
+/// <summary>
+/// A shelf slot for one pot; a locked slot shows the premium pot and opens the specials dialog when
+/// tapped.
+/// </summary>
+public class LocationItems : MonoBehaviour
+{
+  public int id;
+
+  public bool havePlant;
+
+  public bool isLock;
+
+  private SpriteRenderer potSpaceImg;
+
+  private Vector2 touchPos;
+
+  private Vector2 touchMousePos;
+
+  private void Awake()
+  {
+    Transform childTrans = this.transform.Find("pot_space");
+    this.potSpaceImg = childTrans.GetComponent<SpriteRenderer>();
+    // Sets a default pot offset; CheckLock later overwrites it with the locked or unlocked offset.
+    this.SetupSotSpaceLocation();
+  }
+
+  public void Setup()
+  {
+    // Plant removal runs before the sprite swap, so a slot that just became locked is emptied
+    // first.
+    this.CheckPlant();
+    this.CheckLock();
+  }
+
+  private void Update()
+  {
+    this.touchMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+    this.OpenWithTouch();
+  }
+
+  private void SetupSotSpaceLocation() => this.potSpaceImg.transform.localPosition = new Vector3(0.0f, 0.08f, -1f);
+
+  private void CheckPlant()
+  {
+    // Only a locked slot that still holds something is cleared; unlocked or empty slots are left
+    // alone.
+    if (!this.havePlant || !this.isLock)
+      return;
+    foreach (Transform trans in MapsManager.Instance.listPlant)
+    {
+      if (trans.tag == "Plant")
+      {
+        PlantControl component = trans.GetComponent<PlantControl>();
+        if (component.locationID == this.id)
+        {
+          // ClearList rebuilds MapsManager.listPlant after the plant goes.
+          component.DesTroy(component.gameObject, new Action(MapsManager.Instance.ClearList));
+          this.havePlant = false;
+        }
+      }
+      else if (trans.tag == "Box")
+      {
+        BoxControl component = trans.GetComponent<BoxControl>();
+        if (component.idLocation == this.id)
+        {
+          // Boxes are only hidden, not destroyed, then the plant list is rebuilt.
+          component.gameObject.SetActive(false);
+          MapsManager.Instance.CheckListPlant();
+          this.havePlant = false;
+        }
+      }
+    }
+  }
+
+  public void CheckLock()
+  {
+    if (this.isLock)
+    {
+      this.potSpaceImg.sprite = MapsManager.Instance.potVip;
+      this.potSpaceImg.transform.localPosition = new Vector3(0.0f, 0.26f, -1f);
+    }
+    else
+    {
+      this.potSpaceImg.sprite = MapsManager.Instance.pot;
+      this.potSpaceImg.transform.localPosition = new Vector3(0.0f, 0.05f, -1f);
+    }
+  }
+
+  private void OnMouseDown()
+  {
+    // Mouse path: only a locked slot opens the offer, and only when no blocking dialog, buy
+    // highlight or cutscene is active, the topmost 2D collider under the cursor is this slot's,
+    // and the VIP feature is available.
+    if (!this.isLock || DialogManager.Instance.IsDialogVisible(DialogIndex.uiSpecials) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLeaderBoard) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiEarning_Offline) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiGarden_Profile) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLevel_Up) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLoading) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiNew) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiPromotion) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiRating) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiShop_Gem) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiShop_Shovel) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiUnlock) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiUpgrade) || HighlightBuyButton.Instance.isAnim || UnlockAnimManager.Instance.isCutScene || !((UnityEngine.Object) this.GetComponent<Collider2D>() == (UnityEngine.Object) Physics2D.OverlapPoint(this.touchMousePos)) || !FeatureUnlockManager.Instance.IsFeatureAvailable(GameDefine.FEATURE_ID.VIP))
+      return;
+    DialogManager.Instance.ShowDialog(DialogIndex.uiSpecials, (object) new SpeicalDialogParam(3));
+  }
+
+  private void OpenWithTouch()
+  {
+    // Touch path, polled each frame from Update; only the first touch and only its Began phase
+    // count, so one tap opens the dialog once.
+    if (!this.isLock || Input.touchCount <= 0)
+      return;
+    Touch touch = Input.GetTouch(0);
+    this.touchPos = (Vector2) Camera.main.ScreenToWorldPoint((Vector3) touch.position);
+    if (touch.phase != UnityEngine.TouchPhase.Began || !((UnityEngine.Object) this.GetComponent<Collider2D>() == (UnityEngine.Object) Physics2D.OverlapPoint(this.touchPos)) || !FeatureUnlockManager.Instance.IsFeatureAvailable(GameDefine.FEATURE_ID.VIP))
+      return;
+    DialogManager.Instance.ShowDialog(DialogIndex.uiSpecials, (object) new SpeicalDialogParam(3));
+  }
+}
