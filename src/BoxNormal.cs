@@ -121,4 +121,3 @@ public class BoxNormal : MonoBehaviour
     }
 }
 
-public delegate void OpenBoxHandle(int level, Transform target);

@@ -170,7 +170,7 @@ public class ConfigManager : Singleton_Template<ConfigManager>
         }
 
         unlockFeatureConfig = Resources.Load<UnlockFeatureConfig>(unlockFeatureConfigPath);
-        while (unlockFeatureConfigPath == null)
+        while (unlockFeatureConfig == null)
         {
             yield return new WaitForEndOfFrame();
         }

@@ -71,7 +71,8 @@ public class GameDefine
     public enum Reward_Type
     {
         ADD_AMOUNT,
-        SET_PERCENT
+        SET_PERCENT,
+        NUMBER = ADD_AMOUNT
     }
 
     public enum Reward_Interval
@@ -182,7 +183,13 @@ public class GameDefine
     public enum SOUND_PLAY_TYPE
     {
         PARALLEL,
-        SEQUENCE
+        SEQUENCE,
+        rand = PARALLEL
+    }
+
+    public enum TAB_ID
+    {
+        SHOP
     }
 
     /// <summary>

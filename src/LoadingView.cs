@@ -4,19 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Start value of the loading bar, on a 0 to 1 scale.
-/// </summary>
-public class LoadingViewparam : ViewParam
-{
-	public float InitProgress;
-
-	public LoadingViewparam(float init)
-	{
-		InitProgress = init;
-	}
-}
-
 public class LoadingView : BaseView
 {
 	private TextMeshProUGUI textLoading;

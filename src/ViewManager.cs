@@ -10,10 +10,6 @@ enum ViewStatus
 }
 
 
-public class ViewParam
-{
-}
-
 public class ViewManager : MonoBehaviour
 {
 	public static ViewManager instance;
