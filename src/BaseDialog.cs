@@ -25,6 +25,73 @@ public class BaseDialogAnimation : MonoBehaviour
 }
 
 /// <summary>
+/// A dialog shown and hidden by DialogManager: OnSetup, then the show animation between
+/// OnBeginShowAnimation and OnEndShowAnimation; on hide the same with the hide animation.
+/// </summary>
+public class BaseDialog : MonoBehaviour
+{
+    public bool CanHideOnBackButton = true;
+
+    public virtual void OnSetup(DialogParam param = null)
+    {
+    }
+
+    protected virtual void OnBeginShowAnimation()
+    {
+    }
+
+    protected virtual void OnEndShowAnimation()
+    {
+    }
+
+    protected virtual void OnBeginHideAnimation()
+    {
+    }
+
+    protected virtual void OnEndHideAnimation()
+    {
+    }
+
+    public void ShowDialog(DialogParam param, Action callback = null)
+    {
+        gameObject.SetActive(true);
+        OnSetup(param);
+        OnBeginShowAnimation();
+        PlayAnimation(true, () =>
+        {
+            OnEndShowAnimation();
+            callback?.Invoke();
+        });
+    }
+
+    public void HideDialog(bool isWaitForAnim = true, Action callback = null)
+    {
+        OnBeginHideAnimation();
+        Action done = () =>
+        {
+            OnEndHideAnimation();
+            gameObject.SetActive(false);
+            callback?.Invoke();
+        };
+        if (isWaitForAnim)
+            PlayAnimation(false, done);
+        else
+            done();
+    }
+
+    private void PlayAnimation(bool isShow, Action callback)
+    {
+        BaseDialogAnimation anim = GetComponent<BaseDialogAnimation>();
+        if (anim == null)
+            callback();
+        else if (isShow)
+            anim.ShowAnimation(callback);
+        else
+            anim.HideAnimation(callback);
+    }
+}
+
+/// <summary>
 /// Empty base so one dialog-opening path can take any of the parameter types below.
 /// </summary>
 public class DialogParam { }
