@@ -16,8 +16,8 @@ namespace UnityEngine
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
         public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 
-        internal override string GetName() => m_GameObject != null ? m_GameObject.name : base.GetName();
-        internal override void SetName(string value) { if (m_GameObject != null) m_GameObject.name = value; else base.SetName(value); }
+        internal override string GetObjectName() => m_GameObject != null ? m_GameObject.name : base.GetObjectName();
+        internal override void SetObjectName(string value) { if (m_GameObject != null) m_GameObject.name = value; else base.SetObjectName(value); }
 
         // Whether lifecycle messages (OnEnable, Start, Update...) may be sent; Behaviour adds its enabled flag.
         internal virtual bool IsEnabled => true;

@@ -11,9 +11,9 @@ namespace UnityEngine
         internal bool m_Destroyed;
         string m_Name = "";
 
-        public string name { get => GetName(); set => SetName(value); }
-        internal virtual string GetName() => m_Name;
-        internal virtual void SetName(string value) => m_Name = value ?? "";
+        public string name { get => GetObjectName(); set => SetObjectName(value); }
+        internal virtual string GetObjectName() => m_Name;
+        internal virtual void SetObjectName(string value) => m_Name = value ?? "";
 
         public int GetInstanceID() => m_InstanceID;
 

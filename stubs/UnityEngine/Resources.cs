@@ -137,7 +137,7 @@ namespace UnityEngine
         static TextAsset LoadText(string path, string file)
         {
             if (file == null) return null;
-            string key = "text|" + path;
+            string key = "text|" + file;
             if (s_Cache.TryGetValue(key, out var cached)) return (TextAsset)cached;
             var asset = new TextAsset(File.ReadAllBytes(file)) { name = LastPart(path) };
             s_Cache[key] = asset;
@@ -146,7 +146,7 @@ namespace UnityEngine
 
         static Object LoadPlaceholder(string path, Type type, string json)
         {
-            string key = type.FullName + "|" + path;
+            string key = type.FullName + "|" + path.ToLowerInvariant();
             if (s_Cache.TryGetValue(key, out var cached)) return (Object)cached;
             var asset = (Object)Activator.CreateInstance(type);
             asset.name = LastPart(path);
@@ -162,10 +162,10 @@ namespace UnityEngine
 
         static Sprite[] LoadSheet(string path)
         {
-            string key = "sheet|" + path;
-            if (s_Cache.TryGetValue(key, out var cached)) return (Sprite[])cached;
             string json = FindFile(path + ".json");
             if (json == null) return null;
+            string key = "sheet|" + json;
+            if (s_Cache.TryGetValue(key, out var cached)) return (Sprite[])cached;
             using var doc = Parse(json);
             if (doc == null || doc.RootElement.ValueKind != JsonValueKind.Array) return null;
             var sprites = new List<Sprite>();
@@ -188,7 +188,7 @@ namespace UnityEngine
         // A ScriptableObject ("$type" or a requested ScriptableObject type), else a prefab.
         static Object LoadJsonAsset(string path, string file, Type requested)
         {
-            string key = "json|" + path;
+            string key = "json|" + file;
             if (s_Cache.TryGetValue(key, out var cached)) return (Object)cached;
             using var doc = Parse(file);
             if (doc == null || doc.RootElement.ValueKind != JsonValueKind.Object)
