@@ -1,0 +1,33 @@
+// Stand-in for ironSource's native side: delivers its callbacks on the player loop a frame later.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+internal sealed class IronSourceRunner : MonoBehaviour
+{
+    static IronSourceRunner s_Instance;
+    readonly List<(int frame, Action action)> m_Pending = new List<(int, Action)>();
+
+    internal static void Later(Action action)
+    {
+        if (s_Instance == null)
+        {
+            var go = new GameObject("IronSourceRunner");
+            DontDestroyOnLoad(go);
+            s_Instance = go.AddComponent<IronSourceRunner>();
+        }
+        s_Instance.m_Pending.Add((Time.frameCount, action));
+    }
+
+    void Update()
+    {
+        int frame = Time.frameCount;
+        var due = m_Pending.FindAll(p => p.frame < frame);
+        m_Pending.RemoveAll(p => p.frame < frame);
+        foreach (var p in due)
+        {
+            try { p.action(); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+    }
+}
