@@ -5,6 +5,7 @@ using System.Globalization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -51,7 +52,9 @@ public static class Scenes
         Spawn("Prefab/Highlight", hud);
         Spawn("Prefab/BoostCutScene", hud);
         Spawn("Prefab/UnlockAnim", hud);
-        Spawn("Prefab/SplashScene", hud);
+        Plain("TextNotify", hud, typeof(RectTransform), typeof(TextNotify));
+        Plain("BundleRewardMovement", hud, typeof(RectTransform), typeof(BundleRewardMovement));
+        Plain("SplashScene", hud, typeof(RectTransform), typeof(Image), typeof(SplashScene)).SetActive(false);
         var dialogs = Plain("DialogCanvas", null, typeof(RectTransform), typeof(Canvas), typeof(FindCamera)).transform;
         Plain("DialogManager", dialogs, typeof(RectTransform), typeof(DialogManager));
         Plain("CheckRuleOffer", null, typeof(CheckRuleOffer));
