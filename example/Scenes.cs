@@ -29,7 +29,7 @@ public static class Scenes
     }
 
     // Boot: the loader, save data and scene loader under one root the loader keeps, the view canvas
-    // under it (with the tutorial guide and the notice banner), and the tutorial overlay.
+    // under it (with the tutorial guide and the notice banner), the tutorial overlay and the store.
     public static void BuildBoot()
     {
         Plain("Main Camera", null, typeof(Camera)).tag = "MainCamera";
@@ -39,6 +39,7 @@ public static class Scenes
         Spawn("Prefab/MCPopup", canvas);
         Spawn("Prefab/UINotify", canvas);
         Spawn("Prefab/TutorialManager", null);
+        Plain("IAPManager", null, typeof(SIS.IAPManager));
     }
 
     // Main: the camera, the garden (plants holder, shelves, effects, bee), the HUD canvas and the
@@ -59,6 +60,7 @@ public static class Scenes
         Plain("DialogManager", dialogs, typeof(RectTransform), typeof(DialogManager));
         Plain("CheckRuleOffer", null, typeof(CheckRuleOffer));
         Plain("VipWatcherManager", null, typeof(VipWatcherManager));
+        Plain("ShopManager", null, typeof(SIS.ShopManager), typeof(SIS.IAPListener));
     }
 
     public static GameObject Plain(string name, Transform parent, params Type[] components)
