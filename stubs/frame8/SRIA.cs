@@ -1,0 +1,60 @@
+// Stand-in for the ScrollRectItemsAdapter (SRIA) library's adapter base: one views holder per item, no recycling.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter
+{
+    public abstract class SRIA<TParams, TItemViewsHolder> : MonoBehaviour
+        where TParams : BaseParams
+        where TItemViewsHolder : BaseItemViewsHolder
+    {
+        [SerializeField] protected TParams _Params;
+        readonly List<TItemViewsHolder> viewsHolders = new List<TItemViewsHolder>();
+        [NonSerialized] int itemsCount;
+
+        public TParams Parameters => _Params;
+        public bool IsInitialized { get; private set; }
+
+        protected virtual void Start()
+        {
+            Init();
+        }
+
+        public virtual void Init()
+        {
+            if (IsInitialized) return;
+            if (_Params.scrollRect == null) _Params.scrollRect = GetComponent<ScrollRect>();
+            IsInitialized = true;
+        }
+
+        // Replaces every row: CreateViewsHolder for each index, its root under the ScrollRect's content, then UpdateViewsHolder.
+        public virtual void ResetItems(int itemsCount, bool contentPanEndEdgeStationary = false, bool keepVelocity = false)
+        {
+            if (!IsInitialized) Init();
+            foreach (TItemViewsHolder old in viewsHolders)
+                if (old.root != null) Destroy(old.root.gameObject);
+            viewsHolders.Clear();
+            this.itemsCount = itemsCount;
+            RectTransform content = _Params.scrollRect.content;
+            for (int i = 0; i < itemsCount; i++)
+            {
+                TItemViewsHolder vh = CreateViewsHolder(i);
+                vh.root.SetParent(content, false);
+                viewsHolders.Add(vh);
+                UpdateViewsHolder(vh);
+            }
+        }
+
+        public virtual void Refresh()
+        {
+            ResetItems(itemsCount);
+        }
+
+        public int GetItemsCount() => itemsCount;
+
+        protected abstract TItemViewsHolder CreateViewsHolder(int itemIndex);
+        protected abstract void UpdateViewsHolder(TItemViewsHolder newOrRecycled);
+    }
+}
