@@ -1,4 +1,5 @@
 // Stand-in for SaveGameFree's SaveGame: one file per identifier under the chosen save path.
+using System;
 using System.IO;
 using System.Text;
 using BayatGames.SaveGameFree.Encoders;
@@ -16,6 +17,7 @@ namespace BayatGames.SaveGameFree
         public static ISaveGameEncoder Encoder { get; set; } = new SaveGameSimpleEncoder();
         public static Encoding DefaultEncoding { get; set; } = Encoding.UTF8;
 
+        // Encoded, the file holds the encoder's text of the serialized bytes (as Base64, so binary data survives).
         public static void Save<T>(string identifier, T obj, bool encode, string password, ISaveGameSerializer serializer,
             ISaveGameEncoder encoder, Encoding encoding, SaveGamePath savePath)
         {
@@ -27,7 +29,7 @@ namespace BayatGames.SaveGameFree
             using var stream = new MemoryStream();
             serializer.Serialize(obj, stream, encoding);
             if (encode)
-                File.WriteAllText(file, encoder.Encode(encoding.GetString(stream.ToArray()), password), encoding);
+                File.WriteAllText(file, encoder.Encode(Convert.ToBase64String(stream.ToArray()), password));
             else
                 File.WriteAllBytes(file, stream.ToArray());
         }
@@ -42,7 +44,7 @@ namespace BayatGames.SaveGameFree
             string file = FilePath(identifier, savePath);
             if (!File.Exists(file)) return defaultValue;
             byte[] data = encode
-                ? encoding.GetBytes(encoder.Decode(File.ReadAllText(file, encoding), password))
+                ? Convert.FromBase64String(encoder.Decode(File.ReadAllText(file), password))
                 : File.ReadAllBytes(file);
             using var stream = new MemoryStream(data);
             return serializer.Deserialize<T>(stream, encoding);
