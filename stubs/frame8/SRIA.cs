@@ -25,11 +25,14 @@ namespace frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter
         public virtual void Init()
         {
             if (IsInitialized) return;
+            // Unity never leaves a serialized params object null.
+            if (_Params == null) _Params = Activator.CreateInstance<TParams>();
             if (_Params.scrollRect == null) _Params.scrollRect = GetComponent<ScrollRect>();
+            if (_Params.content == null && _Params.scrollRect != null) _Params.content = _Params.scrollRect.transform as RectTransform;
             IsInitialized = true;
         }
 
-        // Replaces every row: CreateViewsHolder for each index, its root under the ScrollRect's content, then UpdateViewsHolder.
+        // Replaces every row: CreateViewsHolder for each index, its root under the content, then UpdateViewsHolder.
         public virtual void ResetItems(int itemsCount, bool contentPanEndEdgeStationary = false, bool keepVelocity = false)
         {
             if (!IsInitialized) Init();
@@ -37,11 +40,10 @@ namespace frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter
                 if (old.root != null) Destroy(old.root.gameObject);
             viewsHolders.Clear();
             this.itemsCount = itemsCount;
-            RectTransform content = _Params.scrollRect.content;
             for (int i = 0; i < itemsCount; i++)
             {
                 TItemViewsHolder vh = CreateViewsHolder(i);
-                vh.root.SetParent(content, false);
+                vh.root.SetParent(_Params.content, false);
                 viewsHolders.Add(vh);
                 UpdateViewsHolder(vh);
             }
