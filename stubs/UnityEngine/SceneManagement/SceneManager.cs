@@ -6,7 +6,9 @@
 // sceneLoaded. As in Unity, LoadScene does not load at once: the load happens at the end of the current frame
 // (called between frames: at the end of the next one). LoadSceneAsync's progress rises over three frames to 0.9,
 // stays there while allowSceneActivation is false, and the load follows at the next frame's end; then isDone.
-// Loads run one after another in the order asked.
+// Loads run one after another in the order asked. Before any load the active scene is build index 0.
+// EngineHost.Reset drops pending loads, the active scene and the sceneLoaded subscribers (SceneBuilder and
+// BuildScenes stay).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
