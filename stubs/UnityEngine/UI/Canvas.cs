@@ -4,7 +4,7 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         // Camera in Unity; typed Component until the Camera stand-in exists (callers assign Camera.main and test for null).
-        public Component worldCamera { get; set; }
+        public Camera worldCamera { get; set; }
         public string sortingLayerName { get; set; } = "Default";
     }
 }

@@ -7,7 +7,7 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         // Material in Unity; typed Object until the Material stand-in exists (callers assign a Material or null).
-        public virtual Object material { get; set; }
+        public virtual Material material { get; set; }
     }
 
     public class Image : Graphic
