@@ -25,6 +25,9 @@ namespace DG.Tweening
         internal bool independentUpdate, active = true, started, completed;
         internal Sequence sequence;
 
+        // Frame times summed in floats fall a hair short of round values (60 x 1/60 < 1).
+        internal const float Epsilon = 1e-5f;
+
         internal float FullDuration => loops < 0 ? float.PositiveInfinity : delay + duration * loops;
 
         internal virtual void Startup() { }
@@ -43,7 +46,7 @@ namespace DG.Tweening
         internal void Goto(float t)
         {
             if (!active) return;
-            if (t < delay)
+            if (t + Epsilon < delay)
             {
                 elapsed = t;
                 completed = false;
@@ -58,12 +61,12 @@ namespace DG.Tweening
                 if (!active) return;
             }
             float p = t - delay;
-            bool done = loops >= 0 && p >= duration * loops;
+            bool done = loops >= 0 && p + Epsilon >= duration * loops;
             int loop;
             float f;
             if (duration <= 0f) { loop = 0; f = 1f; done = true; }
             else if (done) { loop = loops - 1; f = 1f; }
-            else { loop = (int)(p / duration); f = p / duration - loop; }
+            else { loop = (int)(p / duration); f = Math.Min(1f, p / duration - loop); }
             if (loopType == LoopType.Yoyo && loop % 2 == 1) f = 1f - f;
             elapsed = t;
             Apply(EaseManager.Evaluate(ease, f), loop);
@@ -221,7 +224,8 @@ namespace DG.Tweening
                     float local = Math.Min(Math.Max(time - item.start, 0f), item.span);
                     if (!t.started || t.elapsed != local) t.Goto(local);
                 }
-                else if (forward ? lastTime < item.start && item.start <= time : time < item.start && item.start <= lastTime)
+                else if (forward ? lastTime + Epsilon < item.start && item.start <= time + Epsilon
+                    : time + Epsilon < item.start && item.start <= lastTime + Epsilon)
                     item.callback();
             }
             lastTime = time;

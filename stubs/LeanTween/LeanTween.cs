@@ -57,7 +57,7 @@ public static class LeanTween
         {
             if (!d.active) continue;
             d.passed += d.useUnscaledTime ? unscaledDeltaTime : deltaTime;
-            if (d.passed < d.time) continue;
+            if (d.passed + 1e-5f < d.time) continue;
             d.active = false;
             s_Calls.Remove(d);
             try { d.onComplete?.Invoke(); }
