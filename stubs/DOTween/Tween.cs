@@ -15,7 +15,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         public TweenCallback onComplete;
-        internal TweenCallback onStart, onUpdate, onKill;
+        internal TweenCallback onStart;
         internal TweenCallback<int> onWaypointChange;
         internal object id, target;
         internal float delay, duration, elapsed;
@@ -71,7 +71,6 @@ namespace DG.Tweening
             elapsed = t;
             Apply(EaseManager.Evaluate(ease, f), loop);
             if (!active) return;
-            onUpdate?.Invoke();
             if (!done) completed = false;
             else if (!completed && active)
             {
@@ -103,7 +102,6 @@ namespace DG.Tweening
             if (this is Sequence s)
                 foreach (var item in s.items)
                     if (item.tween != null) item.tween.active = false;
-            onKill?.Invoke();
         }
     }
 
@@ -170,7 +168,7 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t) => Insert(duration, t);
 
-        public Sequence Insert(float atPosition, Tween t)
+        internal Sequence Insert(float atPosition, Tween t)
         {
             if (t == null || !t.active || t.sequence != null) return this;
             TweenManager.Remove(t);

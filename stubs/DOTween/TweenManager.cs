@@ -26,6 +26,7 @@ namespace DG.Tweening.Core
         internal static int Kill(object targetOrId, bool complete)
         {
             int n = 0;
+            if (targetOrId == null) return n;
             foreach (var t in s_Tweens.ToArray())
                 if (t.active && (Equals(t.id, targetOrId) || Equals(t.target, targetOrId)))
                 {
