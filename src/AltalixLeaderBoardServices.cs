@@ -5,6 +5,8 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Simple_Utility_Template;
 
+namespace Services.LeaderBoard;
+
 public class LeaderBoardUserData
 {
     private string m_playerName;

@@ -137,8 +137,8 @@ public class ConfirmPopupParam : DialogParam
 {
 
     /// <summary>
-    /// Private constructor forces title, content and the confirm flag to be given; all three
-    /// callbacks default to null.
+    /// Private constructor forces title and content to be given; the confirm flag defaults to
+    /// false (a single confirm button) and all three callbacks to null.
     /// </summary>
     private ConfirmPopupParam() { }
 
@@ -159,7 +159,7 @@ public class ConfirmPopupParam : DialogParam
     /// <summary>
     /// Any callback left null means that button triggers no extra action from this parameter.
     /// </summary>
-    public ConfirmPopupParam(string title, string content, bool isConfirmPopup, Action yesCB = null, Action noCB = null, Action closeCB = null)
+    public ConfirmPopupParam(string title, string content, bool isConfirmPopup = false, Action yesCB = null, Action noCB = null, Action closeCB = null)
     {
         this.isConfirmContent = isConfirmPopup;
         this.content = content;

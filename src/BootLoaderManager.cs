@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Simple_Utility_Template;
+using Services.LeaderBoard;
 
 public class BootLoaderManager : MonoBehaviour
 {
@@ -89,7 +90,7 @@ public class BootLoaderManager : MonoBehaviour
                             StopAllCoroutines();
                             SplashScene.Instance.DoTransition(0.5f);
                             ViewManager.instance.SwitchView(ViewIndex.uiMainMenu_Money);
-                            MenuManager.instance.OnShow();
+                            TopBar.instance.OnShow();
                         });
                     });
 

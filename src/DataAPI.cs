@@ -1,5 +1,7 @@
 using UnityEngine;
 
+namespace GameDataAPI;
+
 /// <summary>
 /// Unity still calls these empty Start and Update messages while the component is enabled.
 /// </summary>

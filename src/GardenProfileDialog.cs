@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using Facebook.Unity;
+using Services.LeaderBoard;
 
 /// <summary>
 /// Profile dialog: level and exp bar, earnings, bought bonus levels, audio toggles, leaderboard

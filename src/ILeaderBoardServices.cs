@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 
+namespace Services.LeaderBoard;
+
 public interface ILeaderBoardServices
 {
     void Init();

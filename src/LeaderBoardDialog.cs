@@ -4,6 +4,7 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Simple_Utility_Template;
+using Services.LeaderBoard;
 
 /// <summary>
 /// Leaderboard dialog. Each show submits the player's best score, fills the main-user row and loads

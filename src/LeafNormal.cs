@@ -63,7 +63,7 @@ public class LeafNormal : MonoBehaviour
 
   private void DoCollectionAnim(Transform obj)
   {
-    this.collectionObj = SimpleResourcesManager.Instance.GetNextObjectFromPool("collectObject");
+    this.collectionObj = SimpleResourcesManager.Instance.GetNextObjectFromPool("collectObject", true);
     this.collectionObj.transform.position = obj.transform.position;
     this.collectionObj.transform.localRotation = obj.transform.localRotation;
     int direction = 1;

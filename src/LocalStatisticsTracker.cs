@@ -9,7 +9,7 @@ using Simple_Utility_Template;
 using System;
 using System.Security.Cryptography;
 using System.Linq;
-using GameDefine;
+using static GameDefine;
 
 /// <summary>
 /// This components helps to tracking progress of players and ads metric data, IAP, watching ads...

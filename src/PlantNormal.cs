@@ -196,7 +196,7 @@ public class PlantNormal : MonoBehaviour
 
                     GameObject particle = SimpleResourcesManager.Instance.GetNextObjectFromPool("gain_exp_particle", true);
                     particle.transform.position = this.transform.position;
-                    UtilityHandler.MoveDOTweanSpline(particle, TopBar.instance.starImg, 1f, UtilityHandler.Direction_Define.BOTTOM, 1f, Ease.InOutSine, () =>
+                    UtilityHandler.MoveDOTweenSpline(particle, TopBar.instance.starImg, 1f, UtilityHandler.Direction_Define.BOTTOM, 1f, Ease.InOutSine, () =>
                     {
                         SimpleSoundManager.Instance.PlayMusic(GameDefine.SOUND_EVENT.collectExp, false);
                         int addExp = DataAPIManager.instance.GetExp();

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using Simple_Utility_Template;
+using Services.LeaderBoard;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -71,7 +71,7 @@ public class VipWatcherManager : Singleton_Template<VipWatcherManager>
                 LocalStatisticsTracker.Instance.Data.playerData.isVipUser = false;
                 LocalStatisticsTracker.Instance.Data.playerData.vipType = -1;
                 LocalStatisticsTracker.Instance.Save();
-                UINotify.Instance.Show(null, "VIP Profit Has Stop!!", null);
+                UINotify.Instance.Show(null, "VIP Profit Has Stop!!", null, 0);
                 // Stops checking after expiry; SetActive(true) is needed to resume.
                 isActive = false;
                 MapsManager.Instance.currentShelft.CheckLockLocation();
