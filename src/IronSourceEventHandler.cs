@@ -10,7 +10,6 @@ namespace IRONSOURCE_PACKER
         public void InitAds(string appKey)
         {
             IronSourceEvents.onRewardedVideoAdRewardedEvent += AdsManager.Instance.IronSource_onRewardAds;
-            IronSourceEvents.onRewardedVideoAdShowFailedEvent += error => AdsManager.Instance.IronSource_onAdsSkipped();
             IronSourceEvents.onRewardedVideoAdClosedEvent += AdsManager.Instance.IronSource_onRewardAdsClosed;
             IronSourceEvents.onInterstitialAdClosedEvent += AdsManager.Instance.IronSource_onIntersialAdClose;
             IronSource.Agent.init(appKey);

@@ -11,7 +11,7 @@ using frame8.Logic.Misc.Visual.UI;
 /// Views holder for one leaderboard row; views are looked up by child name once in CollectViews and
 /// reused as the row is recycled for other indices.
 /// </summary>
-public class LeaderBoardItemViewHolder : ScrollRectItemsAdapter.BaseItemViewsHolder
+public class LeaderBoardItemViewHolder : frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter.BaseItemViewsHolder
 {
     #region Layout
 

@@ -7,9 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// Floating notices: a text at a world position that rises and fades out over the given seconds.
-/// The text is a localization term or shown as it is; colours are "#RRGGBB" or "#RRGGBBAA", an
-/// empty outline colour means no outline. Notices are made under this object, which stands in a
-/// canvas.
+/// The text is a localization term or shown as it is; the colour is "#RRGGBB" or "#RRGGBBAA". The
+/// outline colour is not drawn. Notices are made under this object, which stands in a canvas.
 /// </summary>
 public class TextNotify : Singleton_Template<TextNotify>
 {
@@ -27,11 +26,6 @@ public class TextNotify : Singleton_Template<TextNotify>
         TextMeshProUGUI label = item.GetComponent<TextMeshProUGUI>();
         label.text = TMPRichTextX.ToTMPText(text);
         label.color = HexToColor(colorHex);
-        if (outlineHex != string.Empty)
-        {
-            label.outlineWidth = 0.2f;
-            label.outlineColor = HexToColor(outlineHex);
-        }
         label.DOFade(0f, time);
         item.transform.DOMove(position + Vector3.up * riseDistance, time).OnComplete(() => Destroy(item));
     }
