@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Simple_Utility_Template;
 using UnityEngine;
@@ -15,8 +16,29 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     public GameObject cutSceneBG;
     public ParticleSystem boostEffect;
 
-    public string allMoney = "0";
-    public string moneyPerSec = "0";
+    private string money = "0";
+    private string income = "0";
+
+    // Saved on each change, so any save, and the offline dialog of the next start, reads them.
+    public string allMoney
+    {
+        get { return money; }
+        set
+        {
+            money = value;
+            DataAPIManager.instance.SaveMoney(value);
+        }
+    }
+
+    public string moneyPerSec
+    {
+        get { return income; }
+        set
+        {
+            income = value;
+            DataAPIManager.instance.SaveSunPerSecond(value);
+        }
+    }
     // Income bonus in percent.
     public int bonus;
     // Doubles the leaves' income while on.
@@ -28,17 +50,69 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     // Grade of the plant being dragged, 0 when none.
     public int levelPlant;
 
+    // Set once the saved garden is rebuilt; max money and the time are saved every frame from then on.
+    private bool isInitGame;
+    private bool isRandomBox;
+    private float timeRandomBox;
+
+    private void Awake()
+    {
+        BoxNormal.OnOpenBoxHandle += OnOpenBox;
+    }
+
+    private void OnDestroy()
+    {
+        BoxNormal.OnOpenBoxHandle -= OnOpenBox;
+    }
+
+    private void Update()
+    {
+        if (!isInitGame)
+            return;
+        DataAPIManager.instance.SaveMaxMoney(GameplayView.instance.maxMoney);
+        DataAPIManager.instance.SaveTimeOff((ulong)DateTime.Now.Ticks);
+        DataAPIManager.instance.SaveDateOff(DateTime.Now.ToString());
+
+        if (isRandomBox)
+        {
+            timeRandomBox += Time.deltaTime;
+            if (timeRandomBox >= ConfigManager.Instance.GameProperties.GetValueOfProperties(GameDefine.GameProperty.BoxDropFrequency))
+            {
+                timeRandomBox = 0;
+                TreeLevelRandomData data = ConfigManager.Instance.TreeLevelRandomConfig.GetInfoByLevel(DataAPIManager.instance.GetMaxLevel());
+                CreateBox(UnityEngine.Random.Range(data.Minlevel, data.Maxlevel + 1), true, false);
+            }
+        }
+    }
+
     /// <summary>
-    /// Runs each time the garden view is shown: takes the sound switches, the money and the income
-    /// as saved, and the bonus.
+    /// Runs each time the garden view is shown: takes the sound switches, the money as saved, the
+    /// boost and the bonus. The first time it rebuilds the saved plants and boxes, which add their
+    /// income again to an income set back to 0.
     /// </summary>
     public void InitGame()
     {
         isSound = DataAPIManager.instance.GetSound();
         isBGM = DataAPIManager.instance.GetBGM();
         GameplayView.instance.UpdateMoney(DataAPIManager.instance.GetMoney());
-        GameplayView.instance.UpdateSunPerSecond(DataAPIManager.instance.GetSunPerSecond());
+        if (!isInitGame)
+        {
+            GameplayView.instance.UpdateSunPerSecond("0");
+            foreach (TreeData tree in DataAPIManager.instance.GetTreeData())
+            {
+                if (tree.level <= 0)
+                    continue;
+                Transform location = MapsManager.Instance.currentShelft.GetLocationWithId(tree.id);
+                if (tree.isTree)
+                    SpawnPlant(tree.level, location);
+                else
+                    SpawnBox(tree.level, false, false, location);
+            }
+            isInitGame = true;
+        }
+        boost = DataAPIManager.instance.GetBoostData((int)GameDefine.BoostID.SUPER_SPEED).bought;
         UpdateBonusValue();
+        BeginRandomBox();
     }
 
     public void UpdateBonusValue()
@@ -64,18 +138,94 @@ public class GameplayManager : Singleton_Template<GameplayManager>
 
     public void GetReward(GameDefine.ITEM_ID item, int amount)
     {
+        switch (item)
+        {
+            case GameDefine.ITEM_ID.GEM:
+                DataAPIManager.instance.SaveDiamon(DataAPIManager.instance.GetDiamon() + amount);
+                TopBar.instance.UpdateDiamon();
+                break;
+            case GameDefine.ITEM_ID.SHOVEL:
+                DataAPIManager.instance.SaveShovel(MathScript.instance.Sum(DataAPIManager.instance.GetShovel(), amount.ToString()));
+                TopBar.instance.UpdateShovel();
+                break;
+            case GameDefine.ITEM_ID.SUN:
+                GameplayView.instance.UpdateMoney(MathScript.instance.Sum(allMoney, amount.ToString()));
+                break;
+            case GameDefine.ITEM_ID.GOLDEN_BOX:
+            case GameDefine.ITEM_ID.SUPER_SPEED:
+            case GameDefine.ITEM_ID.ULTRA_MERGE:
+            case GameDefine.ITEM_ID.MEGA_TAP:
+                // These items follow BoostID's order from GOLDEN_BOX on.
+                if (onGetRewardBoostHandle != null)
+                    onGetRewardBoostHandle((int)item - (int)GameDefine.ITEM_ID.GOLDEN_BOX);
+                break;
+            case GameDefine.ITEM_ID.POT_SPACE:
+                ShelftManager.instance.UnlockNewPlace(amount);
+                break;
+        }
+        DataAPIManager.instance.ForceSave();
     }
 
     public void HandleBuyVip(GameDefine.VIP_TYPE type)
     {
     }
 
+    /// <summary>
+    /// A box drops on a free slot every BoxDropFrequency seconds, once the tutorial is done.
+    /// </summary>
     public void BeginRandomBox()
     {
+        if (TutorialManager.Instance.HasDoneTutorial())
+            isRandomBox = true;
     }
 
     public void StopRandomBox()
     {
+        isRandomBox = false;
+    }
+
+    /// <summary>
+    /// Puts a box of the level on a random free slot and saves it there; nothing when no slot is free.
+    /// </summary>
+    public void CreateBox(int level, bool isDrop, bool isBoost)
+    {
+        Transform location = ShelftManager.instance.CheckShelftToAddPlant();
+        if (location == null)
+            return;
+        DataAPIManager.instance.SaveTreeInfo(location.GetComponent<LocationItems>().id, level, "0", false);
+        SpawnBox(level, isDrop, isBoost, location);
+    }
+
+    private void SpawnBox(int level, bool isDrop, bool isBoost, Transform location)
+    {
+        BoxControl box = PoolPlant.instance.SpawnObject().GetComponent<BoxControl>();
+        box.transform.SetParent(transform);
+        box.transform.position = new Vector3(location.position.x, location.position.y, 0);
+        box.Setup(level, isDrop, isBoost);
+        box.OnShow(location);
+        MapsManager.Instance.CheckListPlant();
+    }
+
+    private PlantControl SpawnPlant(int level, Transform location)
+    {
+        PlantControl plant = Instantiate(listTree[level - 1], transform).GetComponent<PlantControl>();
+        plant.transform.position = new Vector3(location.position.x, location.position.y, 0);
+        plant.currentLocation = location;
+        plant.locationID = location.GetComponent<LocationItems>().id;
+        plant.gradePlant = level;
+        plant.Setup();
+        return plant;
+    }
+
+    /// <summary>
+    /// An opened box becomes a plant of its level on its slot.
+    /// </summary>
+    private void OnOpenBox(int level, Transform location)
+    {
+        PlantControl plant = SpawnPlant(level, location);
+        DataAPIManager.instance.SaveTreeInfo(plant.locationID, level, plant.money, true);
+        AchievementActionManager.Instance.TriggerGetPotAction(level);
+        DataAPIManager.instance.ForceSave();
     }
 
     public void CreateBoostBox(int numBox)
@@ -102,8 +252,12 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     {
     }
 
+    /// <summary>
+    /// A gift box of the highest level reached.
+    /// </summary>
     public void SendGiftBox()
     {
+        CreateBox(DataAPIManager.instance.GetMaxLevel(), true, false);
     }
 
     public void DoDoneTutorial()

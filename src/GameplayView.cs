@@ -281,7 +281,7 @@ public class GameplayView : BaseView
         }
 
         createButton.GetComponent<ButtonBuyItems>().InitView();
-        // diamonPrice is never assigned in this class, so every button gets its default value.
+        diamonPrice = ConfigManager.Instance.GemLevelConfig.GetPriceByLevel(level);
         createButton.GetComponent<ButtonBuyItems>().Setup(level, price, diamonPrice, ConfigManager.Instance.PriceTyceConfig.GetInfoByLevel(level));
         SetupFullStack();
         // Tutorial steps 6 and 11 wait for a new pot button and advance once it exists.

@@ -14,7 +14,8 @@ public class PlayerInfo
     public int maxLevel = 1;
     public int treeOwn = 0;
     public int maxPlaceValue = 1;
-    public string money = "0";
+    // A new player can pay the tutorial's two level-1 pots (20, then 40).
+    public string money = "60";
     public string maxMoney = "0";
     public string sunPerSecond = "0";
     public string shovel = "0";

@@ -3,6 +3,16 @@ using UnityEngine;
 public class PrivceGemLevelConfig : ScriptableObject
 {
     public PrivceGemLevelConfigData[] dataArray;
+
+    public long GetPriceByLevel(int level)
+    {
+        for (int i = 0; i < dataArray.Length; i++)
+        {
+            if (dataArray[i].Level == level)
+                return dataArray[i].Price;
+        }
+        return 0;
+    }
 }
 
 /// <summary>

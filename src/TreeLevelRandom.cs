@@ -3,6 +3,16 @@ using UnityEngine;
 public class TreeLevelRandom : ScriptableObject
 {
     public TreeLevelRandomData[] dataArray;
+
+    public TreeLevelRandomData GetInfoByLevel(int level)
+    {
+        for (int i = 0; i < dataArray.Length; i++)
+        {
+            if (dataArray[i].Level == level)
+                return dataArray[i];
+        }
+        return null;
+    }
 }
 
 /// <summary>

@@ -4,8 +4,8 @@
 // AddTorque do nothing), and trigger/collision messages are delivered by a test with SendMessage.
 // Collider bounds come from the transform (position, rotation, scale) and the collider's offset and size/radius.
 // Physics2D.OverlapPoint returns, of the enabled colliders on active objects whose bounds hold the point (x, y)
-// and whose layer is in the mask, the one whose bounds centre is nearest the point (ties: the earlier created;
-// the default mask skips layer 2, Ignore Raycast).
+// and whose layer is in the mask, the one with the lowest Z, as Unity does; among equal Z, the one whose bounds
+// centre is nearest the point (ties: the earlier created; the default mask skips layer 2, Ignore Raycast).
 namespace UnityEngine
 {
     public abstract class Collider2D : Behaviour
@@ -83,7 +83,7 @@ namespace UnityEngine
         public static Collider2D OverlapPoint(Vector2 point, int layerMask)
         {
             Collider2D best = null;
-            float bestDistance = float.MaxValue;
+            float bestZ = float.MaxValue, bestDistance = float.MaxValue;
             foreach (var c in Object.FindObjectsOfType<Collider2D>())
             {
                 if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
@@ -91,7 +91,7 @@ namespace UnityEngine
                 Vector3 lo = b.min, hi = b.max;
                 if (point.x < lo.x || point.x > hi.x || point.y < lo.y || point.y > hi.y) continue;
                 float d = Vector2.Distance(b.center, point);
-                if (d < bestDistance) { best = c; bestDistance = d; }
+                if (b.center.z < bestZ || (b.center.z == bestZ && d < bestDistance)) { best = c; bestZ = b.center.z; bestDistance = d; }
             }
             return best;
         }

@@ -25,7 +25,7 @@ public class BootTests
             EngineHost.Reset(folder);
             Scenes.Install();
             Scenes.BuildBoot();
-            Assert.True(EngineHost.RunUntil(() => InGarden("0"), 3600), Scenes.Describe());
+            Assert.True(EngineHost.RunUntil(() => InGarden("60"), 3600), Scenes.Describe());
             EngineHost.Pause(true);
             EngineHost.Quit();
 

@@ -24,7 +24,7 @@ public class SaveDataTests
             Assert.Equal(1, data.GetMaxLevel());
             Assert.Equal(1, data.GetMaxPlaceValue());
             Assert.Equal(0, data.GetTreeOwn());
-            Assert.Equal("0", data.GetMoney());
+            Assert.Equal("60", data.GetMoney());
             Assert.Equal("0", data.GetMaxMoney());
             Assert.Equal("0", data.GetSunPerSecond());
             Assert.Equal("0", data.GetShovel());
