@@ -44,7 +44,7 @@ public static class AppLovin
     {
         string listener = s_ListenerName;
         if (string.IsNullOrEmpty(listener)) return;
-        AppLovinRunner.Later(() =>
+        SdkRunner.Later(() =>
         {
             foreach (var ev in events)
                 GameObject.Find(listener)?.SendMessage("onAppLovinEventReceived", ev, SendMessageOptions.DontRequireReceiver);

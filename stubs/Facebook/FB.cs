@@ -22,7 +22,7 @@ namespace Facebook.Unity
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
-            FBRunner.Later(() =>
+            SdkRunner.Later(() =>
             {
                 IsInitialized = true;
                 onInitComplete?.Invoke();
@@ -33,7 +33,7 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            FBRunner.Later(() =>
+            SdkRunner.Later(() =>
             {
                 AccessToken.CurrentAccessToken = new AccessToken(LocalUserId);
                 callback?.Invoke(new FBResult(new Dictionary<string, object> { { "user_id", LocalUserId } }));
@@ -45,7 +45,7 @@ namespace Facebook.Unity
         // Only the logged-in user's own node ("me", "me?fields=...") answers: its id and name.
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
-            FBRunner.Later(() =>
+            SdkRunner.Later(() =>
             {
                 var result = new Dictionary<string, object>();
                 string path = (query ?? "").Split('?')[0].Trim('/');

@@ -25,7 +25,7 @@ public class IronSource
     public void showRewardedVideo()
     {
         Shown.Add("rewardedVideo");
-        IronSourceRunner.Later(() =>
+        SdkRunner.Later(() =>
         {
             IronSourceEvents.RaiseRewardedVideoAdRewarded(new IronSourcePlacement("DefaultRewardedVideo", "", 0));
             IronSourceEvents.RaiseRewardedVideoAdClosed();
@@ -36,6 +36,6 @@ public class IronSource
     public void showInterstitial()
     {
         Shown.Add("interstitial");
-        IronSourceRunner.Later(IronSourceEvents.RaiseInterstitialAdClosed);
+        SdkRunner.Later(IronSourceEvents.RaiseInterstitialAdClosed);
     }
 }

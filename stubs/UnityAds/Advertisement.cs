@@ -35,7 +35,7 @@ namespace UnityEngine.Advertisements
                 Shown.Add(placementId);
                 isShowing = true;
             }
-            AdsRunner.Later(() =>
+            SdkRunner.Later(() =>
             {
                 isShowing = false;
                 showOptions?.resultCallback?.Invoke(result);

@@ -1,20 +1,20 @@
-// Stand-in for AppLovin's native side: delivers its callbacks on the player loop a frame later.
+// Stand-in for the ad and sign-in SDKs' native side: delivers their callbacks on the player loop a frame later.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-internal sealed class AppLovinRunner : MonoBehaviour
+internal sealed class SdkRunner : MonoBehaviour
 {
-    static AppLovinRunner s_Instance;
+    static SdkRunner s_Instance;
     readonly List<(int frame, Action action)> m_Pending = new List<(int, Action)>();
 
     internal static void Later(Action action)
     {
         if (s_Instance == null)
         {
-            var go = new GameObject("AppLovinRunner");
+            var go = new GameObject("SdkRunner");
             DontDestroyOnLoad(go);
-            s_Instance = go.AddComponent<AppLovinRunner>();
+            s_Instance = go.AddComponent<SdkRunner>();
         }
         s_Instance.m_Pending.Add((Time.frameCount, action));
     }
