@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class ACHIEVEMENT_CONFIG : ScriptableObject
@@ -10,23 +9,12 @@ public class ACHIEVEMENT_CONFIG : ScriptableObject
     /// </summary>
     public ACHIEVEMENT_CONFIGData[] GetAchievementByLevel(int userLevel)
     {
-        List<ACHIEVEMENT_CONFIGData> result = new List<ACHIEVEMENT_CONFIGData>();
-        for (int i = 0; i < dataArray.Length; i++)
-        {
-            if (dataArray[i].LEVEL_UNLOCK <= userLevel)
-                result.Add(dataArray[i]);
-        }
-        return result.ToArray();
+        return System.Array.FindAll(dataArray, d => d.LEVEL_UNLOCK <= userLevel);
     }
 
     public ACHIEVEMENT_CONFIGData GetAchievementByAction(GameDefine.Achievement_Action action)
     {
-        for (int i = 0; i < dataArray.Length; i++)
-        {
-            if (dataArray[i].ACHIEVEMENT_ACTION == action)
-                return dataArray[i];
-        }
-        return null;
+        return System.Array.Find(dataArray, d => d.ACHIEVEMENT_ACTION == action);
     }
 }
 

@@ -6,12 +6,7 @@ public class BONUS_CONFIG : ScriptableObject
 
     public BONUS_CONFIGData GetBonusByIdAndLevel(int id, int level)
     {
-        for (int i = 0; i < dataArray.Length; i++)
-        {
-            if (dataArray[i].UPDATEID == id && dataArray[i].Level == level)
-                return dataArray[i];
-        }
-        return null;
+        return System.Array.Find(dataArray, d => d.UPDATEID == id && d.Level == level);
     }
 
     public int GetLevelMaxOfBonus(GameDefine.UpdateID id)

@@ -6,12 +6,7 @@ public class BOOST_CONFIG : ScriptableObject
 
     public BOOST_CONFIGData GetBoostInfoByID(int id)
     {
-        for (int i = 0; i < dataArray.Length; i++)
-        {
-            if ((int)dataArray[i].BOOSTID == id)
-                return dataArray[i];
-        }
-        return null;
+        return System.Array.Find(dataArray, d => (int)d.BOOSTID == id);
     }
 }
 

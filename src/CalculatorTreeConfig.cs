@@ -6,12 +6,7 @@ public class CalculatorTreeConfig : ScriptableObject
 
     public CalculatorTreeConfigData GetValueByLevel(int level)
     {
-        for (int i = 0; i < dataArray.Length; i++)
-        {
-            if (dataArray[i].Level == level)
-                return dataArray[i];
-        }
-        return null;
+        return System.Array.Find(dataArray, d => d.Level == level);
     }
 }
 

@@ -6,12 +6,7 @@ public class DAILY_QUEST_CONFIG : ScriptableObject
 
     public DAILY_QUEST_CONFIGData GetQuestData(GameDefine.Quest_Action action)
     {
-        for (int i = 0; i < dataArray.Length; i++)
-        {
-            if (dataArray[i].QUEST_ACTION == action)
-                return dataArray[i];
-        }
-        return null;
+        return System.Array.Find(dataArray, d => d.QUEST_ACTION == action);
     }
 }
 

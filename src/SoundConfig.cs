@@ -6,12 +6,7 @@ public class SoundConfig : ScriptableObject
 
     public SoundConfigData GetSoundConfig(GameDefine.SOUND_EVENT eventId)
     {
-        for (int i = 0; i < dataArray.Length; i++)
-        {
-            if (dataArray[i].SOUND_EVENT == eventId)
-                return dataArray[i];
-        }
-        return null;
+        return System.Array.Find(dataArray, d => d.SOUND_EVENT == eventId);
     }
 
     /// <summary>

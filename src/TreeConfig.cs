@@ -6,12 +6,7 @@ public class TreeConfig : ScriptableObject
 
     public TreeConfigData GetTreeInfoByID(int id)
     {
-        for (int i = 0; i < dataArray.Length; i++)
-        {
-            if (dataArray[i].ID == id)
-                return dataArray[i];
-        }
-        return null;
+        return System.Array.Find(dataArray, d => d.ID == id);
     }
 }
 
