@@ -34,6 +34,7 @@ public static class Scenes
     {
         Plain("Main Camera", null, typeof(Camera)).tag = "MainCamera";
         var boot = Plain("Boot", null, typeof(BootLoaderManager), typeof(DataAPIManager), typeof(LoadScenceManager));
+        Plain("PushNotificationManager", boot.transform, typeof(PushNotificationManager));
         var canvas = Plain("Canvas", boot.transform, typeof(RectTransform), typeof(Canvas), typeof(FindCamera)).transform;
         Plain("ViewManager", canvas, typeof(RectTransform), typeof(ViewManager));
         Spawn("Prefab/MCPopup", canvas);

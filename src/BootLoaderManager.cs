@@ -48,6 +48,7 @@ public class BootLoaderManager : MonoBehaviour
                         SimpleSoundManager.Instance.TurnOffSFX();
                     if (DataAPIManager.instance.GetBGM() == false)
                         SimpleSoundManager.Instance.TurnOffBGMusic();
+                    SimpleSoundManager.Instance.PlayMusic(GameDefine.SOUND_EVENT.bgMusic);
                 }));
                 StartCoroutine(UtilityHandler.WaitForFrames(20, () =>
                 {

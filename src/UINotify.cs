@@ -41,6 +41,7 @@ public class UINotify : Singleton_Template<UINotify>
     /// </summary>
     private bool isShowUp;
     private bool isHiding;
+    private int hideTimerId;
 
     private void Awake()
     {
@@ -112,12 +113,13 @@ public class UINotify : Singleton_Template<UINotify>
         float bottomOffset = AdsManager.Instance.IsShowingBannerAds ? 75 : 0;
         m_rectTrans.DOAnchorPos(new Vector2(0, bottomOffset), 0.5f).SetEase(Ease.OutQuad);
 
-        // Auto-hide after timeOut seconds; if the player already tapped, Hide is skipped while the
-        // hide tween runs, and Hide itself can run more than once.
-        LeanTween.delayedCall(timeOut, () =>
+        // Auto-hide after timeOut seconds; the timer of a banner tapped away earlier is cancelled,
+        // so it cannot hide this one early.
+        LeanTween.cancel(hideTimerId);
+        hideTimerId = LeanTween.delayedCall(timeOut, () =>
         {
             Hide();
-        });
+        }).id;
     }
 
     private void Show(NotifyContent notifyContent)
