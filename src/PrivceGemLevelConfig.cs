@@ -6,12 +6,7 @@ public class PrivceGemLevelConfig : ScriptableObject
 
     public long GetPriceByLevel(int level)
     {
-        for (int i = 0; i < dataArray.Length; i++)
-        {
-            if (dataArray[i].Level == level)
-                return dataArray[i].Price;
-        }
-        return 0;
+        return System.Array.Find(dataArray, d => d.Level == level).Price;
     }
 }
 

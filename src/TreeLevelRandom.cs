@@ -6,12 +6,7 @@ public class TreeLevelRandom : ScriptableObject
 
     public TreeLevelRandomData GetInfoByLevel(int level)
     {
-        for (int i = 0; i < dataArray.Length; i++)
-        {
-            if (dataArray[i].Level == level)
-                return dataArray[i];
-        }
-        return null;
+        return System.Array.Find(dataArray, d => d.Level == level);
     }
 }
 
