@@ -176,6 +176,13 @@ public class ButtonBuyItems : MonoBehaviour
         DataAPIManager.instance.SavePriceData(level, price);
         GameplayManager.Instance.CreateBox(level, false, false);
         DataAPIManager.instance.ForceSave();
+        // Tutorial steps 1 and 3 wait for a pot to be bought.
+        if (!TutorialManager.Instance.HasDoneTutorial())
+        {
+            int step = TutorialManager.Instance.GetCurrentStep();
+            if (step == 1 || step == 3)
+                TutorialManager.Instance.DoNextStep();
+        }
     }
 
     public void ResetPrice()

@@ -109,6 +109,8 @@ public class GameplayManager : Singleton_Template<GameplayManager>
                     SpawnBox(tree.level, false, false, location);
             }
             isInitGame = true;
+            if (!TutorialManager.Instance.HasDoneTutorial())
+                TutorialManager.Instance.StartTutorial();
         }
         boost = DataAPIManager.instance.GetBoostData((int)GameDefine.BoostID.SUPER_SPEED).bought;
         UpdateBonusValue();
@@ -226,6 +228,13 @@ public class GameplayManager : Singleton_Template<GameplayManager>
         DataAPIManager.instance.SaveTreeInfo(plant.locationID, level, plant.money, true);
         AchievementActionManager.Instance.TriggerGetPotAction(level);
         DataAPIManager.instance.ForceSave();
+        // Tutorial steps 2, 4 and 9 wait for a box to open.
+        if (!TutorialManager.Instance.HasDoneTutorial())
+        {
+            int step = TutorialManager.Instance.GetCurrentStep();
+            if (step == 2 || step == 4 || step == 9)
+                TutorialManager.Instance.DoNextStep();
+        }
     }
 
     public void CreateBoostBox(int numBox)
@@ -238,18 +247,46 @@ public class GameplayManager : Singleton_Template<GameplayManager>
 
     public void SetLockDragAllPlant(bool isLock)
     {
+        foreach (PlantControl plant in GetComponentsInChildren<PlantControl>())
+            plant.LockDrag = isLock;
     }
 
+    /// <summary>
+    /// The hand on the box waiting on the shelf; its opening advances the tutorial (OnOpenBox).
+    /// </summary>
     public void DoGuideOpenBox()
     {
+        BoxControl box = GetComponentInChildren<BoxControl>();
+        if (box != null)
+            TutorialManager.Instance.ShowHandTouch(box.transform.position);
     }
 
+    /// <summary>
+    /// The hand drags from one plant to another of its grade; the merge advances the tutorial.
+    /// </summary>
     public void DoGuideMerge()
     {
+        PlantControl[] plants = GetComponentsInChildren<PlantControl>();
+        for (int i = 0; i < plants.Length; i++)
+            for (int j = i + 1; j < plants.Length; j++)
+                if (plants[i].gradePlant == plants[j].gradePlant)
+                {
+                    TutorialManager.Instance.ShowHandDrag(plants[i].transform.position, plants[j].transform.position);
+                    return;
+                }
     }
 
+    /// <summary>
+    /// The hand on the plant of listTree[index]; its tap advances the tutorial (PlantNormal.Click).
+    /// </summary>
     public void DoGuideTouch(int index)
     {
+        foreach (PlantControl plant in GetComponentsInChildren<PlantControl>())
+            if (plant.gradePlant == index + 1)
+            {
+                TutorialManager.Instance.ShowHandTouch(plant.transform.position);
+                return;
+            }
     }
 
     /// <summary>
@@ -258,9 +295,17 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     public void SendGiftBox()
     {
         CreateBox(DataAPIManager.instance.GetMaxLevel(), true, false);
+        if (!TutorialManager.Instance.HasDoneTutorial())
+            TutorialManager.Instance.DoNextStep();
     }
 
+    /// <summary>
+    /// The last step: the tutorial is saved as done, the money view unlocked and the random boxes start.
+    /// </summary>
     public void DoDoneTutorial()
     {
+        TutorialManager.Instance.SetComplete();
+        GameplayView.instance.DoGuideFocusButtonPot();
+        BeginRandomBox();
     }
 }

@@ -333,6 +333,9 @@ public class PlantNormal : MonoBehaviour
         }
 
         CheckRuleOffer.Instance.BeginTapOffer();
+        // Tutorial step 7 waits for a tap on a plant.
+        if (!TutorialManager.Instance.HasDoneTutorial() && TutorialManager.Instance.GetCurrentStep() == 7)
+            TutorialManager.Instance.DoNextStep();
     }
 
     private void AddMoney(string money)
