@@ -82,8 +82,29 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     {
     }
 
+    private void Start()
+    {
+        // A speed boost still running from the last session keeps doubling income; its row ends it.
+        boost = DataAPIManager.instance.GetBoostData((int)GameDefine.BoostID.SUPER_SPEED).bought;
+        BoostItems.OnBoostActiveHandle += OnBoostActive;
+        BoostItems.OnBoostUnactiveHandle += OnBoostUnactive;
+    }
+
+    private void OnBoostActive(GameDefine.BoostID id)
+    {
+        if (id == GameDefine.BoostID.SUPER_SPEED)
+            boost = true;
+    }
+
+    private void OnBoostUnactive(GameDefine.BoostID id)
+    {
+        if (id == GameDefine.BoostID.SUPER_SPEED)
+            boost = false;
+    }
+
     public void ShowBoostCutScenen(GameDefine.BoostID id)
     {
+        BoostCutSceneManager.Instance.ShowCutScene(SimpleResourcesManager.Instance.GetSprite("effect_" + (int)id));
     }
 
     public void SetLockDragAllPlant(bool isLock)

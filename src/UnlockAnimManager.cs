@@ -17,7 +17,7 @@ public class UnlockAnimManager : Singleton_Template<UnlockAnimManager>
 
     public void SetUp(List<GameDefine.FEATURE_ID> listID)
     {
-        // isCutScene blocks highlights and offers, and nothing shown here clears it.
+        // isCutScene blocks plant, slot and bee taps, highlights and offers until AgainAnim.
         isCutScene = true;
         listFeatureUnlock = listID;
         GameplayManager.Instance.cutSceneBG.SetActive(true);
@@ -45,6 +45,7 @@ public class UnlockAnimManager : Singleton_Template<UnlockAnimManager>
     /// </summary>
     public void AgainAnim()
     {
+        isCutScene = false;
         GameplayManager.Instance.cutSceneBG.SetActive(false);
         UnlockDialogParam param = new UnlockDialogParam()
         {
