@@ -58,11 +58,15 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     private void Awake()
     {
         BoxNormal.OnOpenBoxHandle += OnOpenBox;
+        BoostItems.OnBoostActiveHandle += OnBoostActive;
+        BoostItems.OnBoostUnactiveHandle += OnBoostUnactive;
     }
 
     private void OnDestroy()
     {
         BoxNormal.OnOpenBoxHandle -= OnOpenBox;
+        BoostItems.OnBoostActiveHandle -= OnBoostActive;
+        BoostItems.OnBoostUnactiveHandle -= OnBoostUnactive;
     }
 
     private void Update()
@@ -228,16 +232,14 @@ public class GameplayManager : Singleton_Template<GameplayManager>
         DataAPIManager.instance.ForceSave();
     }
 
+    /// <summary>
+    /// The golden box boost: numBox boxes of the dropped boxes' level range, while slots are free.
+    /// </summary>
     public void CreateBoostBox(int numBox)
     {
-    }
-
-    private void Start()
-    {
-        // A speed boost still running from the last session keeps doubling income; its row ends it.
-        boost = DataAPIManager.instance.GetBoostData((int)GameDefine.BoostID.SUPER_SPEED).bought;
-        BoostItems.OnBoostActiveHandle += OnBoostActive;
-        BoostItems.OnBoostUnactiveHandle += OnBoostUnactive;
+        TreeLevelRandomData data = ConfigManager.Instance.TreeLevelRandomConfig.GetInfoByLevel(DataAPIManager.instance.GetMaxLevel());
+        for (int i = 0; i < numBox; i++)
+            CreateBox(UnityEngine.Random.Range(data.Minlevel, data.Maxlevel + 1), false, true);
     }
 
     private void OnBoostActive(GameDefine.BoostID id)
