@@ -325,7 +325,7 @@ public class BoostItems : MonoBehaviour
                     seconds -= (int)(seconds / 3600) * 3600;
                 }
                 strTime += ((int)seconds / 60).ToString("00") + "m ";
-                strTime += (seconds % 60).ToString("00") + "s";
+                strTime += ((int)seconds % 60).ToString("00") + "s";
                 timeLimitText.text = strTime;
             }
         }

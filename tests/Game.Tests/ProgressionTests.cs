@@ -168,7 +168,7 @@ public class ProgressionTests : IDisposable
         EngineHost.Quit();
         Boot();
         Assert.True(GameplayManager.Instance.boost);
-        Assert.StartsWith("04m", Scenes.Label(Row(), "lblPrice (3)"));
+        Assert.Matches("^04m [0-5][0-9]s$", Scenes.Label(Row(), "lblPrice (3)"));
         // A speed boost reward adds its time.
         GameplayManager.Instance.GetReward(GameDefine.ITEM_ID.SUPER_SPEED, 1);
         EngineHost.Run(1);
