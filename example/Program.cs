@@ -1,5 +1,6 @@
-// The start: builds the boot scene, runs the player loop paced to the clock, and quits after the
-// given time. Usage: Example [seconds = 30] [dataFolder = ./save]
+// The start: starts the leaderboard stand-in server on a free local port and points the game at it,
+// builds the boot scene, runs the player loop paced to the clock, and quits after the given time.
+// Usage: Example [seconds = 30] [dataFolder = ./save]
 using System;
 using System.Diagnostics;
 using System.Globalization;
@@ -17,8 +18,11 @@ public static class Program
         string dataFolder = Path.GetFullPath(args.Length > 1 ? args[1] : "save");
 
         EngineHost.Reset(dataFolder);
+        var server = new LeaderboardServer { Log = s => Console.WriteLine("[leaderboard] " + s) };
+        server.Start(0);
+        PlayerPrefs.SetString("LEADERBOARD_URL", "http://127.0.0.1:" + server.Port + "/leaderboard?");
         Scenes.Install();
-        Console.WriteLine($"[host] data folder {dataFolder}, running {seconds} s");
+        Console.WriteLine($"[host] data folder {dataFolder}, leaderboard server on port {server.Port}, running {seconds} s");
         Scenes.BuildBoot();
 
         int frames = (int)Math.Ceiling(seconds / FrameTime);
@@ -33,6 +37,7 @@ public static class Program
         Console.WriteLine($"[host] {frames} frames: {Scenes.Describe()}");
         EngineHost.Pause(true);
         EngineHost.Quit();
+        server.Stop();
         Console.WriteLine("[host] quit");
         return 0;
     }

@@ -117,7 +117,8 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
     bool hasCheckLocalAuthen = false;
     bool isLocalAuthenticated = false;
     private string fbName = "Anonymous";
-    private readonly string apiUrl = "http://game-server.example:30002/leaderboard?";
+    // The saved setting "LEADERBOARD_URL" points the service at another server.
+    private string apiUrl { get { return PlayerPrefs.GetString("LEADERBOARD_URL", "http://game-server.example:30002/leaderboard?"); } }
 
     public void Init()
     {

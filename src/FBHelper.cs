@@ -22,9 +22,7 @@ public class FBHelper
     {
         var www = new WWW(imgURL);
         yield return www;
-        // On an error the callback is never called.
-        if (www.error != null)
-            yield break;
-        callback(www.texture);
+        // On an error the callback gets null.
+        callback(www.error != null ? null : www.texture);
     }
 }

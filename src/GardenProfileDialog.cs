@@ -305,7 +305,7 @@ public class GardenProfileDialog : BaseDialog
 			{
 			default:
 				rankOther.gameObject.SetActive(true);
-				rankOther.GetComponentInChildren<TextMeshProUGUI>().text = num.ToString();
+				rankOther.GetComponentInChildren<TextMeshProUGUI>(true).text = num.ToString();
 				break;
 			case 1:
 				rank1.gameObject.SetActive(true);

@@ -216,8 +216,9 @@ public class LeaderBoardDialog : BaseDialog
             }
             else 
             {
-                // On a failed submit the leaderboard closes and a confirm dialog explains that it
-                // could not load.
+                // On a failed submit the loading overlay and the leaderboard close and a confirm
+                // dialog explains that it could not load.
+                DialogManager.Instance.HideDialog(DialogIndex.uiLoading);
                 DialogManager.Instance.HideDialog(DialogIndex.uiLeaderBoard);
 
                 DialogManager.Instance.ShowDialog(DialogIndex.uiConfirm, new ConfirmPopupParam(string.Empty, "str_cannot_get_leaderboard"));

@@ -8,6 +8,7 @@ using Simple_Utility_Template;
 public class LoadingPopup : BaseDialog
 {
     Button btnCancel;
+    int timeoutId;
 
     void Awake()
     {
@@ -23,12 +24,12 @@ public class LoadingPopup : BaseDialog
         bool isCancelable = true;
         if (p != null)
         {
-            // The overlay is cancelable when asked to be or when TimeOut is 0. Only the
-            // non-cancelable case schedules the timer, so 0 never auto-hides.
+            // The overlay is cancelable when asked to be or when TimeOut is 0. Any TimeOut above 0
+            // schedules the timer, which hiding the overlay cancels.
             isCancelable = p.IsCancelable || p.TimeOut == 0f;
-            if (!isCancelable)
+            if (p.TimeOut > 0f)
             {
-                LeanTween.delayedCall(p.TimeOut, () =>
+                timeoutId = LeanTween.delayedCall(p.TimeOut, () =>
                 {
                     // The overlay hides first, then the callback runs, so the callback can open
                     // another dialog on top.
@@ -38,7 +39,7 @@ public class LoadingPopup : BaseDialog
                     {
                         p.TimeoutCallBack();
                     }
-                });
+                }).id;
             }
             
         }
@@ -49,6 +50,7 @@ public class LoadingPopup : BaseDialog
     protected override void OnBeginHideAnimation()
     {
         base.OnBeginHideAnimation();
+        LeanTween.cancel(timeoutId);
     }
 
     protected override void OnBeginShowAnimation()
