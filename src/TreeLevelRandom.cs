@@ -3,6 +3,11 @@ using UnityEngine;
 public class TreeLevelRandom : ScriptableObject
 {
     public TreeLevelRandomData[] dataArray;
+
+    public TreeLevelRandomData GetInfoByLevel(int level)
+    {
+        return System.Array.Find(dataArray, d => d.Level == level);
+    }
 }
 
 /// <summary>
