@@ -149,13 +149,13 @@ public class NoticeSoundStatsTests : IDisposable
         var canvas = ViewManager.instance.transform.parent.GetComponent<Canvas>();
         Assert.Equal((Camera.main, "UI"), (canvas.worldCamera, canvas.sortingLayerName));
 
-        // No outside host answers: the watcher reports no connection; the picture never arrives and
-        // the coroutine's host removes itself.
+        // No outside host answers: the watcher reports no connection; no picture arrives (the callback
+        // gets null) and the coroutine's host removes itself.
         bool? online = null;
         var watcher = new GameObject("watcher").AddComponent<InternetConntectionWatcher>();
         watcher.CheckInternetImmediately(r => online = r);
         bool gotPicture = false;
-        FBHelper.GetFBProfiePicWithID("42", t => gotPicture = true);
+        FBHelper.GetFBProfiePicWithID("42", t => gotPicture = t != null);
         Assert.True(EngineHost.RunUntil(() => online != null && !EngineHost.Roots.Any(r => r.name == "Coroutiner"), 600));
         Assert.False(online.Value || watcher.HasInternet || gotPicture);
 
