@@ -78,6 +78,7 @@ public class AchievementActionManager : Singleton_Template<AchievementActionMana
         //show noti when complete achievement
         if (data.actionCount >= target)
         {
+            GameplayView.instance.SetNotifyEnable(true);
             if (action != prevNotifyAction)
             {
                 prevNotifyAction = action;

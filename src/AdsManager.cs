@@ -201,7 +201,7 @@ public class AdsManager : Singleton_Template<AdsManager>
     public void ShowRewardedAds(Action<bool> cb)
     {
         Singleton_Template<TrackingManager>.Instance.sendTracking("Show Reward Ads", 1);
-        _showRewardedVideoAds(cb);
+        _showRewardedVideoAds(isFinished => { if (isFinished) DailyQuestManager.Instance.TriggerAction(GameDefine.Quest_Action.WATCH_ADS); cb(isFinished); });
         // A rewarded ad also restarts the interstitial interval, so an interstitial cannot follow
         // right after it.
         m_lastShowInter = DateTime.UtcNow;

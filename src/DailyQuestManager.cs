@@ -74,6 +74,7 @@ public class DailyQuestManager : Singleton_Template< DailyQuestManager>
         // Progress keeps counting past the target. Only the notification is limited.
         if (currentCount >= questData.Target)
         {
+            GameplayView.instance.SetNotifyEnable(true);
             // Remembers only the last action notified, so two completed quests firing in turn can
             // notify again each time.
             if (action != prevNotifyAction)

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum RotateMode { Fast }
+    public enum RotateMode { Fast, FastBeyond360 }
 
     public static class ShortcutExtensions
     {
@@ -18,10 +18,12 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, float endValue, float duration) =>
             target.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
-        // Fast: each Euler angle turns the short way round to its end value.
+        // Fast: each Euler angle turns the short way round to its end value; FastBeyond360: the whole difference,
+        // so turns of more than 360 degrees are kept.
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
             Tweener.Create(target, () => target.eulerAngles, v => target.rotation = Quaternion.Euler(v),
-                (s, f) => s + new Vector3(DeltaAngle(s.x, endValue.x), DeltaAngle(s.y, endValue.y), DeltaAngle(s.z, endValue.z)) * f, duration);
+                (s, f) => s + (mode == RotateMode.FastBeyond360 ? endValue - s
+                    : new Vector3(DeltaAngle(s.x, endValue.x), DeltaAngle(s.y, endValue.y), DeltaAngle(s.z, endValue.z))) * f, duration);
 
         public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
             PathMode pathMode = PathMode.Full3D, int resolution = 10) => PathTween(target, false, path, duration, pathType, resolution);
