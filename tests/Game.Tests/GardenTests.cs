@@ -54,11 +54,11 @@ public class GardenTests : IDisposable
     static string Income => Scenes.Label(GameplayView.instance.transform, "profits/lblMoneyPerSecond");
     static ButtonBuyItems[] Pots => GameplayView.instance.GetComponentsInChildren<ButtonBuyItems>();
     static BoxControl[] Boxes => GameplayManager.Instance.GetComponentsInChildren<BoxControl>();
-    static PlantControl[] Plants => GameplayManager.Instance.GetComponentsInChildren<PlantControl>();
-    static Collider2D Slot(int id) => ShelftManager.instance.listLocation.First(l => l.id == id).GetComponent<Collider2D>();
+    internal static PlantControl[] Plants => GameplayManager.Instance.GetComponentsInChildren<PlantControl>();
+    internal static Collider2D Slot(int id) => ShelftManager.instance.listLocation.First(l => l.id == id).GetComponent<Collider2D>();
     static TreeData Saved(int id) => DataAPIManager.instance.GetTreeData().Find(t => t.id == id);
 
-    static void Plant(DataController save, int id, int level)
+    internal static void Plant(DataController save, int id, int level)
     {
         save.AddTreeSaveInfo(id, level, "0", true, null);
         save.SaveTreeOwn(save.GetTreeOwn() + 1);
@@ -72,7 +72,7 @@ public class GardenTests : IDisposable
     }
 
     // A touch on the plant held past the drag delay, the triggers it meets, then the release.
-    static void Drag(PlantControl plant, params Collider2D[] over)
+    internal static void Drag(PlantControl plant, params Collider2D[] over)
     {
         Input.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(plant.transform.position), phase = TouchPhase.Began });
         EngineHost.RunSeconds(0.2f);
