@@ -60,7 +60,7 @@ public static class Scenes
         Plain("DialogManager", dialogs, typeof(RectTransform), typeof(DialogManager));
         Plain("CheckRuleOffer", null, typeof(CheckRuleOffer));
         Plain("VipWatcherManager", null, typeof(VipWatcherManager));
-        Plain("ShopManager", null, typeof(SIS.ShopManager), typeof(SIS.IAPListener));
+        Spawn("Prefab/ShopManager", dialogs);
     }
 
     public static GameObject Plain(string name, Transform parent, params Type[] components)

@@ -44,6 +44,13 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     public void UpdateBonusValue()
     {
         bonus = DataAPIManager.instance.GetBonusProduct();
+        // A VIP earns the VIP earning percent on top.
+        if (LocalStatisticsTracker.Instance.Data.playerData.isVipUser)
+        {
+            foreach (VIP_CONFIGData data in ConfigManager.Instance.VipConfig.dataArray)
+                if (data.ITEM_ID == GameDefine.ITEM_ID.EARNING_SPEED)
+                    bonus += data.Total_amount;
+        }
     }
 
     /// <summary>
@@ -66,8 +73,24 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     {
     }
 
+    /// <summary>
+    /// A VIP product was bought: the VIP flags and purchase time (UTC, as VipWatcherManager reads
+    /// it), the VIP slots, the earning bonus, no banner, and the watcher with its daily reward.
+    /// </summary>
     public void HandleBuyVip(GameDefine.VIP_TYPE type)
     {
+        var data = LocalStatisticsTracker.Instance.Data;
+        data.playerData.isVipUser = true;
+        data.playerData.vipType = (int)type;
+        data.playerData.bougthVipTime = System.DateTime.UtcNow;
+        LocalStatisticsTracker.Instance.Save();
+        MapsManager.Instance.currentShelft.CheckLockLocation();
+        UpdateBonusValue();
+        GameplayView.instance.SetUpBannerAds(false);
+        VipWatcherManager.Instance.SetActive(true);
+        VipWatcherManager.Instance.CheckVipReward();
+        if (DialogManager.Instance.IsDialogVisible(DialogIndex.uiSpecials))
+            ((SpecialDialog)DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiSpecials)).UpdateVipButton();
     }
 
     public void BeginRandomBox()

@@ -242,6 +242,10 @@ public class GameplayView : BaseView
         }
 
         GameplayManager.Instance.InitGame();
+        // VIP is known from here on: watch its expiry and offer its daily reward.
+        VipWatcherManager.Instance.SetActive(true);
+        if (LocalStatisticsTracker.Instance.Data.playerData.isVipUser)
+            VipWatcherManager.Instance.CheckVipReward();
         // A BANNER_ADS property of 0 disables banners for everyone, the same as for VIP users.
         var checkReplayableFlagBannerAds = (ConfigManager.Instance.GameProperties.GetValueOfProperties(GameDefine.GameProperty.BANNER_ADS) == 0);
         if (LocalStatisticsTracker.Instance.Data.playerData.isVipUser || checkReplayableFlagBannerAds)

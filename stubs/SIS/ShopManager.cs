@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace SIS
 {
@@ -20,6 +21,9 @@ namespace SIS
         public static event Action<string> itemDeselectedEvent;
 
         public List<ShopContainer> containers = new List<ShopContainer>();
+        // The window that shows store messages (a failed purchase) and its text.
+        public GameObject errorWindow;
+        public Text errorText;
         readonly Dictionary<string, IAPItem> items = new Dictionary<string, IAPItem>();
 
         static ShopManager instance;
@@ -61,6 +65,9 @@ namespace SIS
         public static void ShowMessage(string text)
         {
             Debug.Log("ShopManager message: " + text);
+            if (instance == null || instance.errorWindow == null) return;
+            instance.errorText.text = text;
+            instance.errorWindow.SetActive(true);
         }
     }
 }
