@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using System.Linq;
+using SIS;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("EngineHost")]
+public class ShopVipTests
+{
+    // Boots to the garden on a temp save with the given place level and player level, runs the job, cleans up.
+    static void InGarden(int map, int level, Action job)
+    {
+        string previous = EngineHost.DataPath;
+        string folder = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            EngineHost.Reset(folder);
+            var save = new DataController();
+            save.InitData();
+            save.SaveMaxPlaceValue(map);
+            save.SaveLevel(level);
+            save.SaveLocalData();
+            EngineHost.Reset(folder);
+            Scenes.Install();
+            Scenes.BuildBoot();
+            Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
+                && TopBar.instance != null && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
+            job();
+        }
+        finally
+        {
+            IAPManager.SimulatePaid = false;
+            EngineHost.Reset(previous);
+            Directory.Delete(folder, true);
+        }
+    }
+
+    static T Visible<T>(DialogIndex index) where T : BaseDialog => (T)DialogManager.Instance.GetVisibleDialogById(index);
+    static void Click(Transform root, string path) => root.Find(path).GetComponent<Button>().onClick.Invoke();
+
+    [Fact]
+    public void ShovelShopExchangesSunForShovelsAndRefusesShortOfSun()
+    {
+        InGarden(1, 1, () =>
+        {
+            LocalStatisticsTracker.Instance.Data.playerData.hasDoneTutorial = true;
+            GameplayView.instance.UpdateMoney("3500");
+            TopBar.instance.barShovel.GetComponentInChildren<Button>().onClick.Invoke();
+            EngineHost.Run(30);
+            var shop = Visible<ShopShovelDialog>(DialogIndex.uiShop_Shovel);
+
+            // Held "+" keeps adding while it can pay (at 1000 a shovel: 3), "-" takes one back.
+            var add = shop.transform.Find("btn_add").GetComponent<EventTrigger>();
+            add.OnPointerDown(new PointerEventData(null));
+            EngineHost.RunSeconds(1);
+            add.OnPointerUp(new PointerEventData(null));
+            Assert.Equal("3", shop.numShovelText.text);
+            var minus = shop.transform.Find("btn_minus").GetComponent<EventTrigger>();
+            minus.OnPointerDown(new PointerEventData(null));
+            minus.OnPointerUp(new PointerEventData(null));
+            Assert.Equal("2", shop.numShovelText.text);
+            Click(shop.transform, "btn_max");
+            Assert.Equal("3", shop.numShovelText.text);
+            Click(shop.transform, "btn_exchange");
+            EngineHost.Run(60);
+            Assert.Equal("500", GameplayManager.Instance.allMoney);
+            Assert.Equal("3", DataAPIManager.instance.GetShovel());
+            Assert.Equal("3", TopBar.instance.numShovelText.text);
+            Assert.Equal("0", shop.numShovelText.text);
+
+            // 500 sun buys no shovel: min and max select none, the exchange takes nothing.
+            Click(shop.transform, "btn_min");
+            Click(shop.transform, "btn_max");
+            Click(shop.transform, "btn_exchange");
+            Assert.Equal("500", GameplayManager.Instance.allMoney);
+            Assert.Equal("3", DataAPIManager.instance.GetShovel());
+        });
+    }
+
+    [Fact]
+    public void VipBoughtUnlocksVipSlotsAddsBonusHidesBannerAndExpires()
+    {
+        InGarden(7, 4, () =>
+        {
+            var shelf = MapsManager.Instance.currentShelft;
+            bool vipSlotsLocked() => shelf.listLocation.Skip(16).All(l => l.isLock);
+            Assert.True(vipSlotsLocked());
+            Assert.Equal(16, shelf.maxLocation);
+            Assert.True(AdsManager.Instance.IsShowingBannerAds);
+
+            DialogManager.Instance.ShowDialog(DialogIndex.uiSpecials, new SpeicalDialogParam(3));
+            EngineHost.Run(30);
+            var vip = Visible<SpecialDialog>(DialogIndex.uiSpecials).transform.Find("panels/panel_vip/unlock");
+            Assert.Equal(3, vip.Find("panelBigProfit").childCount);
+            Assert.Equal(2, vip.Find("scvSmallProfit").childCount);
+
+            // Billing answers unpaid: no VIP, the failure shown.
+            Click(vip, "btn_weekly");
+            Assert.False(LocalStatisticsTracker.Instance.Data.playerData.isVipUser);
+            Assert.True(ShopManager.GetInstance().errorWindow.activeSelf);
+
+            IAPManager.SimulatePaid = true;
+            Click(vip, "btn_weekly");
+            IAPManager.SimulatePaid = false;
+            EngineHost.Run(5);
+            Assert.True(LocalStatisticsTracker.Instance.Data.playerData.isVipUser);
+            Assert.False(vipSlotsLocked());
+            Assert.Equal(18, shelf.maxLocation);
+            Assert.Equal(100, GameplayManager.Instance.bonus);
+            Assert.False(AdsManager.Instance.IsShowingBannerAds);
+            Assert.False(vip.Find("btn_weekly").GetComponent<Button>().interactable);
+
+            // The weekly product lasts one day from its purchase.
+            LocalStatisticsTracker.Instance.Data.playerData.bougthVipTime = DateTime.UtcNow.AddDays(-1);
+            EngineHost.Run(5);
+            Assert.False(LocalStatisticsTracker.Instance.Data.playerData.isVipUser);
+            Assert.True(vipSlotsLocked());
+            Assert.Equal(16, shelf.maxLocation);
+            Assert.Equal(0, GameplayManager.Instance.bonus);
+            Assert.True(vip.Find("btn_weekly").GetComponent<Button>().interactable);
+        });
+    }
+}
