@@ -3,6 +3,11 @@ using UnityEngine;
 public class PrivceGemLevelConfig : ScriptableObject
 {
     public PrivceGemLevelConfigData[] dataArray;
+
+    public long GetPriceByLevel(int level)
+    {
+        return System.Array.Find(dataArray, d => d.Level == level).Price;
+    }
 }
 
 /// <summary>
