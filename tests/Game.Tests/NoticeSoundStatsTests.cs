@@ -132,6 +132,7 @@ public class NoticeSoundStatsTests : IDisposable
         Assert.Equal("Anynomous" + id, DataAPIManager.instance.GetName());
         data.playerData.isVipUser = true;
         data.playerData.vipType = 2;
+        data.playerData.bougthVipTime = DateTime.UtcNow; // a VIP bought now, so the VIP watcher keeps it
         data.playerData.tutorialStep = 4;
         Leave();
 

@@ -112,6 +112,10 @@ public class ShopVipTests
             Assert.Equal(100, GameplayManager.Instance.bonus);
             Assert.False(AdsManager.Instance.IsShowingBannerAds);
             Assert.False(vip.Find("btn_weekly").GetComponent<Button>().interactable);
+            // The first daily VIP reward: 10 gems when its popup closes.
+            Click(Visible<ConfirmPopup>(DialogIndex.uiConfirm).transform, "confirm/btn_confirm");
+            EngineHost.Run(5);
+            Assert.Equal(10, DataAPIManager.instance.GetDiamon());
 
             // The weekly product lasts one day from its purchase.
             LocalStatisticsTracker.Instance.Data.playerData.bougthVipTime = DateTime.UtcNow.AddDays(-1);
@@ -121,6 +125,87 @@ public class ShopVipTests
             Assert.Equal(16, shelf.maxLocation);
             Assert.Equal(0, GameplayManager.Instance.bonus);
             Assert.True(vip.Find("btn_weekly").GetComponent<Button>().interactable);
+        });
+    }
+
+    [Fact]
+    public void GemPackGrantsNothingUnpaidAndItsGemsOncePaid()
+    {
+        InGarden(1, 1, () =>
+        {
+            TopBar.instance.barGem.GetComponentInChildren<Button>().onClick.Invoke();
+            EngineHost.Run(30);
+            var slots = Visible<ShopGemDialog>(DialogIndex.uiShop_Gem).GetComponentInChildren<IAPContainer>().transform;
+            Assert.Equal(9, slots.childCount);
+
+            Click(slots, "mergemoney.diamond_pack_2");
+            Assert.Equal(0, DataAPIManager.instance.GetDiamon());
+            var error = ShopManager.GetInstance().errorWindow;
+            Assert.True(error.activeSelf);
+            Assert.Equal(IAPManager.BillingUnavailableMessage, error.GetComponentInChildren<Text>().text);
+
+            IAPManager.SimulatePaid = true;
+            Click(slots, "mergemoney.diamond_pack_2");
+            IAPManager.SimulatePaid = false;
+            EngineHost.Run(5);
+            Assert.Equal(180, DataAPIManager.instance.GetDiamon());
+            Assert.Equal("180", TopBar.instance.numDiamonText.text);
+        });
+    }
+
+    [Fact]
+    public void RestoreRegrantsOnlyWhatWasBought()
+    {
+        InGarden(1, 1, () =>
+        {
+            TopBar.instance.GetComponentsInChildren<Button>().First(b => b.name == "imgStar").onClick.Invoke();
+            EngineHost.Run(30);
+            var restore = Visible<GardenProfileDialog>(DialogIndex.uiGarden_Profile).transform;
+
+            // Nothing bought: the confirmation only.
+            Click(restore, "btn_restore_purchase");
+            Assert.Equal("RESTORE PURCHASE", Visible<ConfirmPopup>(DialogIndex.uiConfirm).transform.Find("lblTitle").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.False(LocalStatisticsTracker.Instance.Data.playerData.isVipUser);
+            Assert.Equal(0, DataAPIManager.instance.GetDiamon());
+
+            IAPManager.SimulatePaid = true;
+            IAPManager.PurchaseProduct("mergemoney.diamond_pack_1");
+            IAPManager.PurchaseProduct("mergemoney.month_vip");
+            IAPManager.SimulatePaid = false;
+            Click(Visible<ConfirmPopup>(DialogIndex.uiConfirm).transform, "confirm/btn_confirm");
+            EngineHost.Run(30);
+            Assert.Equal(40, DataAPIManager.instance.GetDiamon());
+
+            // The VIP is lost from the save; restore brings it back, the used-up gem pack not.
+            LocalStatisticsTracker.Instance.Data.playerData.isVipUser = false;
+            LocalStatisticsTracker.Instance.Data.playerData.vipType = -1;
+            Click(restore, "btn_restore_purchase");
+            EngineHost.Run(5);
+            Assert.True(LocalStatisticsTracker.Instance.Data.playerData.isVipUser);
+            Assert.Equal((int)GameDefine.VIP_TYPE.OneMonth, LocalStatisticsTracker.Instance.Data.playerData.vipType);
+            Assert.Equal(40, DataAPIManager.instance.GetDiamon());
+        });
+    }
+
+    [Fact]
+    public void RatingOpensStorePageAndPays50Gems()
+    {
+        InGarden(1, 1, () =>
+        {
+            DialogManager.Instance.ShowDialog(DialogIndex.uiRating);
+            EngineHost.Run(30);
+            Click(Visible<RatingDialog>(DialogIndex.uiRating).transform, "btn_get");
+            EngineHost.Run(30);
+            Assert.StartsWith("market://details?id=", EngineHost.LastOpenedUrl);
+            Assert.Equal(50, DataAPIManager.instance.GetDiamon());
+            Assert.False(DialogManager.Instance.IsDialogVisible(DialogIndex.uiRating));
+
+            DialogManager.Instance.ShowDialog(DialogIndex.uiRating);
+            EngineHost.Run(30);
+            Click(Visible<RatingDialog>(DialogIndex.uiRating).transform, "btn_cancel");
+            EngineHost.Run(30);
+            Assert.False(DialogManager.Instance.IsDialogVisible(DialogIndex.uiRating));
+            Assert.Equal(50, DataAPIManager.instance.GetDiamon());
         });
     }
 }
