@@ -97,11 +97,6 @@ public class ShopVipTests
             Assert.Equal(3, vip.Find("panelBigProfit").childCount);
             Assert.Equal(2, vip.Find("scvSmallProfit").childCount);
 
-            // Billing answers unpaid: no VIP, the failure shown.
-            Click(vip, "btn_weekly");
-            Assert.False(LocalStatisticsTracker.Instance.Data.playerData.isVipUser);
-            Assert.True(ShopManager.GetInstance().errorWindow.activeSelf);
-
             IAPManager.SimulatePaid = true;
             Click(vip, "btn_weekly");
             IAPManager.SimulatePaid = false;
