@@ -58,11 +58,15 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     private void Awake()
     {
         BoxNormal.OnOpenBoxHandle += OnOpenBox;
+        BoostItems.OnBoostActiveHandle += OnBoostActive;
+        BoostItems.OnBoostUnactiveHandle += OnBoostUnactive;
     }
 
     private void OnDestroy()
     {
         BoxNormal.OnOpenBoxHandle -= OnOpenBox;
+        BoostItems.OnBoostActiveHandle -= OnBoostActive;
+        BoostItems.OnBoostUnactiveHandle -= OnBoostUnactive;
     }
 
     private void Update()
@@ -251,12 +255,31 @@ public class GameplayManager : Singleton_Template<GameplayManager>
         DataAPIManager.instance.ForceSave();
     }
 
+    /// <summary>
+    /// The golden box boost: numBox boxes of the dropped boxes' level range, while slots are free.
+    /// </summary>
     public void CreateBoostBox(int numBox)
     {
+        TreeLevelRandomData data = ConfigManager.Instance.TreeLevelRandomConfig.GetInfoByLevel(DataAPIManager.instance.GetMaxLevel());
+        for (int i = 0; i < numBox; i++)
+            CreateBox(UnityEngine.Random.Range(data.Minlevel, data.Maxlevel + 1), false, true);
+    }
+
+    private void OnBoostActive(GameDefine.BoostID id)
+    {
+        if (id == GameDefine.BoostID.SUPER_SPEED)
+            boost = true;
+    }
+
+    private void OnBoostUnactive(GameDefine.BoostID id)
+    {
+        if (id == GameDefine.BoostID.SUPER_SPEED)
+            boost = false;
     }
 
     public void ShowBoostCutScenen(GameDefine.BoostID id)
     {
+        BoostCutSceneManager.Instance.ShowCutScene(SimpleResourcesManager.Instance.GetSprite("effect_" + (int)id));
     }
 
     public void SetLockDragAllPlant(bool isLock)
