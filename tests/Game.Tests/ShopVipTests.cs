@@ -23,11 +23,7 @@ public class ShopVipTests
             save.SaveMaxPlaceValue(map);
             save.SaveLevel(level);
             save.SaveLocalData();
-            EngineHost.Reset(folder);
-            Scenes.Install();
-            Scenes.BuildBoot();
-            Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
-                && TopBar.instance != null && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
+            Boot(folder);
             job();
         }
         finally
@@ -36,6 +32,15 @@ public class ShopVipTests
             EngineHost.Reset(previous);
             Directory.Delete(folder, true);
         }
+    }
+
+    static void Boot(string folder)
+    {
+        EngineHost.Reset(folder);
+        Scenes.Install();
+        Scenes.BuildBoot();
+        Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
+            && TopBar.instance != null && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
     }
 
     static T Visible<T>(DialogIndex index) where T : BaseDialog => (T)DialogManager.Instance.GetVisibleDialogById(index);
@@ -120,6 +125,16 @@ public class ShopVipTests
             Assert.Equal(16, shelf.maxLocation);
             Assert.Equal(0, GameplayManager.Instance.bonus);
             Assert.True(vip.Find("btn_weekly").GetComponent<Button>().interactable);
+
+            // A VIP that lapsed while the game was closed is dropped at the next start.
+            IAPManager.SimulatePaid = true;
+            Click(vip, "btn_weekly");
+            LocalStatisticsTracker.Instance.Data.playerData.bougthVipTime = DateTime.UtcNow.AddDays(-2);
+            EngineHost.Quit();
+            Boot(EngineHost.DataPath);
+            EngineHost.Run(5);
+            Assert.False(LocalStatisticsTracker.Instance.Data.playerData.isVipUser);
+            Assert.True(MapsManager.Instance.currentShelft.listLocation.Skip(16).All(l => l.isLock));
         });
     }
 
