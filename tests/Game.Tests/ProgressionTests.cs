@@ -136,7 +136,7 @@ public class ProgressionTests : IDisposable
         Assert.Equal(("10", false), (DataAPIManager.instance.GetShovel(), DataAPIManager.instance.GetBonusData(0, 2).isBought));
         Assert.Equal("Buy level 1 first", Scenes.Label(Row(2).transform, "Lock/lblLock"));
         Buy(1);
-        Assert.Equal(("8", "8"), (DataAPIManager.instance.GetShovel(), TopBarLabel("barShovel/lblNum")));
+        Assert.Equal(("9", "9"), (DataAPIManager.instance.GetShovel(), TopBarLabel("barShovel/lblNum")));
         Assert.Equal("PRODUCT - LV.1", Scenes.Label(Dialog(DialogIndex.uiUpgrade), "lblUpgrade"));
         Assert.False(Row(2).transform.Find("Lock").gameObject.activeSelf);
         GameplayView.instance.UpdateMoney("0");

@@ -52,12 +52,12 @@ public class ShopVipTests
         InGarden(1, 1, () =>
         {
             LocalStatisticsTracker.Instance.Data.playerData.hasDoneTutorial = true;
-            GameplayView.instance.UpdateMoney("3500");
+            GameplayView.instance.UpdateMoney("70");
             TopBar.instance.barShovel.GetComponentInChildren<Button>().onClick.Invoke();
             EngineHost.Run(30);
             var shop = Visible<ShopShovelDialog>(DialogIndex.uiShop_Shovel);
 
-            // Held "+" keeps adding while it can pay (at 1000 a shovel: 3), "-" takes one back.
+            // Held "+" keeps adding while it can pay (at 20 a shovel: 3), "-" takes one back.
             var add = shop.transform.Find("btn_add").GetComponent<EventTrigger>();
             add.OnPointerDown(new PointerEventData(null));
             EngineHost.RunSeconds(1);
@@ -71,16 +71,16 @@ public class ShopVipTests
             Assert.Equal("3", shop.numShovelText.text);
             Click(shop.transform, "btn_exchange");
             EngineHost.Run(60);
-            Assert.Equal("500", GameplayManager.Instance.allMoney);
+            Assert.Equal("10", GameplayManager.Instance.allMoney);
             Assert.Equal("3", DataAPIManager.instance.GetShovel());
             Assert.Equal("3", TopBar.instance.numShovelText.text);
             Assert.Equal("0", shop.numShovelText.text);
 
-            // 500 sun buys no shovel: min and max select none, the exchange takes nothing.
+            // 10 sun buys no shovel: min and max select none, the exchange takes nothing.
             Click(shop.transform, "btn_min");
             Click(shop.transform, "btn_max");
             Click(shop.transform, "btn_exchange");
-            Assert.Equal("500", GameplayManager.Instance.allMoney);
+            Assert.Equal("10", GameplayManager.Instance.allMoney);
             Assert.Equal("3", DataAPIManager.instance.GetShovel());
         });
     }
