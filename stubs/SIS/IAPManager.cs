@@ -59,7 +59,8 @@ namespace SIS
                 purchaseFailedEvent?.Invoke("Product not found: " + productId);
                 return;
             }
-            if (product.type != IAPType.consumable) DBManager.SetPurchase(productId);
+            if (product.type != IAPType.consumable)
+                DBManager.SetPurchase(productId, product.type == IAPType.subscription ? DateTime.UtcNow.AddDays(product.days) : DateTime.MaxValue);
             purchaseSucceededEvent?.Invoke(productId);
         }
 

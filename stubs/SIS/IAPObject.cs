@@ -22,5 +22,7 @@ namespace SIS
         public string title;
         public string description;
         public string realPrice;
+        // A subscription's period: the store stops holding it as bought once it has passed.
+        public int days;
     }
 }
