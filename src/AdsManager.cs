@@ -170,7 +170,7 @@ public class AdsManager : Singleton_Template<AdsManager>
         AD_INTERSTITIAL_INTERVAL = int.Parse((string) Singleton_Template<RemoteConfigManager>.Instance.GetDataByKey("ads_inter_interval", "string"));
         AD_INTERSTITIAL_FREE = int.Parse((string)Singleton_Template<RemoteConfigManager>.Instance.GetDataByKey("ads_inter_free", "string"));
         AD_SHOW_BANNER = bool.Parse((string)Singleton_Template<RemoteConfigManager>.Instance.GetDataByKey("ads_show_banner", "string"));
-        m_iAdsType = (AdsDisplayType)(int)Singleton_Template<RemoteConfigManager>.Instance.GetDataByKey("ads_priority", "string");
+        m_iAdsType = (AdsDisplayType)int.Parse((string)Singleton_Template<RemoteConfigManager>.Instance.GetDataByKey("ads_priority", "string"));
     }
 
     public void ShowBanner()
@@ -220,6 +220,7 @@ public class AdsManager : Singleton_Template<AdsManager>
         // The callback is stored before the network is chosen because each network's completion
         // handler reads it later.
         rewardAdsCallback = cb;
+        skipRewardAdCallback = () => cb(false);
         
         // Tries Unity first, then ironSource, then AppLovin.
         if (Advertisement.IsReady("rewardedVideo"))
@@ -531,6 +532,7 @@ public class AdsManager : Singleton_Template<AdsManager>
 
             Debug.Log("LEO - SHOW Intersial AD CLOSED IRONSRC");
             Singleton_Template<TrackingManager>.Instance.sendTracking("Complete ADS Ironsrc Closed");
+            m_bIsShowingAds = false;
             if (isDisplayRewardIntersial == true)
             {
                 if (rewardAdsCallback != null)

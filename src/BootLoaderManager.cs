@@ -74,7 +74,10 @@ public class BootLoaderManager : MonoBehaviour
                 }));
                 StartCoroutine(UtilityHandler.WaitForFrames(100, () =>
                 {
+                    RemoteConfigManager.Instance.InitializeFirebase();
+                    RemoteConfigManager.Instance.FetchDataAsync();
                     AdsManager.Instance.InitAds();
+                    AdsManager.Instance.LoadConfigFromFirebase();
                     loadingView.Settingprogess(0.9f);
                 }));
                 // The last step must come after the ads step at 100 frames, or the scene may load
