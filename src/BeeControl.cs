@@ -83,7 +83,8 @@ public class BeeControl : MonoBehaviour
         // callback reports each waypoint index as it is passed.
         beeMove = transform.DOPath(pathPoint, 20, PathType.CatmullRom, PathMode.TopDown2D, 10).OnWaypointChange((x) =>
         {
-            indexWaypoint = x;
+            // DOTween counts the start position as waypoint 0, so pathPoint[i] is waypoint i + 1.
+            indexWaypoint = x - 1;
         })
         .SetEase(Ease.Linear).SetDelay(0.5f);
     }

@@ -109,4 +109,24 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     public void DoDoneTutorial()
     {
     }
+
+    private void Start()
+    {
+        BeeManager.Instance.OnEndPathHandle += BeginBee;
+        BeginBee();
+    }
+
+    // A bee comes BeeAppearFrequency seconds after the last one left, once the random boost is unlocked.
+    private void BeginBee()
+    {
+        Invoke(nameof(ShowBee), ConfigManager.Instance.GameProperties.GetValueOfProperties(GameDefine.GameProperty.BeeAppearFrequency));
+    }
+
+    private void ShowBee()
+    {
+        if (FeatureUnlockManager.Instance.IsFeatureAvailable(GameDefine.FEATURE_ID.RANDOM_BOOST) && !BeeManager.Instance.haveBee)
+            BeeManager.Instance.SetPath(UnityEngine.Random.Range(0, BeeManager.Instance.beePath.lsPath.Count));
+        else
+            BeginBee();
+    }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using GameAnalyticsSDK;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -32,6 +33,10 @@ public class OffersAdsTests : IDisposable
 
     void Boot()
     {
+        // Static events outlive EngineHost.Reset; a device starts each run in a fresh process.
+        foreach (var type in new[] { typeof(PromotionDialog), typeof(OfferDialog) })
+            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
         EngineHost.Reset(folder);
         Scenes.Install();
         Scenes.BuildBoot();
@@ -52,6 +57,38 @@ public class OffersAdsTests : IDisposable
         AdsManager.Instance.ShowRewardedAds(r => result = r);
         EngineHost.Run(3);
         return result;
+    }
+
+    [Fact]
+    public void BeeFromTheTimerTappedOpensPromotionWhoseAdGrantsTheBoost()
+    {
+        Boot();
+        DataAPIManager.instance.SaveLevel(7);
+        EngineHost.RunSeconds(50f);
+        Assert.False(BeeManager.Instance.haveBee);
+        Assert.True(EngineHost.RunUntil(() => BeeManager.Instance.haveBee, 900));
+        var bee = UnityEngine.Object.FindObjectOfType<BeeControl>().transform;
+        Vector3 start = bee.position;
+        EngineHost.RunSeconds(2f);
+        Assert.NotEqual(start, bee.position);
+
+        UnityEngine.Random.InitState(3);
+        Input.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(bee.position), phase = TouchPhase.Began });
+        EngineHost.Run(1);
+        Input.SetTouches();
+        Assert.False(bee.gameObject.activeSelf || BeeManager.Instance.haveBee);
+        var promotion = DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiPromotion).transform;
+        Assert.True(promotion.Find("boosts/boost_1").gameObject.activeSelf);
+        promotion.Find("btn_free").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        EngineHost.Run(3);
+        Assert.False(DialogManager.Instance.IsDialogVisible(DialogIndex.uiPromotion));
+        Assert.True(DataAPIManager.instance.GetBoostData(1).bought);
+
+        // The next bee comes a frequency later, flies its whole path and leaves at its end.
+        Assert.True(EngineHost.RunUntil(() => BeeManager.Instance.haveBee, 61 * 60));
+        var path = BeeManager.Instance.currentPath.lsPoint;
+        Assert.True(EngineHost.RunUntil(() => !BeeManager.Instance.haveBee, 21 * 60));
+        Assert.Equal((path[path.Count - 1], false), (bee.position, bee.gameObject.activeSelf));
     }
 
     [Fact]
