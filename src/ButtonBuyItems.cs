@@ -175,6 +175,7 @@ public class ButtonBuyItems : MonoBehaviour
         price = MathScript.instance.Sum(price, DataAPIManager.instance.GetPriceData(level).basePrice);
         DataAPIManager.instance.SavePriceData(level, price);
         GameplayManager.Instance.CreateBox(level, false, false);
+        CheckRuleOffer.Instance.CheckShowMoneySpeedOffer();
         DataAPIManager.instance.ForceSave();
     }
 

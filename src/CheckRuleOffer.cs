@@ -210,6 +210,12 @@ public class CheckRuleOffer : Singleton_Template<CheckRuleOffer>
             // sessions.
             seconds = onlineTime / 1000.0f;
 
+            CheckOrderDialogActive();
+            CheckShowOfferBox();
+            ActiveMoneyOffer();
+            CheckSuperMergeOffer();
+            CheckTapOffer();
+
             // Ad button timers only advance once the tutorial is done, because seconds is only
             // refreshed here.
             CheckAdsForBoxBoost();

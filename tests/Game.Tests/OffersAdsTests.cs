@@ -91,6 +91,57 @@ public class OffersAdsTests : IDisposable
         Assert.Equal((path[path.Count - 1], false), (bee.position, bee.gameObject.activeSelf));
     }
 
+    // A tap on the plant: touched, then released.
+    static void Tap(PlantControl plant, int times)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            Input.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(plant.transform.position), phase = TouchPhase.Began });
+            EngineHost.Run(1);
+            plant.SendMessage("OnMouseUp");
+            Input.SetTouches();
+        }
+        EngineHost.Run(1);
+    }
+
+    [Fact]
+    public void TapOfferOpensAfterEnoughTapsInItsWindowAndNotUnderABlockingDialog()
+    {
+        Boot();
+        LocalStatisticsTracker.Instance.Data.playerData.hasDoneTutorial = true;
+        Leave();
+        var save = new DataController();
+        save.InitData();
+        save.AddTreeSaveInfo(1, 1, "0", true, null);
+        save.SaveTreeOwn(1);
+        save.SaveDiamon(25);
+        save.SaveMoney("0");
+        save.SaveTimeOff(0);
+        save.SaveLocalData();
+        Boot();
+        var plant = GameplayManager.Instance.GetComponentInChildren<PlantControl>();
+        bool Offer() => DialogManager.Instance.IsDialogVisible(DialogIndex.uiOffer);
+
+        // Thirty taps within twenty seconds, but the profile covers the garden.
+        TopBar.instance.starImg.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Tap(plant, 30);
+        Assert.Equal((false, true), (Offer(), DialogManager.Instance.IsDialogVisible(DialogIndex.uiGarden_Profile)));
+        DialogManager.Instance.HideDialog(DialogIndex.uiGarden_Profile);
+        // The window closes 20 s (of play time) after the first tap and the count starts again.
+        Tap(plant, 29);
+        CheckRuleOffer.Instance.offerTapTimeSave -= 20;
+        Tap(plant, 29);
+        Assert.False(Offer());
+        Tap(plant, 1);
+        var offer = DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiOffer).transform;
+        Assert.Equal("Double tap power for 5 minutes", Scenes.Label(offer, "lblDescription"));
+
+        offer.Find("btn_gem").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        EngineHost.Run(1);
+        Assert.False(Offer());
+        Assert.Equal((15L, true), (DataAPIManager.instance.GetDiamon(), DataAPIManager.instance.GetBoostData(3).bought));
+    }
+
     [Fact]
     public void RewardedAdReachesCallerAndVipPlayerHasNoBanner()
     {
