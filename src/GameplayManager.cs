@@ -58,11 +58,15 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     private void Awake()
     {
         BoxNormal.OnOpenBoxHandle += OnOpenBox;
+        BoostItems.OnBoostActiveHandle += OnBoostActive;
+        BoostItems.OnBoostUnactiveHandle += OnBoostUnactive;
     }
 
     private void OnDestroy()
     {
         BoxNormal.OnOpenBoxHandle -= OnOpenBox;
+        BoostItems.OnBoostActiveHandle -= OnBoostActive;
+        BoostItems.OnBoostUnactiveHandle -= OnBoostUnactive;
     }
 
     private void Update()
@@ -118,6 +122,13 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     public void UpdateBonusValue()
     {
         bonus = DataAPIManager.instance.GetBonusProduct();
+        // A VIP earns the VIP earning percent on top.
+        if (LocalStatisticsTracker.Instance.Data.playerData.isVipUser)
+        {
+            foreach (VIP_CONFIGData data in ConfigManager.Instance.VipConfig.dataArray)
+                if (data.ITEM_ID == GameDefine.ITEM_ID.EARNING_SPEED)
+                    bonus += data.Total_amount;
+        }
     }
 
     /// <summary>
@@ -166,8 +177,24 @@ public class GameplayManager : Singleton_Template<GameplayManager>
         DataAPIManager.instance.ForceSave();
     }
 
+    /// <summary>
+    /// A VIP product was bought: the VIP flags and purchase time (UTC, as VipWatcherManager reads
+    /// it), the VIP slots, the earning bonus, no banner, and the watcher with its daily reward.
+    /// </summary>
     public void HandleBuyVip(GameDefine.VIP_TYPE type)
     {
+        var data = LocalStatisticsTracker.Instance.Data;
+        data.playerData.isVipUser = true;
+        data.playerData.vipType = (int)type;
+        data.playerData.bougthVipTime = System.DateTime.UtcNow;
+        LocalStatisticsTracker.Instance.Save();
+        MapsManager.Instance.currentShelft.CheckLockLocation();
+        UpdateBonusValue();
+        GameplayView.instance.SetUpBannerAds(false);
+        VipWatcherManager.Instance.SetActive(true);
+        VipWatcherManager.Instance.CheckVipReward();
+        if (DialogManager.Instance.IsDialogVisible(DialogIndex.uiSpecials))
+            ((SpecialDialog)DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiSpecials)).UpdateVipButton();
     }
 
     /// <summary>
@@ -228,12 +255,31 @@ public class GameplayManager : Singleton_Template<GameplayManager>
         DataAPIManager.instance.ForceSave();
     }
 
+    /// <summary>
+    /// The golden box boost: numBox boxes of the dropped boxes' level range, while slots are free.
+    /// </summary>
     public void CreateBoostBox(int numBox)
     {
+        TreeLevelRandomData data = ConfigManager.Instance.TreeLevelRandomConfig.GetInfoByLevel(DataAPIManager.instance.GetMaxLevel());
+        for (int i = 0; i < numBox; i++)
+            CreateBox(UnityEngine.Random.Range(data.Minlevel, data.Maxlevel + 1), false, true);
+    }
+
+    private void OnBoostActive(GameDefine.BoostID id)
+    {
+        if (id == GameDefine.BoostID.SUPER_SPEED)
+            boost = true;
+    }
+
+    private void OnBoostUnactive(GameDefine.BoostID id)
+    {
+        if (id == GameDefine.BoostID.SUPER_SPEED)
+            boost = false;
     }
 
     public void ShowBoostCutScenen(GameDefine.BoostID id)
     {
+        BoostCutSceneManager.Instance.ShowCutScene(SimpleResourcesManager.Instance.GetSprite("effect_" + (int)id));
     }
 
     public void SetLockDragAllPlant(bool isLock)
