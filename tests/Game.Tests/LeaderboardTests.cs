@@ -40,8 +40,8 @@ public class LeaderboardTests
         Directory.Delete(folder, true);
     }
 
-    // Frames paced a little, so the server's replies arrive within the game's timeouts.
-    static bool Wait(Func<bool> condition) => EngineHost.RunUntil(() => { Thread.Sleep(1); return condition(); }, 1000);
+    // Frames paced to at least 5 ms, so the server has 5 s of real time within 17 s of game time.
+    static bool Wait(Func<bool> condition) => EngineHost.RunUntil(() => { Thread.Sleep(5); return condition(); }, 1000);
 
     static string Text(Transform root, string path) => root.Find(path).GetComponentInChildren<TextMeshProUGUI>(true).text;
 
