@@ -23,7 +23,7 @@ public class GardenTests : IDisposable
     {
         EngineHost.Reset(folder);
         Scenes.Install();
-        Boot();
+        TestBoot.ToGarden();
         if (!tutorialDone && edit == null) return;
         LocalStatisticsTracker.Instance.Data.playerData.hasDoneTutorial = tutorialDone;
         Restart(edit);
@@ -40,14 +40,7 @@ public class GardenTests : IDisposable
         edit?.Invoke(save);
         save.SaveLocalData();
         EngineHost.Reset(folder);
-        Boot();
-    }
-
-    static void Boot()
-    {
-        Scenes.BuildBoot();
-        Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
-            && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
+        TestBoot.ToGarden();
     }
 
     static string Money => Scenes.Label(GameplayView.instance.transform, "profits/lblMoney");

@@ -29,8 +29,7 @@ public class LeaderboardTests
         save.SaveLocalData();
         if (server != null) PlayerPrefs.SetString("LEADERBOARD_URL", "http://127.0.0.1:" + server.Port + "/leaderboard?");
         Scenes.Install();
-        Scenes.BuildBoot();
-        Assert.True(EngineHost.RunUntil(() => TopBar.instance != null && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600));
+        TestBoot.ToGarden();
     }
 
     static void Clean()

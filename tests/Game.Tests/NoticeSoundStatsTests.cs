@@ -25,9 +25,7 @@ public class NoticeSoundStatsTests : IDisposable
     {
         EngineHost.Reset(folder);
         Scenes.Install();
-        Scenes.BuildBoot();
-        Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
-            && TopBar.instance != null && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
+        TestBoot.ToGarden();
     }
 
     static void Leave()

@@ -39,9 +39,7 @@ public class OffersAdsTests : IDisposable
                 if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
         EngineHost.Reset(folder);
         Scenes.Install();
-        Scenes.BuildBoot();
-        Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
-            && TopBar.instance != null && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
+        TestBoot.ToGarden();
     }
 
     static void Leave()

@@ -38,9 +38,7 @@ public class ProgressionTests : IDisposable
     void Boot()
     {
         EngineHost.Reset(folder);
-        Scenes.BuildBoot();
-        Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
-            && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
+        TestBoot.ToGarden();
     }
 
     // One grade 1 plant on slot 1 and no money.

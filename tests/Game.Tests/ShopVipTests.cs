@@ -38,9 +38,7 @@ public class ShopVipTests
     {
         EngineHost.Reset(folder);
         Scenes.Install();
-        Scenes.BuildBoot();
-        Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
-            && TopBar.instance != null && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
+        TestBoot.ToGarden();
     }
 
     static T Visible<T>(DialogIndex index) where T : BaseDialog => (T)DialogManager.Instance.GetVisibleDialogById(index);

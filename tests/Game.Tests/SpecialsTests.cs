@@ -29,9 +29,7 @@ public class SpecialsTests : IDisposable
         save.SaveDiamon(gems);
         edit?.Invoke(save);
         save.SaveLocalData();
-        Scenes.BuildBoot();
-        Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
-            && TopBar.instance != null && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
+        TestBoot.ToGarden();
     }
 
     static SpecialDialog Specials => (SpecialDialog)DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiSpecials);

@@ -19,13 +19,6 @@ public class TutorialTests : IDisposable
         Directory.Delete(folder, true);
     }
 
-    static void Boot()
-    {
-        Scenes.BuildBoot();
-        Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
-            && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
-    }
-
     static int Step => TutorialManager.Instance.GetCurrentStep();
     static Transform Hand => TutorialManager.Instance.transform.Find("Hand_Touch");
     static Button Pot => GameplayView.instance.GetComponentsInChildren<ButtonBuyItems>()[0].GetComponent<Button>();
@@ -78,7 +71,7 @@ public class TutorialTests : IDisposable
     {
         EngineHost.Reset(folder);
         Scenes.Install();
-        Boot();
+        TestBoot.ToGarden();
         Assert.Equal(0, Step);
         Assert.True(EngineHost.RunUntil(() => Step == 1, 600));
 
@@ -105,7 +98,7 @@ public class TutorialTests : IDisposable
         EngineHost.Pause(true);
         EngineHost.Quit();
         EngineHost.Reset(folder);
-        Boot();
+        TestBoot.ToGarden();
         Assert.Equal(10, Step);
         EngineHost.RunSeconds(0.5f);
         OpenBox(false);
