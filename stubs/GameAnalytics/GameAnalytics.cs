@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAProgressionStatus { Undefined = 0, Start = 1, Complete = 2, Fail = 3 }
+    public enum GAProgressionStatus { Undefined = 0, Start = 1, Complete = 2 }
 
     public class GameAnalytics : MonoBehaviour
     {
