@@ -18,8 +18,5 @@ namespace frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter
         }
 
         public virtual void CollectViews() { }
-
-        // No layout system runs here, so there is nothing to rebuild.
-        public virtual void MarkForRebuild() { }
     }
 }

@@ -12,9 +12,7 @@ namespace frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter
     {
         [SerializeField] protected TParams _Params;
         readonly List<TItemViewsHolder> viewsHolders = new List<TItemViewsHolder>();
-        [NonSerialized] int itemsCount;
 
-        public TParams Parameters => _Params;
         public bool IsInitialized { get; private set; }
 
         protected virtual void Start()
@@ -39,7 +37,6 @@ namespace frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter
             foreach (TItemViewsHolder old in viewsHolders)
                 if (old.root != null) Destroy(old.root.gameObject);
             viewsHolders.Clear();
-            this.itemsCount = itemsCount;
             for (int i = 0; i < itemsCount; i++)
             {
                 TItemViewsHolder vh = CreateViewsHolder(i);
@@ -48,13 +45,6 @@ namespace frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter
                 UpdateViewsHolder(vh);
             }
         }
-
-        public virtual void Refresh()
-        {
-            ResetItems(itemsCount);
-        }
-
-        public int GetItemsCount() => itemsCount;
 
         protected abstract TItemViewsHolder CreateViewsHolder(int itemIndex);
         protected abstract void UpdateViewsHolder(TItemViewsHolder newOrRecycled);
