@@ -1,8 +1,7 @@
 // Stand-in for Unity's Animator and RuntimeAnimatorController: parameters are kept, nothing plays.
 //
-// Bool, float and trigger parameters are stored by their hash (StringToHash); GetBool also reads a trigger, which
-// stays set until ResetTrigger since no state machine consumes it. Play does nothing. Animation events are not
-// fired: a test delivers one with SendMessage.
+// Bool, float and trigger parameters are stored by their hash (StringToHash). Play does nothing. Animation events
+// are not fired: a test delivers one with SendMessage.
 using System.Collections.Generic;
 using System.Text;
 
@@ -28,15 +27,10 @@ namespace UnityEngine
         }
 
         public void SetBool(int id, bool value) => m_Bools[id] = value;
-        public bool GetBool(int id) => m_Bools.TryGetValue(id, out var v) && v;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
 
         public void SetFloat(int id, float value) => m_Floats[id] = value;
-        public float GetFloat(int id) => m_Floats.TryGetValue(id, out var v) ? v : 0f;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
 
         public void SetTrigger(string name) => m_Bools[StringToHash(name)] = true;
-        public void ResetTrigger(string name) => m_Bools[StringToHash(name)] = false;
 
         public void Play(string stateName) { }
         public void Play(int stateNameHash) { }

@@ -15,9 +15,6 @@ namespace UnityEngine
             }
             return (ScriptableObject)Serializer.New(type);
         }
-
-        public static ScriptableObject CreateInstance(string className) => CreateInstance(EngineHost.FindType(className));
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
     }
 
     public class TextAsset : Object
@@ -28,7 +25,6 @@ namespace UnityEngine
         public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
-        public byte[] bytes => m_Bytes;
         public string text
         {
             get
@@ -55,18 +51,16 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        Texture2D m_Texture;
         Rect m_Rect;
         Vector2 m_Pivot;
         float m_PixelsPerUnit = 100f;
 
-        public Texture2D texture => m_Texture;
         public Rect rect => m_Rect;
         public Vector2 pivot => m_Pivot;
         public float pixelsPerUnit => m_PixelsPerUnit;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = Vector2.Scale(rect.size, pivot), m_PixelsPerUnit = pixelsPerUnit };
+            new Sprite { m_Rect = rect, m_Pivot = Vector2.Scale(rect.size, pivot), m_PixelsPerUnit = pixelsPerUnit };
     }
 }

@@ -2,27 +2,18 @@
 //
 // Camera.main is the first enabled Camera on an active object tagged "MainCamera". A camera starts as a 2D
 // project's does (orthographic, size 5); the view is always computed orthographically from the transform's
-// position and rotation, over the full screen (Screen.width x Screen.height, 1080x1920 until SetResolution).
+// position and rotation, over the full screen (Screen.width x Screen.height, 1080x1920).
 namespace UnityEngine
 {
     public static class Screen
     {
         public static int width { get; private set; } = 1080;
         public static int height { get; private set; } = 1920;
-        public static float dpi => 440f;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
     }
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;

@@ -40,30 +40,12 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double m_Until = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_Until < 0) m_Until = Time.s_Unscaled + waitTime;
-                if (Time.s_Unscaled + 1e-6 < m_Until) return true;
-                m_Until = -1;
-                return false;
-            }
-        }
-    }
-
     // Base for operations others drive (scene loads, web requests): a coroutine waits until isDone.
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; protected set; }
         public virtual float progress { get; protected set; }
         public virtual bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     internal static class Scheduler
@@ -230,13 +212,6 @@ namespace UnityEngine
         {
             foreach (var inv in s_Invokes)
                 if (ReferenceEquals(inv.Target, target) && (name == null || inv.Name == name)) inv.Cancelled = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string name)
-        {
-            foreach (var inv in s_Invokes)
-                if (!inv.Cancelled && ReferenceEquals(inv.Target, target) && (name == null || inv.Name == name)) return true;
-            return false;
         }
 
         // Due invokes in time order; they fire unless their behaviour is destroyed.

@@ -109,8 +109,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool IsPersistent(GameObject root) => (object)root != null && root.m_Persistent;
-
         public static void DestroyNonPersistentRoots()
         {
             foreach (var go in Roots) if (!go.m_Persistent) DestroyNow(go);

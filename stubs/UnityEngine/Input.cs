@@ -1,12 +1,11 @@
 // Stand-in for Unity's Input, Touch, TouchPhase and KeyCode.
 //
 // There is no input unless a test sets it, between frames, with the setters below:
-// - SetMouseButton(button, down, position): moves the pointer and presses or releases a button; GetMouseButtonDown/
-//   GetMouseButtonUp answer true until the end of the next frame, GetMouseButton while the button is held.
+// - SetMouseButton(button, down, position): moves the pointer and presses or releases a button.
 // - SetTouches(touches): the touches of the next frame. At each frame's end, as on a device, Began and Moved
 //   touches become Stationary and Ended or Canceled ones are gone. As with Unity's default mouse simulation, the
 //   first touch also moves the pointer and drives mouse button 0 (no touches: released).
-// - PressKey(key): GetKeyDown and GetKey answer true until the end of the next frame.
+// - PressKey(key): GetKeyDown answers true until the end of the next frame.
 // The one-frame states end in ModuleRunner's end-of-frame step; EngineHost.Reset clears everything.
 using System.Collections.Generic;
 
@@ -31,16 +30,11 @@ namespace UnityEngine
         static Vector3 s_MousePosition;
 
         public static Vector3 mousePosition => s_MousePosition;
-        public static bool GetMouseButton(int button) => Valid(button) && s_Held[button];
-        public static bool GetMouseButtonDown(int button) => Valid(button) && s_Down[button];
-        public static bool GetMouseButtonUp(int button) => Valid(button) && s_Up[button];
 
         public static int touchCount => s_Touches.Length;
         public static Touch GetTouch(int index) => s_Touches[index];
-        public static Touch[] touches => (Touch[])s_Touches.Clone();
 
         public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key);
-        public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
 
         static bool Valid(int button) => button >= 0 && button < Buttons;
 

@@ -34,23 +34,17 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, false, default, default);
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) =>
             Clone(original, parent, instantiateInWorldSpace, false, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Clone(original, null, true, true, position, rotation);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
             Clone(original, parent, true, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
             (T)Instantiate((Object)original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Instantiate((Object)original, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Instantiate((Object)original, position, rotation, parent);
 
         public static void Destroy(Object obj) => EngineHost.QueueDestroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => EngineHost.QueueDestroy(obj, t);
         public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => EngineHost.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -61,7 +55,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
         public static Object FindObjectOfType(Type type, bool includeInactive)
         {
             var found = EngineHost.FindObjects(type, includeInactive, true);
@@ -75,8 +68,6 @@ namespace UnityEngine
             for (int i = 0; i < result.Length; i++) result[i] = (T)found[i];
             return result;
         }
-        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => EngineHost.FindObjects(type, includeInactive, false).ToArray();
 
         // Builds the whole copy (scene objects, no messages), copies serialized fields with references
         // into the original remapped to the copy, places it, then runs Awake/OnEnable.

@@ -1,8 +1,8 @@
-// Stand-in for Unity's 2D physics queries and bodies (Physics2D, Collider2D, Box/CircleCollider2D, Rigidbody2D, Collision2D) and the Rigidbody type.
+// Stand-in for Unity's 2D physics queries and bodies (Physics2D, Collider2D, BoxCollider2D, Rigidbody2D, Collision2D) and the Rigidbody type.
 //
 // Nothing is simulated: bodies do not move by themselves (MovePosition places the transform at once, AddForce and
 // AddTorque do nothing), and trigger/collision messages are delivered by a test with SendMessage.
-// Collider bounds come from the transform (position, rotation, scale) and the collider's offset and size/radius.
+// Collider bounds come from the transform (position, rotation, scale) and the collider's offset and size.
 // Physics2D.OverlapPoint returns, of the enabled colliders on active objects whose bounds hold the point (x, y)
 // and whose layer is in the mask, the one with the lowest Z, as Unity does; among equal Z, the one whose bounds
 // centre is nearest the point (ties: the earlier created; the default mask skips layer 2, Ignore Raycast).
@@ -38,12 +38,6 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = Vector2.one;
         internal override Rect LocalRect => new Rect(offset - size * 0.5f, size);
-    }
-
-    public sealed class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override Rect LocalRect => new Rect(offset - Vector2.one * radius, Vector2.one * (2f * radius));
     }
 
     public sealed class Rigidbody2D : Component

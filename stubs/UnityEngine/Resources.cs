@@ -9,7 +9,7 @@
 //     "children": [ ...objects of the same form... ]}
 //   "type" is a simple or full class name; every other key sets the serialized field of that name, else a
 //   public writable property (Transform.localPosition/localScale/localEulerAngles, RectTransform.sizeDelta/
-//   anchoredPosition/anchorMin/anchorMax/pivot, ...). An object without a Transform entry gets a plain
+//   anchoredPosition/pivot, ...). An object without a Transform entry gets a plain
 //   Transform. The root's name defaults to the file name.
 // - Values: numbers, strings, bools; enums by name or number; arrays (for arrays and List<T>); objects for
 //   [Serializable] classes/structs and Vector2/3, Quaternion, Color ({"x":..}, {"r":..}); Rect and Bounds by
@@ -65,7 +65,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static T[] LoadAll<T>(string path) where T : Object
         {
             var all = LoadAll(path, typeof(T));

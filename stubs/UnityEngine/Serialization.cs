@@ -256,7 +256,6 @@ namespace UnityEngine
     public static class JsonUtility
     {
         public static string ToJson(object obj) => Serializer.ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) => Serializer.ToJson(obj, prettyPrint);
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 

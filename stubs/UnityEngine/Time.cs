@@ -12,8 +12,6 @@ namespace UnityEngine
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_Delta;
         public static float unscaledTime => (float)s_Unscaled;
         public static float unscaledDeltaTime => s_UnscaledDelta;
-        public static float realtimeSinceStartup => (float)s_Unscaled;
-        public static float fixedTime => (float)s_FixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
         public static float timeScale { get => s_Scale; set => s_Scale = value < 0f ? 0f : value; }

@@ -126,7 +126,6 @@ namespace UnityEngine
             return cur;
         }
 
-        public int GetSiblingIndex() => (object)m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if ((object)m_Parent == null) return;
@@ -134,13 +133,7 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(index < 0 ? 0 : index > list.Count ? list.Count : index, this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            while (m_Children.Count > 0) m_Children[m_Children.Count - 1].SetParent(null, true);
-        }
 
         public IEnumerator GetEnumerator()
         {
@@ -150,7 +143,6 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f);
         internal Vector2 m_SizeDelta = new Vector2(100f, 100f), m_Pivot = new Vector2(0.5f, 0.5f);
 
         public RectTransform() { }
@@ -160,7 +152,6 @@ namespace UnityEngine
             base.CopyLocal(src);
             if (src is RectTransform r)
             {
-                m_AnchorMin = r.m_AnchorMin; m_AnchorMax = r.m_AnchorMax;
                 m_SizeDelta = r.m_SizeDelta; m_Pivot = r.m_Pivot;
             }
         }
@@ -170,10 +161,7 @@ namespace UnityEngine
             get => new Vector2(m_LocalPosition.x, m_LocalPosition.y);
             set => m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z);
         }
-        public Vector3 anchoredPosition3D { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
-        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
 
         public Vector2 offsetMin

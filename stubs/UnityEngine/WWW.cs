@@ -1,5 +1,4 @@
 // Stand-in for Unity's WWW: a GET through the UnityWebRequest stand-in (this machine only), yieldable until done.
-using System.Text;
 using UnityEngine.Networking;
 
 namespace UnityEngine
@@ -14,7 +13,6 @@ namespace UnityEngine
             m_Request.SendWebRequest();
         }
 
-        public bool isDone => m_Request.isDone;
         public override bool keepWaiting => !m_Request.isDone;
 
         // null when the request succeeded; "404 Not Found" style text for an HTTP error.
@@ -27,9 +25,6 @@ namespace UnityEngine
                 return m_Request.isHttpError ? m_Request.error.Substring("HTTP/1.1 ".Length) : null;
             }
         }
-
-        public byte[] bytes => isDone ? m_Request.downloadHandler.m_Data ?? new byte[0] : new byte[0];
-        public string text => isDone ? Encoding.UTF8.GetString(bytes) : "";
 
         // A blank texture: images are not decoded.
         public Texture2D texture => new Texture2D();

@@ -1,28 +1,11 @@
 // Stand-in for Unity UI's EventSystems: UIBehaviour, EventSystem, event data and the handler interfaces.
 // No input module or raycasting: a test delivers an event by calling the handler, e.g.
-// button.OnPointerClick(new PointerEventData(EventSystem.current)).
-using System.Collections.Generic;
-
+// button.OnPointerClick(new PointerEventData(null)).
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour { }
 
-    public class EventSystem : UIBehaviour
-    {
-        static readonly List<EventSystem> s_Systems = new List<EventSystem>();
-
-        public static EventSystem current
-        {
-            get
-            {
-                s_Systems.RemoveAll(s => !s);
-                return s_Systems.Count > 0 ? s_Systems[0] : null;
-            }
-        }
-
-        void OnEnable() => s_Systems.Add(this);
-        void OnDisable() => s_Systems.Remove(this);
-    }
+    public class EventSystem : UIBehaviour { }
 
     public class BaseEventData
     {

@@ -113,8 +113,6 @@ namespace UnityEngine.Events
             if (listener != null) (m_Listeners ??= new List<Delegate>()).Add(listener);
         }
 
-        internal void Remove(Delegate listener) => m_Listeners?.RemoveAll(d => d.Equals(listener));
-
         public void RemoveAllListeners() => m_Listeners?.Clear();
 
         // Persistent calls first; returns the runtime listeners as they were when Invoke began.
@@ -130,7 +128,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
 
         public void Invoke()
         {
@@ -141,9 +138,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
-
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> l in InvokePersistent(new object[] { arg0 }, new[] { typeof(T0) })) l(arg0);

@@ -67,8 +67,6 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri) =>
             new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
 
-        public void SetRequestHeader(string name, string value) => m_Headers[name] = value;
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (m_Task != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be altered");

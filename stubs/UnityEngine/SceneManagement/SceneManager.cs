@@ -15,7 +15,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
@@ -35,9 +35,6 @@ namespace UnityEngine.SceneManagement
 
         static Scene? s_Active;
         static readonly List<SceneLoadOperation> s_Pending = new List<SceneLoadOperation>();
-
-        public static Scene GetActiveScene() =>
-            s_Active ?? new Scene { m_Name = BuildScenes.Length > 0 ? BuildScenes[0] : "", m_BuildIndex = 0 };
 
         public static void LoadScene(string sceneName) => Queue(Find(sceneName), false);
         public static void LoadScene(int sceneBuildIndex) => Queue(Find(sceneBuildIndex), false);
