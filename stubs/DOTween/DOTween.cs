@@ -1,11 +1,5 @@
-// Stand-in for DOTween's static DOTween class and DOVirtual.
+// Stand-in for DOTween's static DOTween class.
 using DG.Tweening.Core;
-
-namespace DG.Tweening.Core
-{
-    public delegate T DOGetter<out T>();
-    public delegate void DOSetter<in T>(T pNewValue);
-}
 
 namespace DG.Tweening
 {
@@ -13,20 +7,6 @@ namespace DG.Tweening
     {
         public static Sequence Sequence() => new Sequence();
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            Tweener.Create(null, () => getter(), v => setter(v), (s, f) => s + (endValue - s) * f, duration);
-
-        public static int Kill(object targetOrId, bool complete = false) => TweenManager.Kill(targetOrId, complete);
-    }
-
-    public static class DOVirtual
-    {
-        public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
-        {
-            var s = DOTween.Sequence().AppendInterval(delay);
-            s.independentUpdate = ignoreTimeScale;
-            s.onComplete = callback;
-            return s;
-        }
+        public static int Kill(object target) => TweenManager.Kill(target);
     }
 }

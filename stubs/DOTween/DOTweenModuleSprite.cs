@@ -1,4 +1,4 @@
-// Stand-in for DOTween's Sprite module: SpriteRenderer fade and colour.
+// Stand-in for DOTween's Sprite module: SpriteRenderer fade.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -12,8 +12,5 @@ namespace DG.Tweening
                 c.a = a;
                 target.color = c;
             }, (s, f) => s + (endValue - s) * f, duration);
-
-        public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration) =>
-            Tweener.Create(target, () => target.color, c => target.color = c, (s, f) => s + (endValue - s) * f, duration);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's UI module: Image fill, Graphic (Image, Text, TMP text) fade and colour.
+// Stand-in for DOTween's UI module: Image fill, Graphic (Image, Text, TMP text) fade.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,8 +19,5 @@ namespace DG.Tweening
                 c.a = a;
                 target.color = c;
             }, (s, f) => s + (endValue - s) * f, duration);
-
-        public static Tweener DOColor(this Graphic target, Color endValue, float duration) =>
-            Tweener.Create(target, () => target.color, c => target.color = c, (s, f) => s + (endValue - s) * f, duration);
     }
 }

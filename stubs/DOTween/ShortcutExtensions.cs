@@ -26,10 +26,7 @@ namespace DG.Tweening
                     : new Vector3(DeltaAngle(s.x, endValue.x), DeltaAngle(s.y, endValue.y), DeltaAngle(s.z, endValue.z))) * f, duration);
 
         public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-            PathMode pathMode = PathMode.Full3D, int resolution = 10) => PathTween(target, false, path, duration, pathType, resolution);
-
-        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-            PathMode pathMode = PathMode.Full3D, int resolution = 10) => PathTween(target, true, path, duration, pathType, resolution);
+            PathMode pathMode = PathMode.Full3D, int resolution = 10) => PathTween(target, path, duration, pathType, resolution);
 
         // Swings towards the punch and back around the start value, ending where it began.
         public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f) =>
@@ -37,17 +34,6 @@ namespace DG.Tweening
             {
                 float w = (float)Math.Sin(f * Math.PI * Math.Max(1, vibrato)) * (1f - f);
                 return s + punch * (w < 0f ? w * Mathf.Clamp01(elasticity) : w);
-            }, duration).SetEase(Ease.Linear);
-
-        // Jitters around the start position, fading out, and ends where it began.
-        public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10,
-            float randomness = 90f, bool snapping = false, bool fadeOut = true) =>
-            Tweener.Create(target, () => target.position, v => target.position = Snap(v, snapping), (s, f) =>
-            {
-                if (f >= 1f) return s;
-                double a = f * Math.PI * 2.0 * Math.Max(1, vibrato);
-                float k = strength * (fadeOut ? 1f - f : 1f);
-                return s + new Vector3((float)Math.Sin(a) * k, (float)Math.Sin(a * 1.3 + 1.0) * k, 0f);
             }, duration).SetEase(Ease.Linear);
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false) =>
@@ -69,21 +55,16 @@ namespace DG.Tweening
                 target.anchoredPosition = p;
             }, (s, f) => s + (endValue - s) * f, duration);
 
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false) =>
-            Tweener.Create(target, () => target.sizeDelta, v => target.sizeDelta = Snap(v, snapping), (s, f) => s + (endValue - s) * f, duration);
-
-        static Tweener PathTween(Transform target, bool local, Vector3[] waypoints, float duration, PathType type, int resolution)
+        static Tweener PathTween(Transform target, Vector3[] waypoints, float duration, PathType type, int resolution)
         {
             Path path = null;
             Tweener tween = null;
             int waypoint = -1;
             tween = new Tweener(target, duration,
-                () => path = new Path(local ? target.localPosition : target.position, (Vector3[])waypoints?.Clone(), type, resolution),
+                () => path = new Path(target.position, (Vector3[])waypoints?.Clone(), type, resolution),
                 f =>
                 {
-                    Vector3 p = path.At(f, out int index);
-                    if (local) target.localPosition = p;
-                    else target.position = p;
+                    target.position = path.At(f, out int index);
                     if (index == waypoint) return;
                     waypoint = index;
                     tween.onWaypointChange?.Invoke(index);

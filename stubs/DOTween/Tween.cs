@@ -10,19 +10,17 @@ namespace DG.Tweening
     public delegate void TweenCallback<in T>(T value);
 
     public enum Ease { Linear, InQuad, OutQuad, InOutQuad, InOutSine, InOutCirc, OutBounce, InOutBounce, InOutElastic }
-    public enum LoopType { Restart, Yoyo }
 
     public abstract class Tween
     {
         public TweenCallback onComplete;
         internal TweenCallback onStart;
         internal TweenCallback<int> onWaypointChange;
-        internal object id, target;
+        internal object target;
         internal float delay, duration, elapsed;
         internal int loops = 1;
-        internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool independentUpdate, active = true, started, completed;
+        internal bool active = true, started, completed;
         internal Sequence sequence;
 
         // Frame times summed in floats fall a hair short of round values (60 x 1/60 < 1).
@@ -67,7 +65,6 @@ namespace DG.Tweening
             if (duration <= 0f) { loop = 0; f = 1f; done = true; }
             else if (done) { loop = loops - 1; f = 1f; }
             else { loop = (int)(p / duration); f = Math.Min(1f, p / duration - loop); }
-            if (loopType == LoopType.Yoyo && loop % 2 == 1) f = 1f - f;
             elapsed = t;
             Apply(EaseManager.Evaluate(ease, f), loop);
             if (!active) return;
@@ -79,19 +76,10 @@ namespace DG.Tweening
             }
         }
 
-        internal void KillTween(bool complete)
+        internal void KillTween()
         {
             if (!active || sequence != null) return;
-            if (complete) CompleteTween();
             DoKill();
-        }
-
-        internal void CompleteTween()
-        {
-            if (!active || sequence != null || completed) return;
-            if (loops < 0) loops = duration <= 0f ? 1 : Math.Max(1, (int)((elapsed - delay) / duration) + 1);
-            Goto(FullDuration);
-            if (active) DoKill();
         }
 
         internal void DoKill()
@@ -153,11 +141,9 @@ namespace DG.Tweening
         {
             public float start, span;
             public Tween tween;
-            public TweenCallback callback;
         }
 
         internal readonly List<Item> items = new List<Item>();
-        float lastTime = -1f;
         int lastLoop;
 
         internal Sequence()
@@ -180,29 +166,16 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence AppendInterval(float interval)
-        {
-            duration += Math.Max(0f, interval);
-            return this;
-        }
-
-        public Sequence AppendCallback(TweenCallback callback)
-        {
-            if (callback != null) items.Add(new Item { start = duration, callback = callback });
-            return this;
-        }
-
         internal override void Apply(float value, int loop)
         {
             float time = value * duration;
             if (loop != lastLoop)
             {
-                if (loopType == LoopType.Restart && loop > lastLoop)
+                if (loop > lastLoop)
                 {
                     Render(duration);
                     for (int i = items.Count - 1; i >= 0; i--)
                         if (items[i].tween != null && items[i].tween.started) items[i].tween.Goto(0f);
-                    lastTime = -1f;
                 }
                 lastLoop = loop;
             }
@@ -211,22 +184,14 @@ namespace DG.Tweening
 
         void Render(float time)
         {
-            bool forward = time >= lastTime;
             for (int n = 0; n < items.Count && active; n++)
             {
-                var item = items[forward ? n : items.Count - 1 - n];
-                if (item.tween != null)
-                {
-                    var t = item.tween;
-                    if (time < item.start && !t.started) continue;
-                    float local = Math.Min(Math.Max(time - item.start, 0f), item.span);
-                    if (!t.started || t.elapsed != local) t.Goto(local);
-                }
-                else if (forward ? lastTime + Epsilon < item.start && item.start <= time + Epsilon
-                    : time + Epsilon < item.start && item.start <= lastTime + Epsilon)
-                    item.callback();
+                var item = items[n];
+                var t = item.tween;
+                if (time < item.start && !t.started) continue;
+                float local = Math.Min(Math.Max(time - item.start, 0f), item.span);
+                if (!t.started || t.elapsed != local) t.Goto(local);
             }
-            lastTime = time;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's TweenSettingsExtensions and TweenExtensions (chained settings, Kill, Complete).
+// Stand-in for DOTween's TweenSettingsExtensions and TweenExtensions (chained settings, Kill).
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
@@ -15,25 +15,11 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetLoops<T>(this T t, int loops) where T : Tween => t.SetLoops(loops, LoopType.Restart);
-
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        // Each loop restarts from the start; -1 loops for ever.
+        public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
             if (t == null || t.sequence != null) return t;
             t.loops = loops < 0 ? -1 : loops == 0 ? 1 : loops;
-            t.loopType = loopType;
-            return t;
-        }
-
-        public static T SetId<T>(this T t, object id) where T : Tween
-        {
-            if (t != null) t.id = id;
-            return t;
-        }
-
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            if (t != null) t.independentUpdate = isIndependentUpdate;
             return t;
         }
 
@@ -59,8 +45,6 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         // Null-safe: called on tweens that may never have been made.
-        public static void Kill(this Tween t, bool complete = false) => t?.KillTween(complete);
-
-        public static void Complete(this Tween t) => t?.CompleteTween();
+        public static void Kill(this Tween t) => t?.KillTween();
     }
 }

@@ -23,14 +23,14 @@ namespace DG.Tweening.Core
 
         internal static void Remove(Tween t) => s_Tweens.Remove(t);
 
-        internal static int Kill(object targetOrId, bool complete)
+        internal static int Kill(object target)
         {
             int n = 0;
-            if (targetOrId == null) return n;
+            if (target == null) return n;
             foreach (var t in s_Tweens.ToArray())
-                if (t.active && (Equals(t.id, targetOrId) || Equals(t.target, targetOrId)))
+                if (t.active && Equals(t.target, target))
                 {
-                    t.KillTween(complete);
+                    t.KillTween();
                     n++;
                 }
             return n;
@@ -42,7 +42,7 @@ namespace DG.Tweening.Core
             s_Tweens.Clear();
         }
 
-        static void Update(float deltaTime, float unscaledDeltaTime)
+        static void Update(float deltaTime)
         {
             foreach (var t in s_Tweens.ToArray())
             {
@@ -56,7 +56,7 @@ namespace DG.Tweening.Core
                 }
                 try
                 {
-                    t.Goto(t.elapsed + (t.independentUpdate ? unscaledDeltaTime : deltaTime));
+                    t.Goto(t.elapsed + deltaTime);
                 }
                 catch (Exception e)
                 {

@@ -8,8 +8,8 @@ namespace DG.Tweening.Core
     {
         static TweenRunner s_Instance;
 
-        // Scaled and unscaled delta time of the frame.
-        internal static event Action<float, float> Tick;
+        // The frame's scaled delta time.
+        internal static event Action<float> Tick;
         // Raised when the runner is destroyed (EngineHost.Reset): every running tween is dropped.
         internal static event Action Cleared;
 
@@ -23,7 +23,7 @@ namespace DG.Tweening.Core
 
         void Update()
         {
-            Tick?.Invoke(Time.deltaTime, Time.unscaledDeltaTime);
+            Tick?.Invoke(Time.deltaTime);
         }
 
         void OnDestroy()

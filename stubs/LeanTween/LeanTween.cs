@@ -10,15 +10,9 @@ public class LTDescr
 
     internal float time, passed;
     internal Action onComplete;
-    internal bool useUnscaledTime, active = true;
+    internal bool active = true;
 
     public int id { get; } = ++s_NextId;
-
-    public LTDescr setIgnoreTimeScale(bool useUnScaledTime)
-    {
-        useUnscaledTime = useUnScaledTime;
-        return this;
-    }
 }
 
 public static class LeanTween
@@ -35,7 +29,7 @@ public static class LeanTween
         };
     }
 
-    // Fires after delayTime seconds of scaled time (unscaled with setIgnoreTimeScale(true)).
+    // Fires after delayTime seconds of scaled time.
     public static LTDescr delayedCall(float delayTime, Action callback)
     {
         TweenRunner.Ensure();
@@ -51,12 +45,12 @@ public static class LeanTween
         s_Calls.RemoveAll(d => !d.active);
     }
 
-    static void Update(float deltaTime, float unscaledDeltaTime)
+    static void Update(float deltaTime)
     {
         foreach (var d in s_Calls.ToArray())
         {
             if (!d.active) continue;
-            d.passed += d.useUnscaledTime ? unscaledDeltaTime : deltaTime;
+            d.passed += deltaTime;
             if (d.passed + 1e-5f < d.time) continue;
             d.active = false;
             s_Calls.Remove(d);
