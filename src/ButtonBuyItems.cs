@@ -143,27 +143,9 @@ public class ButtonBuyItems : MonoBehaviour
                 }
             });
         }
-        else
+        else if (GameplayManager.Instance.PayDiamon(diamonPrice))
         {
-            long diamon = DataAPIManager.instance.GetDiamon();
-            if (diamon >= diamonPrice)
-            {
-                DataAPIManager.instance.SaveDiamon(diamon - diamonPrice);
-                TopBar.instance.UpdateDiamon();
-                BuyBox();
-            }
-            else
-            {
-                DialogManager.Instance.ShowDialog(DialogIndex.uiConfirm, new ConfirmPopupParam(
-                        "SHOPPING",
-                        "str_not_enough_diamond_ask_shop",
-                        true,
-                        () =>
-                        {
-                            DialogManager.Instance.ShowDialog(DialogIndex.uiShop_Gem);
-                        }
-                ));
-            }
+            BuyBox();
         }
     }
 

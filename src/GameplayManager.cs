@@ -183,6 +183,30 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     /// A VIP product was bought: the VIP flags and purchase time (UTC, as VipWatcherManager reads
     /// it), the VIP slots, the earning bonus, no banner, and the watcher with its daily reward.
     /// </summary>
+    /// <summary>
+    /// Pays gems when there are enough; otherwise asks to open the gem shop.
+    /// </summary>
+    public bool PayDiamon(long price)
+    {
+        long diamon = DataAPIManager.instance.GetDiamon();
+        if (diamon >= price)
+        {
+            DataAPIManager.instance.SaveDiamon(diamon - price);
+            TopBar.instance.UpdateDiamon();
+            return true;
+        }
+        DialogManager.Instance.ShowDialog(DialogIndex.uiConfirm, new ConfirmPopupParam(
+                "SHOPPING",
+                "str_not_enough_diamond_ask_shop",
+                true,
+                () =>
+                {
+                    DialogManager.Instance.ShowDialog(DialogIndex.uiShop_Gem);
+                }
+        ));
+        return false;
+    }
+
     public void HandleBuyVip(GameDefine.VIP_TYPE type)
     {
         var data = LocalStatisticsTracker.Instance.Data;

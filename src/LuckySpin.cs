@@ -81,25 +81,8 @@ public class LuckySpin : MonoBehaviour
         if (Spinning)
             return;
         long price = ConfigManager.Instance.GameProperties.GetValueOfProperties(GameDefine.GameProperty.LuckySpinDiamond);
-        long diamon = DataAPIManager.instance.GetDiamon();
-        if (diamon >= price)
-        {
-            DataAPIManager.instance.SaveDiamon(diamon - price);
-            TopBar.instance.UpdateDiamon();
+        if (GameplayManager.Instance.PayDiamon(price))
             Spin();
-        }
-        else
-        {
-            DialogManager.Instance.ShowDialog(DialogIndex.uiConfirm, new ConfirmPopupParam(
-                    "SHOPPING",
-                    "str_not_enough_diamond_ask_shop",
-                    true,
-                    () =>
-                    {
-                        DialogManager.Instance.ShowDialog(DialogIndex.uiShop_Gem);
-                    }
-            ));
-        }
     }
 
     /// <summary>
