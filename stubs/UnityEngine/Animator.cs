@@ -1,7 +1,12 @@
-// Stand-in for Unity's Animator and RuntimeAnimatorController: parameters are kept, nothing plays.
+// Stand-in for Unity's Animator and RuntimeAnimatorController: parameters are kept and the controller's clips play.
 //
-// Bool, float and trigger parameters are stored by their hash (StringToHash). Play does nothing. Animation events
-// are not fired: a test delivers one with SendMessage.
+// Bool, float and trigger parameters are stored by their hash (StringToHash). The controller is described in the
+// prefab JSON where the animator sits, as its `clips`: the parameter (or state name) that starts each clip, the
+// clip's length and its events. SetBool to true, SetTrigger or Play starts the matching clip; each frame moves it on
+// by the scaled delta time, and an event whose time is passed is sent by name to the animator's GameObject, as
+// Unity's animation events are. Nothing is drawn or blended; a clip stops at its end, and disabling the animator
+// resets it, as in Unity.
+using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -11,6 +16,24 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
+        [Serializable]
+        public class Clip
+        {
+            public string name, parameter;
+            public float length;
+            public ClipEvent[] events;
+        }
+
+        [Serializable]
+        public class ClipEvent
+        {
+            public float time;
+            public string function;
+        }
+
+        Clip[] clips;
+        [NonSerialized] Clip m_Playing;
+        [NonSerialized] float m_Time;
         readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
         readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
 
@@ -26,13 +49,56 @@ namespace UnityEngine
             return (int)~crc;
         }
 
-        public void SetBool(int id, bool value) => m_Bools[id] = value;
+        public void SetBool(int id, bool value)
+        {
+            m_Bools[id] = value;
+            if (value) StartClip(c => c.parameter, id);
+        }
 
         public void SetFloat(int id, float value) => m_Floats[id] = value;
 
-        public void SetTrigger(string name) => m_Bools[StringToHash(name)] = true;
+        public void SetTrigger(string name)
+        {
+            m_Bools[StringToHash(name)] = true;
+            StartClip(c => c.parameter, StringToHash(name));
+        }
 
-        public void Play(string stateName) { }
-        public void Play(int stateNameHash) { }
+        public void Play(string stateName) => Play(StringToHash(stateName));
+        // A hash of 0 replays the current state, which here is none or the clip already playing.
+        public void Play(int stateNameHash) => StartClip(c => c.name, stateNameHash);
+
+        void StartClip(Func<Clip, string> key, int hash)
+        {
+            if (!isActiveAndEnabled) return;
+            foreach (var clip in clips ?? Array.Empty<Clip>())
+                if (key(clip) != null && StringToHash(key(clip)) == hash)
+                {
+                    m_Playing = clip;
+                    m_Time = 0f;
+                    return;
+                }
+        }
+
+        void Update()
+        {
+            var clip = m_Playing;
+            if (clip == null) return;
+            float from = m_Time;
+            m_Time += Time.deltaTime;
+            if (m_Time >= clip.length) m_Playing = null;
+            foreach (var e in clip.events ?? Array.Empty<ClipEvent>())
+            {
+                if (e.time <= from || e.time > m_Time) continue;
+                gameObject.SendMessage(e.function);
+                if (m_Playing != clip && m_Playing != null || !isActiveAndEnabled) return;
+            }
+        }
+
+        void OnDisable()
+        {
+            m_Playing = null;
+            m_Bools.Clear();
+            m_Floats.Clear();
+        }
     }
 }

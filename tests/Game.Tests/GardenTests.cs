@@ -57,12 +57,8 @@ public class GardenTests : IDisposable
         save.SaveTreeOwn(save.GetTreeOwn() + 1);
     }
 
-    // The box opens on its timer; its clip's end event is delivered as the Animator would.
-    static void Open(BoxControl box)
-    {
-        EngineHost.RunSeconds(10.1f);
-        box.transform.Find("anim").SendMessage("OnOpenBox");
-    }
+    // The box opens on its timer, at the end of its clip.
+    static void Open() => EngineHost.RunSeconds(10.6f);
 
     // A touch on the plant held past the drag delay, the triggers it meets, then the release.
     internal static void Drag(PlantControl plant, params Collider2D[] over)
@@ -136,9 +132,8 @@ public class GardenTests : IDisposable
     {
         Start(edit: s => s.SaveLevel(2));
         Pots[0].GetComponent<Button>().onClick.Invoke();
-        BoxControl box = Boxes[0];
-        int slot = box.idLocation;
-        Open(box);
+        int slot = Boxes[0].idLocation;
+        Open();
         PlantControl plant = Assert.Single(Plants);
         Assert.Equal(1, plant.gradePlant);
         Assert.Equal(slot, plant.locationID);
@@ -195,7 +190,8 @@ public class GardenTests : IDisposable
     {
         Start(edit: s => { s.AddTreeSaveInfo(1, 2, "0", false, null); s.SaveTreeOwn(1); });
         Assert.Single(Pots);
-        Open(Assert.Single(Boxes));
+        Assert.Single(Boxes);
+        Open();
         Assert.True(DialogManager.Instance.IsDialogVisible(DialogIndex.uiNew));
         DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiNew).transform.Find("btn_claim").GetComponent<Button>().onClick.Invoke();
         Assert.Equal(2, Pots.Length);
@@ -212,9 +208,10 @@ public class GardenTests : IDisposable
         EngineHost.RunSeconds(1.1f);
         Assert.Single(Boxes);
 
+        // Stopped, no other box drops; the dropped one opens by itself after 30 s.
         GameplayManager.Instance.StopRandomBox();
         EngineHost.RunSeconds(31f);
-        Assert.Single(Boxes);
+        Assert.Equal((0, 1), (Boxes.Length, Plants.Length));
     }
 
     [Fact]
@@ -222,7 +219,7 @@ public class GardenTests : IDisposable
     {
         Start();
         Pots[0].GetComponent<Button>().onClick.Invoke();
-        Open(Boxes[0]);
+        Open();
         int plantSlot = Plants[0].locationID;
         Pots[0].GetComponent<Button>().onClick.Invoke();
         int boxSlot = Boxes[0].idLocation;
@@ -269,7 +266,7 @@ public class GardenTests : IDisposable
         Assert.Equal(2, info.level);
         Assert.True(HighlightBuyButton.Instance.isAnim);
 
-        HighlightBuyButton.Instance.SendMessage("EndAnim");
+        EngineHost.RunSeconds(2f);
         GameplayView.instance.SetupFullStack();
         EngineHost.Run(2);
         Assert.False(HighlightBuyButton.Instance.isAnim);

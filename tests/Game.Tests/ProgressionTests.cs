@@ -83,7 +83,7 @@ public class ProgressionTests : IDisposable
         Assert.Equal(("11", "16"), (TopBarLabel("barGem/lblNum"), TopBarLabel("barShovel/lblNum")));
     }
 
-    // Level 1 at full exp: level 2 unlocks the quests. The cut-scene runs on its clip events, the
+    // Level 1 at full exp: level 2 unlocks the quests. The cut-scene runs through its clips, the
     // unlock dialog names the feature and, closed, brings out the specials button; plants take taps.
     [Fact]
     public void LevelThatUnlocksAFeatureRunsTheUnlockSequence()
@@ -96,8 +96,7 @@ public class ProgressionTests : IDisposable
         var unlock = UnlockAnimManager.Instance;
         Assert.True(unlock.isCutScene && GameplayManager.Instance.cutSceneBG.activeSelf);
 
-        foreach (var clipEvent in new[] { "UnlockAnim", "EndAnim", "AgainAnim" })
-            unlock.SendMessage(clipEvent);
+        EngineHost.RunSeconds(3.1f);
         Assert.False(GameplayManager.Instance.cutSceneBG.activeSelf);
         var dialog = Dialog(DialogIndex.uiUnlock);
         Assert.Equal("QUEST_ACHIEVEMENT", Scenes.Label(dialog, "lblFeature"));
@@ -158,7 +157,7 @@ public class ProgressionTests : IDisposable
         var cutScene = BoostCutSceneManager.Instance;
         Assert.Equal("effect_1", cutScene.transform.Find("img1").GetComponent<Image>().sprite.name);
         Assert.True(GameplayManager.Instance.cutSceneBG.activeSelf);
-        cutScene.SendMessage("ReturnNewAnim");
+        EngineHost.RunSeconds(2.6f);
         Assert.False(GameplayManager.Instance.cutSceneBG.activeSelf);
         Assert.Equal("12", FirstCycleMoney());
 

@@ -41,13 +41,13 @@ public class TutorialTests : IDisposable
         Input.SetTouches();
     }
 
-    // A tap on the box under the hand, then its clip's end event as the Animator would deliver it.
+    // A tap on the box under the hand, then its clip to the end.
     static void OpenBox(bool guided = true)
     {
         BoxControl box = Box;
         Assert.True(!guided || Hand.gameObject.activeSelf && Hand.position == box.transform.position);
         Touch(box.transform.position);
-        box.transform.Find("anim").SendMessage("OnOpenBox");
+        EngineHost.RunSeconds(0.5f);
     }
 
     // The hand's drag from one plant onto its equal, done by the finger; then the "new" dialog's claim.
