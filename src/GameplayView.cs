@@ -340,6 +340,8 @@ public class GameplayView : BaseView
 
         createButtonBonus.GetComponent<ButtonBuyBonusItems>().InitView();
         createButtonBonus.GetComponent<ButtonBuyBonusItems>().SetUp(id, level, price, bonus, isBought);
+        // The row's OnEnable ran before SetUp, so its saved state is shown here.
+        createButtonBonus.GetComponent<ButtonBuyBonusItems>().CheckBought(isBought);
     }
 
     public void ResetGame()

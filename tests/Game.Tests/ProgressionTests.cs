@@ -138,6 +138,15 @@ public class ProgressionTests : IDisposable
         Assert.False(Row(2).transform.Find("Lock").gameObject.activeSelf);
         GameplayView.instance.UpdateMoney("0");
         Assert.Equal("6.6", FirstCycleMoney());
+
+        // After a restart the bought level shows as owned and cannot be bought again; level 2 can.
+        EngineHost.Pause(true);
+        EngineHost.Quit();
+        Boot();
+        Assert.True(Row(1).transform.Find("Owned").gameObject.activeSelf);
+        Buy(1);
+        Buy(2);
+        Assert.Equal(("3", 20), (DataAPIManager.instance.GetShovel(), DataAPIManager.instance.GetBonusProduct()));
     }
 
     // A speed boost: refused without gems; with them it costs its price, which rises, plays the
