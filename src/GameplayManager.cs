@@ -279,12 +279,15 @@ public class GameplayManager : Singleton_Template<GameplayManager>
         DataAPIManager.instance.SaveTreeInfo(plant.locationID, level, plant.money, true);
         AchievementActionManager.Instance.TriggerGetPotAction(level);
         DataAPIManager.instance.ForceSave();
-        // Tutorial steps 2, 4 and 9 wait for a box to open.
+        // Tutorial steps 2, 4 and 9 wait for a box to open; the merges of steps 5 and 10, resumed
+        // after a restart with a box still closed, show their hand once its plant stands.
         if (!TutorialManager.Instance.HasDoneTutorial())
         {
             int step = TutorialManager.Instance.GetCurrentStep();
             if (step == 2 || step == 4 || step == 9)
                 TutorialManager.Instance.DoNextStep();
+            else if (step == 5 || step == 10)
+                DoGuideMerge();
         }
     }
 

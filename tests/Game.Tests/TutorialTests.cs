@@ -94,7 +94,8 @@ public class TutorialTests : IDisposable
         plant.SendMessage("OnMouseUp");
         Assert.Equal(9, Step);
 
-        // Quit while the gift box waits: the next start resumes at the merge that follows it.
+        // Quit while the gift box waits: the next start resumes at the merge that follows it, and
+        // the hand shows it once the box has opened.
         EngineHost.Pause(true);
         EngineHost.Quit();
         EngineHost.Reset(folder);
@@ -103,7 +104,7 @@ public class TutorialTests : IDisposable
         EngineHost.RunSeconds(0.5f);
         OpenBox(false);
         Assert.Equal(10, Step);
-        Merge(false);
+        Merge();
         Assert.Equal(12, Step);
 
         Press(TopBar.instance.barShovel.Find("btnAdd"));
