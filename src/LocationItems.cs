@@ -50,7 +50,8 @@ public class LocationItems : MonoBehaviour
     // alone.
     if (!this.havePlant || !this.isLock)
       return;
-    foreach (Transform trans in MapsManager.Instance.listPlant)
+    // A copy: ClearList and CheckListPlant rebuild the list while it is walked.
+    foreach (Transform trans in MapsManager.Instance.listPlant.ToArray())
     {
       if (trans.tag == "Plant")
       {
@@ -74,6 +75,7 @@ public class LocationItems : MonoBehaviour
         }
       }
     }
+    DataAPIManager.instance.ResetSaveTree(this.id);
   }
 
   public void CheckLock()

@@ -114,14 +114,19 @@ public class ShopVipTests
             Click(Visible<ConfirmPopup>(DialogIndex.uiConfirm).transform, "confirm/btn_confirm");
             EngineHost.Run(5);
             Assert.Equal(10, DataAPIManager.instance.GetDiamon());
+            // Boxes on every slot, the VIP ones too, opened into plants.
+            for (int i = 0; i < 18; i++) GameplayManager.Instance.CreateBox(1, false, false);
+            EngineHost.RunSeconds(10.6f);
 
-            // The weekly product lasts one day from its purchase.
+            // The weekly product lasts one day from its purchase; what stood on the VIP slots goes.
             LocalStatisticsTracker.Instance.Data.playerData.bougthVipTime = DateTime.UtcNow.AddDays(-1);
             EngineHost.Run(5);
             Assert.False(LocalStatisticsTracker.Instance.Data.playerData.isVipUser);
             Assert.True(vipSlotsLocked());
             Assert.Equal(16, shelf.maxLocation);
             Assert.Equal(0, GameplayManager.Instance.bonus);
+            Assert.Equal(16, GameplayManager.Instance.GetComponentsInChildren<PlantControl>().Length);
+            Assert.DoesNotContain(DataAPIManager.instance.GetTreeData(), t => t.id > 16 && t.level > 0);
             Assert.True(vip.Find("btn_weekly").GetComponent<Button>().interactable);
 
             // A VIP that lapsed while the game was closed is dropped at the next start.
@@ -133,6 +138,7 @@ public class ShopVipTests
             EngineHost.Run(5);
             Assert.False(LocalStatisticsTracker.Instance.Data.playerData.isVipUser);
             Assert.True(MapsManager.Instance.currentShelft.listLocation.Skip(16).All(l => l.isLock));
+            Assert.Equal(16, GameplayManager.Instance.GetComponentsInChildren<PlantControl>().Length);
         });
     }
 
