@@ -155,6 +155,9 @@ public class LevelUpDialog : BaseDialog
             }
             OnCloseLevelUpHandle?.Invoke();
             GameplayManager.Instance.BeginRandomBox();
+            // Level 8, the first past the feature unlocks, is claimed once per save: the rating asks then.
+            if (data.Data.Level == 8)
+                DialogManager.Instance.ShowDialog(DialogIndex.uiRating);
         });
     }
 

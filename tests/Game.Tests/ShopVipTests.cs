@@ -201,25 +201,23 @@ public class ShopVipTests
         });
     }
 
+    // Level 8's level-up, claimed, asks for a rating: rating opens the store page and pays 50 gems
+    // (after the level's 11); cancel closes it with nothing paid.
     [Fact]
-    public void RatingOpensStorePageAndPays50Gems()
+    public void RatingAskedAtLevel8OpensStorePageAndPays50Gems()
     {
-        InGarden(1, 1, () =>
-        {
-            DialogManager.Instance.ShowDialog(DialogIndex.uiRating);
-            EngineHost.Run(30);
-            Click(Visible<RatingDialog>(DialogIndex.uiRating).transform, "btn_get");
-            EngineHost.Run(30);
-            Assert.StartsWith("market://details?id=", EngineHost.LastOpenedUrl);
-            Assert.Equal(50, DataAPIManager.instance.GetDiamon());
-            Assert.False(DialogManager.Instance.IsDialogVisible(DialogIndex.uiRating));
-
-            DialogManager.Instance.ShowDialog(DialogIndex.uiRating);
-            EngineHost.Run(30);
-            Click(Visible<RatingDialog>(DialogIndex.uiRating).transform, "btn_cancel");
-            EngineHost.Run(30);
-            Assert.False(DialogManager.Instance.IsDialogVisible(DialogIndex.uiRating));
-            Assert.Equal(50, DataAPIManager.instance.GetDiamon());
-        });
+        foreach (var (button, gems) in new[] { ("btn_get", 61), ("btn_cancel", 11) })
+            InGarden(1, 7, () =>
+            {
+                DataAPIManager.instance.SaveExp(60);
+                TopBar.instance.UpdateExp();
+                Click(Visible<LevelUpDialog>(DialogIndex.uiLevel_Up).transform, "btn_claim");
+                EngineHost.Run(30);
+                Click(Visible<RatingDialog>(DialogIndex.uiRating).transform, button);
+                EngineHost.Run(30);
+                Assert.Equal(button == "btn_get", (EngineHost.LastOpenedUrl ?? "").StartsWith("market://details?id="));
+                Assert.Equal(gems, DataAPIManager.instance.GetDiamon());
+                Assert.False(DialogManager.Instance.IsDialogVisible(DialogIndex.uiRating));
+            });
     }
 }
