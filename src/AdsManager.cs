@@ -253,7 +253,7 @@ public class AdsManager : Singleton_Template<AdsManager>
     public void ShowInterstitialWithPopup(Action action, bool force = false)
     {
         // The action runs only when an interstitial was attempted, not when the gate keeps it
-        // closed.
+        // closed; a refused request counts toward the free pass, as in ShowInterstitial.
         if ((m_lastShowInter.AddSeconds(AD_INTERSTITIAL_INTERVAL) < DateTime.UtcNow && m_freePassInter >= AD_INTERSTITIAL_FREE) || force)
         {
             ShowInterstitial(force);
@@ -262,6 +262,8 @@ public class AdsManager : Singleton_Template<AdsManager>
                 action();
             }
         }
+        else
+            m_freePassInter++;
     }
 
     public void ShowInterstitial(bool force = false)
@@ -294,6 +296,7 @@ public class AdsManager : Singleton_Template<AdsManager>
 
             Singleton_Template<TrackingManager>.Instance.sendTracking("Show Inter Ads", 1);
             m_lastShowInter = DateTime.UtcNow;
+            Singleton_Template<LocalStatisticsTracker>.Instance.Data.adsData.AdInterLastShow = m_lastShowInter;
         }
         else
         {
@@ -421,8 +424,15 @@ public class AdsManager : Singleton_Template<AdsManager>
                         Singleton_Template<LocalStatisticsTracker>.Instance.Data.adsData.watchRewardAdsTime++;
                     });
                 }
-                // When a Finished interstitial is not a reward, nothing is queued, so
-                // Time.timeScale and the audio pause set in ShowUnityAd are not undone here.
+                else
+                {
+                    // A finished interstitial that pays nothing: time and audio run again.
+                    ExecuteOnMainThread.Enqueue(() =>
+                    {
+                        Time.timeScale = 1;
+                        AudioListener.pause = false;
+                    });
+                }
                 break;
             case ShowResult.Skipped:
                 Debug.Log("LEO - SHOW REWARD AD UNITY SKIPPED");

@@ -155,9 +155,12 @@ public class LevelUpDialog : BaseDialog
             }
             OnCloseLevelUpHandle?.Invoke();
             GameplayManager.Instance.BeginRandomBox();
-            // Level 8, the first past the feature unlocks, is claimed once per save: the rating asks then.
+            // Level 8, the first past the feature unlocks, is claimed once per save: the rating asks
+            // then; other levels ask for an interstitial, which the ads gate may refuse.
             if (data.Data.Level == 8)
                 DialogManager.Instance.ShowDialog(DialogIndex.uiRating);
+            else
+                AdsManager.Instance.ShowInterstitialWithPopup(null);
         });
     }
 

@@ -140,7 +140,16 @@ public class RemoteConfigManager : Singleton_Template<RemoteConfigManager>
         }
     }
 
+    /// <summary>
+    /// The fetched ad settings go into the local profile, which AdsManager loads at the next start.
+    /// </summary>
     public void SaveFirebaseConfigToLocal()
     {
+        LocalStatisticsTracker.TrackingData data = LocalStatisticsTracker.Instance.Data;
+        data.adsData.AdInterInterval = (int)(long)GetDataByKey("ads_inter_interval", "long");
+        data.adsData.AdInterFree = (int)(long)GetDataByKey("ads_inter_free", "long");
+        data.adsData.AdShowBanner = (bool)GetDataByKey("ads_show_banner", "bool");
+        data.adsData.AdPriority = (int)(long)GetDataByKey("ads_priority", "long");
+        LocalStatisticsTracker.Instance.Save();
     }
 }

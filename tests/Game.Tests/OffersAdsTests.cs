@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using GameAnalyticsSDK;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -181,5 +182,35 @@ public class OffersAdsTests : IDisposable
         Advertisement.Result = ShowResult.Skipped;
         Assert.False(Rewarded());
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    // The fetched ad settings are saved for the next start. A level-up claim asks for an
+    // interstitial: the first is shown and the game runs again after it; the next, after a restart
+    // and inside the interval kept from the first, is refused and counted as a free pass.
+    [Fact]
+    public void RemoteAdSettingsAndTheLastInterstitialOutlastARestart()
+    {
+        void ClaimLevelUp()
+        {
+            DataAPIManager.instance.SaveExp(100);
+            TopBar.instance.UpdateExp();
+            ((LevelUpDialog)DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiLevel_Up)).OnClaim();
+            EngineHost.Run(5);
+        }
+        Boot();
+        // The fetch completes off the main thread; its settings are saved on a frame after that.
+        Assert.True(EngineHost.RunUntil(() => { Thread.Sleep(5); return LocalStatisticsTracker.Instance.Data.adsData.AdShowBanner; }, 200));
+        var ads = LocalStatisticsTracker.Instance.Data.adsData;
+        Assert.Equal((120, 0, true, 1), (ads.AdInterInterval, ads.AdInterFree, ads.AdShowBanner, ads.AdPriority));
+        ClaimLevelUp();
+        Assert.Equal(new[] { "video" }, Advertisement.Shown);
+        Assert.Equal((1f, false), (Time.timeScale, AudioListener.pause));
+        Leave();
+
+        Boot();
+        Assert.True(AdsManager.Instance.m_lastShowInter > DateTime.UtcNow.AddMinutes(-1));
+        ClaimLevelUp();
+        Assert.Equal(new[] { "video" }, Advertisement.Shown);
+        Assert.Equal(1, AdsManager.Instance.m_freePassInter);
     }
 }
