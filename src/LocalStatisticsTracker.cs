@@ -505,6 +505,7 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 		// Play count is bumped on every load, so a value of 1 means the first run on this device;
 		// the user id is generated only then.
 		trackingData.playerData.numberOfPlayTime += 1;
+		trackingData.playerData.lastPlayTime = DateTime.UtcNow;
 		if (trackingData.playerData.numberOfPlayTime == 1) {
 			//Create user ID and intial update user info!
 			string id = GenerateUserId().ToString();

@@ -54,9 +54,10 @@ public class MathScript : NumberFormat
         return double.Parse(ToText(x, scale), CultureInfo.InvariantCulture);
     }
 
+    // Whole numbers, as the garden's labels show them: a fraction is rounded half up.
     public string FormatNumbers(string s)
     {
-        return FormatNumber(s ?? string.Empty);
+        return FormatNumber(string.IsNullOrEmpty(s) ? string.Empty : RoundString(Sum(s, "0.5")));
     }
 
     public string RoundString(string s)

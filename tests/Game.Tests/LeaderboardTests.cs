@@ -150,9 +150,12 @@ public class LeaderboardTests
         try
         {
             Boot(null, "100", 7);
+            // An income with a fraction reads as the garden shows it.
+            GameplayView.instance.UpdateSunPerSecond("7.71428571428571428571");
             TopBar.instance.starImg.GetComponent<Button>().onClick.Invoke();
             Transform dialog = DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiGarden_Profile).transform;
             Assert.Equal(("6", "100", "7"), (Text(dialog, "profile/lblLevel"), Text(dialog, "profile/lblSunTotal"), Text(dialog, "profile/rank/rank_others")));
+            Assert.Equal(("8/s", "8"), (Scenes.Label(GameplayView.instance.transform, "profits/lblMoneyPerSecond"), Text(dialog, "profile/lblSunPerSecond")));
             Assert.Equal(DataAPIManager.instance.GetName(), dialog.Find("profile/lblName").GetComponent<Text>().text);
 
             Click(dialog, "audios/BGM/Button");

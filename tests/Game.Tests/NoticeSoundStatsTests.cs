@@ -126,6 +126,7 @@ public class NoticeSoundStatsTests : IDisposable
         var data = LocalStatisticsTracker.Instance.Data;
         string id = DataAPIManager.instance.GetUserID();
         Assert.Equal(1, data.playerData.numberOfPlayTime);
+        Assert.True(data.playerData.lastPlayTime > DateTime.UtcNow.AddMinutes(-1));
         Assert.Matches("^[0-9]+$", id);
         Assert.Equal("Anynomous" + id, DataAPIManager.instance.GetName());
         data.playerData.isVipUser = true;

@@ -151,6 +151,8 @@ public class ShopVipTests
             EngineHost.Run(30);
             var slots = Visible<ShopGemDialog>(DialogIndex.uiShop_Gem).GetComponentInChildren<IAPContainer>().transform;
             Assert.Equal(9, slots.childCount);
+            var pack = slots.Find("mergemoney.diamond_pack_2");
+            Assert.Equal(("180 Gems", "$4.99"), (pack.Find("title").GetComponent<Text>().text, pack.Find("price").GetComponent<Text>().text));
 
             Click(slots, "mergemoney.diamond_pack_2");
             Assert.Equal(0, DataAPIManager.instance.GetDiamon());

@@ -121,7 +121,7 @@ public class SpecialsTests : IDisposable
         OpenSpecials();
         var row = Specials.GetComponentsInChildren<AchievementItemUIController>()
             .First(r => Scenes.Label(r.transform, "txtDescription") == "Get 10 pots of level 2").transform;
-        Assert.Equal("10/10", Scenes.Label(row, "lblTargetProgress"));
+        Assert.Equal(("10/10", "CLAIM"), (Scenes.Label(row, "lblTargetProgress"), Scenes.Label(row, "btnClaim/lblClaim")));
         Tap(row.Find("btnClaim"));
         Tap(row.Find("btnClaim"));
         Assert.Equal(5, DataAPIManager.instance.GetDiamon());
