@@ -62,6 +62,12 @@ public class GameplayManager : Singleton_Template<GameplayManager>
         BoostItems.OnBoostUnactiveHandle += OnBoostUnactive;
     }
 
+    private void Start()
+    {
+        BeeManager.Instance.OnEndPathHandle += BeginBee;
+        BeginBee();
+    }
+
     private void OnDestroy()
     {
         BoxNormal.OnOpenBoxHandle -= OnOpenBox;
@@ -180,10 +186,6 @@ public class GameplayManager : Singleton_Template<GameplayManager>
     }
 
     /// <summary>
-    /// A VIP product was bought: the VIP flags and purchase time (UTC, as VipWatcherManager reads
-    /// it), the VIP slots, the earning bonus, no banner, and the watcher with its daily reward.
-    /// </summary>
-    /// <summary>
     /// Pays gems when there are enough; otherwise asks to open the gem shop.
     /// </summary>
     public bool PayDiamon(long price)
@@ -207,6 +209,10 @@ public class GameplayManager : Singleton_Template<GameplayManager>
         return false;
     }
 
+    /// <summary>
+    /// A VIP product was bought: the VIP flags and purchase time (UTC, as VipWatcherManager reads
+    /// it), the VIP slots, the earning bonus, no banner, and the watcher with its daily reward.
+    /// </summary>
     public void HandleBuyVip(GameDefine.VIP_TYPE type)
     {
         var data = LocalStatisticsTracker.Instance.Data;
@@ -380,12 +386,6 @@ public class GameplayManager : Singleton_Template<GameplayManager>
         TutorialManager.Instance.SetComplete();
         GameplayView.instance.DoGuideFocusButtonPot();
         BeginRandomBox();
-    }
-
-    private void Start()
-    {
-        BeeManager.Instance.OnEndPathHandle += BeginBee;
-        BeginBee();
     }
 
     // A bee comes BeeAppearFrequency seconds after the last one left, once the random boost is unlocked.

@@ -82,50 +82,27 @@ public class MathScript : NumberFormat
         y *= BigInteger.Pow(10, scale - sy);
     }
 
-    // Accepts an optional sign, digits with '.' (or a culture's ',') and an exponent such as a
-    // float's "1E-05".
+    // Accepts an optional '-' and digits with a decimal point: '.', or ',' where a float's ToString
+    // in the device's culture gives one (RootManager's cycle time).
     private static void Parse(string s, out BigInteger value, out int scale)
     {
         value = BigInteger.Zero;
         scale = 0;
-        if (string.IsNullOrWhiteSpace(s))
+        if (string.IsNullOrEmpty(s))
             return;
-        s = s.Trim();
-        int i = 0;
-        bool negative = s[0] == '-';
-        if (negative || s[0] == '+')
-            i++;
-        int digits = 0;
         bool point = false;
-        for (; i < s.Length; i++)
+        for (int i = s[0] == '-' ? 1 : 0; i < s.Length; i++)
         {
-            char c = s[i];
-            if (c >= '0' && c <= '9')
+            if (s[i] == '.' || s[i] == ',')
+                point = true;
+            else
             {
-                value = value * 10 + (c - '0');
-                digits++;
+                value = value * 10 + (s[i] - '0');
                 if (point)
                     scale++;
             }
-            else if ((c == '.' || c == ',') && !point)
-                point = true;
-            else
-                break;
         }
-        if (digits == 0)
-            throw new FormatException("Not a number: " + s);
-        if (i < s.Length)
-        {
-            if ((s[i] != 'e' && s[i] != 'E') || !int.TryParse(s.Substring(i + 1), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out int exponent))
-                throw new FormatException("Not a number: " + s);
-            scale -= exponent;
-            if (scale < 0)
-            {
-                value *= BigInteger.Pow(10, -scale);
-                scale = 0;
-            }
-        }
-        if (negative)
+        if (s[0] == '-')
             value = -value;
     }
 

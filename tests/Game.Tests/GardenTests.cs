@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,17 +6,8 @@ using Xunit;
 
 // The garden's core loop (jobs J2-J11), booted from the example's scenes.
 [Collection("EngineHost")]
-public class GardenTests : IDisposable
+public class GardenTests : TestData
 {
-    readonly string previous = EngineHost.DataPath;
-    readonly string folder = Path.Combine(Path.GetTempPath(), "garden-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset(previous);
-        Directory.Delete(folder, true);
-    }
-
     // Boots on a new save; with tutorialDone or an edit, quits, edits the save and boots again.
     void Start(bool tutorialDone = false, Action<DataController> edit = null)
     {

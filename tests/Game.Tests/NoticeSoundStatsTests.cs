@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -9,17 +8,8 @@ using Xunit;
 
 // Notices, reminders, sound, statistics and the parts no scene places (jobs J33-J37).
 [Collection("EngineHost")]
-public class NoticeSoundStatsTests : IDisposable
+public class NoticeSoundStatsTests : TestData
 {
-    readonly string previous = EngineHost.DataPath;
-    readonly string folder = Path.Combine(Path.GetTempPath(), "j33to37-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset(previous);
-        Directory.Delete(folder, true);
-    }
-
     // Boots on the test's data folder until the garden view shows.
     void Boot()
     {

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Reflection;
 using System.Threading;
 using GameAnalyticsSDK;
@@ -9,11 +8,8 @@ using Xunit;
 
 // Offers, the bee, ads, remote config and tracking (jobs J16-J18).
 [Collection("EngineHost")]
-public class OffersAdsTests : IDisposable
+public class OffersAdsTests : TestData
 {
-    readonly string previous = EngineHost.DataPath;
-    readonly string folder = Path.Combine(Path.GetTempPath(), "j16to18-" + Guid.NewGuid().ToString("N"));
-
     public OffersAdsTests()
     {
         Advertisement.Shown.Clear();
@@ -22,14 +18,13 @@ public class OffersAdsTests : IDisposable
         GameAnalytics.DesignEvents.Clear();
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         Advertisement.Ready = true;
         Advertisement.Result = ShowResult.Finished;
         IronSource.RewardedVideoAvailable = IronSource.InterstitialAvailable = false;
         AppLovin.IncentInterstitialReady = false;
-        EngineHost.Reset(previous);
-        Directory.Delete(folder, true);
+        base.Dispose();
     }
 
     void Boot()

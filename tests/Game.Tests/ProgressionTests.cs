@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,17 +6,8 @@ using Xunit;
 
 // Level up, feature unlocks, upgrades and boosts (jobs J12-J15).
 [Collection("EngineHost")]
-public class ProgressionTests : IDisposable
+public class ProgressionTests : TestData
 {
-    readonly string previous = EngineHost.DataPath;
-    readonly string folder = Path.Combine(Path.GetTempPath(), "j12to15-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset(previous);
-        Directory.Delete(folder, true);
-    }
-
     // Boots a new save with the tutorial done, then again on the save as the edit leaves it.
     void Start(Action<DataController> edit)
     {

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -8,17 +7,8 @@ using Xunit;
 
 // The specials dialog (J24-J28), on a garden booted from a save of the given level.
 [Collection("EngineHost")]
-public class SpecialsTests : IDisposable
+public class SpecialsTests : TestData
 {
-    readonly string previous = EngineHost.DataPath;
-    readonly string folder = Path.Combine(Path.GetTempPath(), "specials-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset(previous);
-        if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
     void Boot(int level, long gems, Action<DataController> edit = null)
     {
         EngineHost.Reset(folder);

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,5 +11,18 @@ static class TestBoot
         Scenes.BuildBoot();
         Assert.True(EngineHost.RunUntil(() => ViewManager.instance != null && ViewManager.instance.currentView is GameplayView
             && TopBar.instance != null && TopBar.instance.topBar.anchoredPosition.y == 0f, 3600), Scenes.Describe());
+    }
+}
+
+// A test's own data folder; afterwards the engine is reset onto the previous one and the folder goes.
+public abstract class TestData : IDisposable
+{
+    readonly string previous = EngineHost.DataPath;
+    protected readonly string folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+
+    public virtual void Dispose()
+    {
+        EngineHost.Reset(previous);
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -8,17 +6,8 @@ using Xunit;
 
 // The first-run tutorial (job J32), played on a new save from the example's scenes.
 [Collection("EngineHost")]
-public class TutorialTests : IDisposable
+public class TutorialTests : TestData
 {
-    readonly string previous = EngineHost.DataPath;
-    readonly string folder = Path.Combine(Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        EngineHost.Reset(previous);
-        Directory.Delete(folder, true);
-    }
-
     static int Step => TutorialManager.Instance.GetCurrentStep();
     static Transform Hand => TutorialManager.Instance.transform.Find("Hand_Touch");
     static Button Pot => GameplayView.instance.GetComponentsInChildren<ButtonBuyItems>()[0].GetComponent<Button>();
