@@ -11,9 +11,7 @@ public class GardenTests : TestData
     // Boots on a new save; with tutorialDone or an edit, quits, edits the save and boots again.
     void Start(bool tutorialDone = false, Action<DataController> edit = null)
     {
-        EngineHost.Reset(folder);
-        Scenes.Install();
-        TestBoot.ToGarden();
+        Boot();
         if (!tutorialDone && edit == null) return;
         LocalStatisticsTracker.Instance.Data.playerData.hasDoneTutorial = tutorialDone;
         Restart(edit);
@@ -22,15 +20,13 @@ public class GardenTests : TestData
     // A restart with no time away unless the edit sets one.
     void Restart(Action<DataController> edit = null)
     {
-        EngineHost.Pause(true);
-        EngineHost.Quit();
+        Leave();
         var save = new DataController();
         save.InitData();
         save.SaveTimeOff(0);
         edit?.Invoke(save);
         save.SaveLocalData();
-        EngineHost.Reset(folder);
-        TestBoot.ToGarden();
+        Boot();
     }
 
     static string Money => Scenes.Label(GameplayView.instance.transform, "profits/lblMoney");

@@ -10,20 +10,6 @@ using Xunit;
 [Collection("EngineHost")]
 public class NoticeSoundStatsTests : TestData
 {
-    // Boots on the test's data folder until the garden view shows.
-    void Boot()
-    {
-        EngineHost.Reset(folder);
-        Scenes.Install();
-        TestBoot.ToGarden();
-    }
-
-    static void Leave()
-    {
-        EngineHost.Pause(true);
-        EngineHost.Quit();
-    }
-
     [Fact]
     public void TwoNoticesShowOneAfterTheOther()
     {

@@ -27,21 +27,13 @@ public class OffersAdsTests : TestData
         base.Dispose();
     }
 
-    void Boot()
+    protected override void Boot()
     {
         // Static events outlive EngineHost.Reset; a device starts each run in a fresh process.
         foreach (var type in new[] { typeof(PromotionDialog), typeof(OfferDialog) })
             foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
                 if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
-        EngineHost.Reset(folder);
-        Scenes.Install();
-        TestBoot.ToGarden();
-    }
-
-    static void Leave()
-    {
-        EngineHost.Pause(true);
-        EngineHost.Quit();
+        base.Boot();
     }
 
     // Shows a rewarded ad and returns what reached the caller's callback (null: nothing came).

@@ -11,24 +11,15 @@ public class ProgressionTests : TestData
     // Boots a new save with the tutorial done, then again on the save as the edit leaves it.
     void Start(Action<DataController> edit)
     {
-        EngineHost.Reset(folder);
-        Scenes.Install();
         Boot();
         LocalStatisticsTracker.Instance.Data.playerData.hasDoneTutorial = true;
-        EngineHost.Pause(true);
-        EngineHost.Quit();
+        Leave();
         var save = new DataController();
         save.InitData();
         save.SaveTimeOff(0);
         edit(save);
         save.SaveLocalData();
         Boot();
-    }
-
-    void Boot()
-    {
-        EngineHost.Reset(folder);
-        TestBoot.ToGarden();
     }
 
     // One grade 1 plant on slot 1 and no money.
@@ -130,8 +121,7 @@ public class ProgressionTests : TestData
         Assert.Equal("6.6", FirstCycleMoney());
 
         // After a restart the bought level shows as owned and cannot be bought again; level 2 can.
-        EngineHost.Pause(true);
-        EngineHost.Quit();
+        Leave();
         Boot();
         Assert.True(Row(1).transform.Find("Owned").gameObject.activeSelf);
         Buy(1);
@@ -160,8 +150,7 @@ public class ProgressionTests : TestData
         Assert.False(GameplayManager.Instance.cutSceneBG.activeSelf);
         Assert.Equal("12", FirstCycleMoney());
 
-        EngineHost.Pause(true);
-        EngineHost.Quit();
+        Leave();
         Boot();
         Assert.True(GameplayManager.Instance.boost);
         Assert.Matches("^04m [0-5][0-9]s$", Scenes.Label(Row(), "lblPrice (3)"));

@@ -25,4 +25,19 @@ public abstract class TestData : IDisposable
         EngineHost.Reset(previous);
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
     }
+
+    // Boots on the test's data folder until the garden view shows.
+    protected virtual void Boot()
+    {
+        EngineHost.Reset(folder);
+        Scenes.Install();
+        TestBoot.ToGarden();
+    }
+
+    // The player leaves: the game is paused, then quits.
+    protected static void Leave()
+    {
+        EngineHost.Pause(true);
+        EngineHost.Quit();
+    }
 }

@@ -58,9 +58,7 @@ public class TutorialTests : TestData
     [Fact]
     public void J32_NewSavePlaysTheTutorialToTheFullGameAndResumesAfterARestart()
     {
-        EngineHost.Reset(folder);
-        Scenes.Install();
-        TestBoot.ToGarden();
+        Boot();
         Assert.Equal(0, Step);
         Assert.True(EngineHost.RunUntil(() => Step == 1, 600));
 
@@ -85,10 +83,8 @@ public class TutorialTests : TestData
 
         // Quit while the gift box waits: the next start resumes at the merge that follows it, and
         // the hand shows it once the box has opened.
-        EngineHost.Pause(true);
-        EngineHost.Quit();
-        EngineHost.Reset(folder);
-        TestBoot.ToGarden();
+        Leave();
+        Boot();
         Assert.Equal(10, Step);
         EngineHost.RunSeconds(0.5f);
         OpenBox(false);
