@@ -57,11 +57,7 @@ namespace UnityEngine
 
         public void SetFloat(int id, float value) => m_Floats[id] = value;
 
-        public void SetTrigger(string name)
-        {
-            m_Bools[StringToHash(name)] = true;
-            StartClip(c => c.parameter, StringToHash(name));
-        }
+        public void SetTrigger(string name) => SetBool(StringToHash(name), true);
 
         public void Play(string stateName) => Play(StringToHash(stateName));
         // A hash of 0 replays the current state, which here is none or the clip already playing.
