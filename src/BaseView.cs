@@ -15,8 +15,7 @@ public class BaseView : MonoBehaviour
 
     private UIElement m_uiElement;
     /// <summary>
-    /// Lazy getter so lifecycle listeners are added once; Awake fills the field first, so when
-    /// Awake has run these listeners are never added.
+    /// Lazy getter so lifecycle listeners are added once; Awake goes through it.
     /// </summary>
     protected UIElement UiElement
     {
@@ -41,7 +40,7 @@ public class BaseView : MonoBehaviour
     private void Awake()
     {
         baseAnimation = this.GetComponentInChildren<BaseViewAnimation>();
-        m_uiElement = GetComponent<UIElement>();
+        _ = UiElement;
     }
 
     /// <summary>

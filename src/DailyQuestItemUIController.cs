@@ -60,6 +60,7 @@ public class DailyQuestItemUIController : MonoBehaviour
 		int target = m_data.Target;
 		currentRewardAmount = m_data.Reward_amout;
 		Material material = Simple_Utility_Template.Singleton_Template<SimpleResourcesManager>.Instance.GetMaterial("GrayScale");
+		reward.gameObject.SetActive(true);
 		// A claimed quest is shown complete and greyed, whatever its count.
 		if (flag)
 		{

@@ -43,7 +43,7 @@ public class DataController : PlayerDataAccessInterface
     public void CreateNewData()
     {
         data = new PlayerData();
-        data.playerInfo.dateOff = DateTime.Now.ToString();
+        data.playerInfo.dateOff = DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture);
         for (int i = 0; i < 4; i++)
         {
             CreateBoostSave(i);

@@ -81,7 +81,7 @@ public class GameplayManager : Singleton_Template<GameplayManager>
             return;
         DataAPIManager.instance.SaveMaxMoney(GameplayView.instance.maxMoney);
         DataAPIManager.instance.SaveTimeOff((ulong)DateTime.Now.Ticks);
-        DataAPIManager.instance.SaveDateOff(DateTime.Now.ToString());
+        DataAPIManager.instance.SaveDateOff(DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         if (isRandomBox)
         {

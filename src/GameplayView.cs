@@ -232,7 +232,7 @@ public class GameplayView : BaseView
     {
         base.OnShow();
         // DateTime.Parse throws if the stored date-off string is not a parseable date.
-        DateTime dateOff = DateTime.Parse(DataAPIManager.instance.GetDateOff());
+        DateTime dateOff = DateTime.Parse(DataAPIManager.instance.GetDateOff(), System.Globalization.CultureInfo.InvariantCulture);
         ulong timeOff = DataAPIManager.instance.GetTimeOff();
         // The offline-earnings dialog shows only after the tutorial, with a positive offline time
         // and a date-off already in the past.

@@ -62,14 +62,13 @@ public class LoadingView : BaseView
 
 	public void SettingLoadingSceneProgress(float value)
 	{
-		// Adds a tenth of value, e.g. 0.5 raises progress by 0.05, while the fill tween below
-		// targets value itself.
+		// Adds a tenth of value, e.g. 0.5 raises progress by 0.05; the fill tween below follows it.
 		currentProgress += value * .1f;
 		progressBar.fillAmount = currentProgress ;
 		lblPercent.text = currentProgress  * 100 + "%";
 		if (actionFill != null)
 			actionFill.Kill();
-		actionFill = progressBar.DOFillAmount(value,.5f) ;
+		actionFill = progressBar.DOFillAmount(currentProgress,.5f) ;
 		var Progessrect = progressBarDot.anchoredPosition;
 		Progessrect.x = (currentProgress ) * progressBar.GetComponent<RectTransform>().sizeDelta.x;
 		if (actionMove != null)

@@ -10,6 +10,8 @@ using UnityEngine.UI;
 /// </summary>
 public class MCPopupInstance : Singleton_Template<MCPopupInstance> {
 	private bool hasMCShow;
+	private bool isShowing;
+	private int hideTimerId;
 	private Image mc;
 	private Image bubble;
 	private TextMeshProUGUI talkText;
@@ -41,18 +43,19 @@ public class MCPopupInstance : Singleton_Template<MCPopupInstance> {
 	/// </summary>
 	public void ShowAndSpeak(string text, float showTime = 0) {
 		// The line is spoken only once the slide-in and bubble pop have finished. If the guide is
-		// already up, the text changes immediately.
+		// already up, the text changes immediately. A new line cancels the Hide an earlier one
+		// scheduled.
+		LeanTween.cancel(hideTimerId);
 		if (!hasMCShow) {
 			DOMCShowAnimation(() => {
 				hasMCShow = true;
 				DoSpeak(text);
 
-				// A showTime of 0 keeps the guide on screen until Hide is called. Each call with a
-				// positive time schedules another Hide without cancelling earlier ones.
+				// A showTime of 0 keeps the guide on screen until Hide is called.
 				if (showTime != 0) {
-					LeanTween.delayedCall(showTime, () => {
+					hideTimerId = LeanTween.delayedCall(showTime, () => {
 						Hide();
-					});
+					}).id;
 				}
 
 			});
@@ -60,9 +63,9 @@ public class MCPopupInstance : Singleton_Template<MCPopupInstance> {
 		else {
 			DoSpeak(text);
 			if (showTime != 0) {
-				LeanTween.delayedCall(showTime, () => {
+				hideTimerId = LeanTween.delayedCall(showTime, () => {
 					Hide();
-				});
+				}).id;
 			}
 		}
 	}
@@ -77,15 +80,18 @@ public class MCPopupInstance : Singleton_Template<MCPopupInstance> {
 	/// to allow MC speak.
 	/// </summary>
 	private void DOMCShowAnimation(Action callback) {
-		// Kills any slide still running, for example a Hide slide-out, so two position tweens
+		// Kills any slide or bubble tween still running, for example a Hide slide-out, so two tweens
 		// don't fight over the guide.
+		isShowing = true;
 		mcAnim.Kill();
+		DOTween.Kill(bubble.transform);
 		Vector2 pos = Vector2.zero;
 		// Lifted 75 units while a banner ad is showing so the guide sits above it.
 		pos.y = AdsManager.Instance.IsShowingBannerAds ? 75 : 0;
 		mcAnim = mc.GetComponent<RectTransform>().DOAnchorPos(pos, 0.5f);
 		mcAnim.onComplete = () => {
 			bubble.GetComponent<RectTransform>().DOScale(1, 0.3f).SetEase(Ease.InOutBounce).onComplete = () => {
+				isShowing = false;
 				SimpleSoundManager.Instance.PlayMusic(GameDefine.SOUND_EVENT.tutorialBubble);
 				callback?.Invoke();
 			};
@@ -93,8 +99,13 @@ public class MCPopupInstance : Singleton_Template<MCPopupInstance> {
 	}
 
 	public void Hide() {
-		if (!hasMCShow)
+		// A guide still sliding in is stopped and hidden too.
+		if (!hasMCShow && !isShowing)
 			return;
+		hasMCShow = false;
+		isShowing = false;
+		mcAnim.Kill();
+		DOTween.Kill(bubble.transform);
 		Vector2 pos = mc.GetComponent<RectTransform>().sizeDelta;
 		pos.x = -pos.x;
 		pos.y = AdsManager.Instance.IsShowingBannerAds ? 75 : 0;
@@ -103,11 +114,6 @@ public class MCPopupInstance : Singleton_Template<MCPopupInstance> {
 		talkText.gameObject.SetActive(false);
 		bubble.GetComponent<RectTransform>().DOScale(0, 0.3f).onComplete = () => {
 			mcAnim = mc.GetComponent<RectTransform>().DOAnchorPos(pos, 0.5f);
-			mcAnim.onComplete = () => {
-				// The flag clears only after the slide-out ends, so a ShowAndSpeak during the hide
-				// takes the already-shown branch and just sets text.
-				hasMCShow = false;
-			};
 		};
 	}
 }

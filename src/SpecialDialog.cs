@@ -170,20 +170,20 @@ public class SpecialDialog : BaseDialog
         // that was just selected.
         tabController.SwitchTab(currentFocusTabIndex);
 
-        // init panel ui
-        if (panelVip.gameObject.activeSelf)
+        // init panel ui; a locked feature keeps the lock view the tab handler set.
+        if (panelVip.gameObject.activeSelf && FeatureUnlockManager.Instance.IsFeatureAvailable(GameDefine.FEATURE_ID.VIP))
         {
             panelVip.lockPanel.gameObject.SetActive(false);
             panelVip.unlockPanel.gameObject.SetActive(true);
             panelVip.InitUI();
         }
-        else if (panelQuest.gameObject.activeSelf)
+        else if (panelQuest.gameObject.activeSelf && FeatureUnlockManager.Instance.IsFeatureAvailable(GameDefine.FEATURE_ID.QUEST_ACHIEVEMENT))
         {
             panelQuest.lockPanel.gameObject.SetActive(false);
             panelQuest.unlockPanel.gameObject.SetActive(true);
             panelQuest.InitUI();
         }
-        else if (panelSpin.gameObject.activeSelf)
+        else if (panelSpin.gameObject.activeSelf && FeatureUnlockManager.Instance.IsFeatureAvailable(GameDefine.FEATURE_ID.LUCKYSPIN))
         {
             panelSpin.lockPanel.gameObject.SetActive(false);
             panelSpin.unlockPanel.gameObject.SetActive(true);

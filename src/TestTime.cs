@@ -33,7 +33,7 @@ public class TestTime : MonoBehaviour
         if (PlayerPrefs.HasKey("LastDayTimeOnline"))
         {
             lastTimeOnl = ulong.Parse(PlayerPrefs.GetString("LastOnline"));
-            this.lastDateTimeOnl = System.DateTime.Parse(PlayerPrefs.GetString("LastDayTimeOnline"));
+            this.lastDateTimeOnl = System.DateTime.Parse(PlayerPrefs.GetString("LastDayTimeOnline"), System.Globalization.CultureInfo.InvariantCulture);
             CheckTimeOffline(lastTimeOnl);
         }
     }
@@ -109,7 +109,7 @@ public class TestTime : MonoBehaviour
             result += ((int)(doubleSec / SEC_IN_MIN)).ToString("00") + "m ";
 
             //Sec
-            result += (doubleSec % SEC_IN_MIN).ToString("00") + "s";
+            result += ((int)doubleSec % (int)SEC_IN_MIN).ToString("00") + "s";
 
             text.text = result;
 
@@ -129,9 +129,9 @@ public class TestTime : MonoBehaviour
             this.lastTimeOnl = (ulong)System.DateTime.Now.Ticks;
             this.lastDateTimeOnl = System.DateTime.Now;
             PlayerPrefs.SetString("LastOnline", this.lastTimeOnl.ToString());
-            // The DateTime is stored as culture-formatted text and parsed back with the current
-            // culture, so a change of culture between sessions can make the parse fail.
-            PlayerPrefs.SetString("LastDayTimeOnline", this.lastDateTimeOnl.ToString());
+            // The DateTime is stored and parsed back in the invariant culture, so a change of device
+            // culture between sessions reads it the same.
+            PlayerPrefs.SetString("LastDayTimeOnline", this.lastDateTimeOnl.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         }
         else
@@ -139,7 +139,7 @@ public class TestTime : MonoBehaviour
             if (PlayerPrefs.HasKey("LastDayTimeOnline"))
             {
                 this.lastTimeOnl = ulong.Parse(PlayerPrefs.GetString("LastOnline"));
-                this.lastDateTimeOnl = System.DateTime.Parse(PlayerPrefs.GetString("LastDayTimeOnline"));
+                this.lastDateTimeOnl = System.DateTime.Parse(PlayerPrefs.GetString("LastDayTimeOnline"), System.Globalization.CultureInfo.InvariantCulture);
                 CheckTimeOffline(lastTimeOnl);
             }
         }
@@ -149,6 +149,6 @@ public class TestTime : MonoBehaviour
         this.lastTimeOnl = (ulong)System.DateTime.Now.Ticks;
         this.lastDateTimeOnl = System.DateTime.Now;
         PlayerPrefs.SetString("LastOnline", this.lastTimeOnl.ToString());
-        PlayerPrefs.SetString("LastDayTimeOnline", this.lastDateTimeOnl.ToString());
+        PlayerPrefs.SetString("LastDayTimeOnline", this.lastDateTimeOnl.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 }

@@ -41,7 +41,7 @@ public class uiEarning_Offline : BaseDialog
         base.OnSetup(null);
         // The saved date string is only used to decide whether time has passed. The elapsed amount
         // comes from the saved tick count.
-        lastDateTimeOnl = DateTime.Parse(DataAPIManager.instance.GetDateOff());
+        lastDateTimeOnl = DateTime.Parse(DataAPIManager.instance.GetDateOff(), System.Globalization.CultureInfo.InvariantCulture);
         lastTimeOnl = DataAPIManager.instance.GetTimeOff();
         ProtocolTimeOffline(lastTimeOnl);
         diamonPriceText.text = diamonPrice.ToString();
@@ -154,8 +154,7 @@ public class uiEarning_Offline : BaseDialog
             t -= ((int)t / 3600) * 3600;
 
             time += ((int)t / 60).ToString("00") + "m ";
-            // t still holds fractional seconds, so "00" rounding can show 60s.
-            time += (t % 60).ToString("00") + "s";
+            time += ((int)t % 60).ToString("00") + "s";
             if (timeOffline != null)
                 timeOffline.text = time;
         }

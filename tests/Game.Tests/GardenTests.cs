@@ -229,7 +229,7 @@ public class GardenTests : TestData
             s.SaveMoney("0");
             s.SaveSunPerSecond("1.2");
             s.SaveTimeOff((ulong)left.Ticks);
-            s.SaveDateOff(left.ToString());
+            s.SaveDateOff(left.ToString(System.Globalization.CultureInfo.InvariantCulture));
         });
         BaseDialog dialog = DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiEarning_Offline);
         Assert.NotNull(dialog);

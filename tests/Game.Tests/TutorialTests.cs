@@ -97,6 +97,8 @@ public class TutorialTests : TestData
         Transform shop = DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiShop_Shovel).transform;
         Press(shop.Find("btn_exchange"));
         Assert.Equal(14, Step);
+        // Step 13 hid the guide while it still slid in for step 12: it stays hidden.
+        Assert.False(MCPopupInstance.Instance.transform.Find("bubble/lblTalk").gameObject.activeSelf);
         Press(shop.Find("btn_cancel"));
         Assert.Equal(15, Step);
         Assert.True(EngineHost.RunUntil(() => Step == 16, 300));
