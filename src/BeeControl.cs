@@ -139,6 +139,7 @@ public class BeeControl : MonoBehaviour
         {
             DialogManager.Instance.ShowDialog(DialogIndex.uiPromotion);
             beeMove.Kill();
+            SimpleSoundManager.Instance.StopMusic(GameDefine.SOUND_EVENT.beeFlying);
             BeeManager.Instance.EndOfPath();
             isSetup = false;
         }
@@ -180,6 +181,7 @@ public class BeeControl : MonoBehaviour
                         SimpleSoundManager.Instance.PlayMusic(GameDefine.SOUND_EVENT.beeClicking);
                         DialogManager.Instance.ShowDialog(DialogIndex.uiPromotion);
                         beeMove.Kill();
+                        SimpleSoundManager.Instance.StopMusic(GameDefine.SOUND_EVENT.beeFlying);
                         BeeManager.Instance.EndOfPath();
                         isSetup = false;
                     }

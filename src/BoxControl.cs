@@ -7,10 +7,16 @@ public class BoxControl : BoxNormal
 {
     private void Awake()
     {
-        // Subscribed on Awake with no matching unsubscribe shown, so the level-up event keeps a
-        // reference to this box.
-        LevelUpDialog.OnOpenLevelUpHandle += OpenBox;
         boxImg = GetComponentInChildren<SpriteRenderer>();
+    }
+    // Only a box on the map listens for the level-up; an opened, pooled or destroyed one does not.
+    private void OnEnable()
+    {
+        LevelUpDialog.OnOpenLevelUpHandle += OpenBox;
+    }
+    private void OnDisable()
+    {
+        LevelUpDialog.OnOpenLevelUpHandle -= OpenBox;
     }
     private void Update()
     {

@@ -45,9 +45,8 @@ public class CollectingObject : MonoBehaviour
     {
         // Direction 1 throws right and any other value throws left; upward force is 100 to 149.
         float dirX = direction == 1 ? UnityEngine.Random.Range(10, 50) : UnityEngine.Random.Range(-50, -10);
-        // rotationSpeed is multiplied on every call, so reusing the object flips or compounds the
-        // spin.
-        rotationSpeed *= direction;
+        // The spin keeps its size and takes the throw's side, also when the object is reused.
+        rotationSpeed = Mathf.Abs(rotationSpeed) * (direction == 1 ? 1 : -1);
         sprRenderer.DOFade(1, 0f);
         rigBody.isKinematic = false;
         rigBody.AddForce(new Vector2(dirX, UnityEngine.Random.Range(100, 150)));

@@ -16,9 +16,8 @@ public class DailyQuestManager : Singleton_Template< DailyQuestManager>
     GameDefine.Quest_Action prevNotifyAction = GameDefine.Quest_Action.COUNT;
     public void SetUpDailyQuest()
     {
-        // Day of year is used on its own, without the year. A save made on the same day number a
-        // year earlier counts as today, and no new quests are rolled.
-        int today = System.DateTime.UtcNow.DayOfYear;
+        // The year and the day of year, as GetSaveDateOfQuest gives them.
+        int today = System.DateTime.UtcNow.Year * 1000 + System.DateTime.UtcNow.DayOfYear;
         int saveDt = Singleton_Template<LocalStatisticsTracker>.Instance.Data.dailyQuestData.GetSaveDateOfQuest();
         GameDefine.Quest_Action action;
         // Daily counters reset only when the saved quest date differs from today, so calling this

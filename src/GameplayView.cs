@@ -108,9 +108,13 @@ public class GameplayView : BaseView
 
     private void Start()
     {
-        // Subscribed once per instance and never removed, so a destroyed view would still receive
-        // drag events.
+        // Subscribed once per instance and removed when the view is destroyed.
         PlantNormal.OnDragHandle += IsMove;
+    }
+
+    private void OnDestroy()
+    {
+        PlantNormal.OnDragHandle -= IsMove;
     }
 
     public override void OnSetup(ViewParam param = null)

@@ -55,7 +55,7 @@ public class LeafNormal : MonoBehaviour
       // Harvert is set and cleared in the same frame, then Again restarts growth.
       this.ResetAnim();
     }
-    if (!DialogManager.Instance.IsDialogVisible(DialogIndex.uiSpecials) || !DialogManager.Instance.IsDialogVisible(DialogIndex.uiLeaderBoard))
+    if (!DialogManager.Instance.IsDialogVisible(DialogIndex.uiSpecials) && !DialogManager.Instance.IsDialogVisible(DialogIndex.uiLeaderBoard))
       this.DoCollectionAnim(this.dollar);
     else
       this.root.CountMoney();

@@ -23,8 +23,7 @@ public class LoadScenceManager : MonoBehaviour
         currentNameLoad = name;
         callBackLoadScene = callBack;
         SceneManager.LoadScene(name);
-        // Subscribes on every call and never unsubscribes. Later loads of a scene matching the
-        // stored name or index run the stored callback again.
+        // Subscribes for this load only; OnSceneLoaded unsubscribes.
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
     public void LoadScene(int index, Action callBack)
@@ -36,6 +35,7 @@ public class LoadScenceManager : MonoBehaviour
     }
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
         // A match by name wins. The index check only runs when the name differs. currentIndexLoad
         // defaults to 0, so scene 0 can match a load made by name.
         if (scene.name == currentNameLoad)

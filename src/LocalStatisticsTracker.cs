@@ -183,14 +183,13 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 
 		/// <summary>
 		/// Returns -1 when no daily list has been set yet, so callers can tell "never initialised"
-		/// from a real day. DayOfYear ignores the year, so the same date a year later compares
-		/// equal.
+		/// from a real day: the year times 1000 plus the day of year.
 		/// </summary>
 		public int GetSaveDateOfQuest() {
 			if(dailyQuestActionList.Length == 0) {
 				return -1;
 			}
-			return currentDate.DayOfYear;
+			return currentDate.Year * 1000 + currentDate.DayOfYear;
 		}
 
 		public void SetLevelUpQuest(Quest_Action quest) {

@@ -104,9 +104,9 @@ public class LocationItems : MonoBehaviour
 
   private void OpenWithTouch()
   {
-    // Touch path, polled each frame from Update; only the first touch and only its Began phase
-    // count, so one tap opens the dialog once.
-    if (!this.isLock || Input.touchCount <= 0)
+    // Touch path, polled each frame from Update, with the mouse path's guards; only the first touch
+    // and only its Began phase count, so one tap opens the dialog once.
+    if (!this.isLock || Input.touchCount <= 0 || DialogManager.Instance.IsDialogVisible(DialogIndex.uiSpecials) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLeaderBoard) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiEarning_Offline) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiGarden_Profile) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLevel_Up) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLoading) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiNew) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiPromotion) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiRating) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiShop_Gem) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiShop_Shovel) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiUnlock) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiUpgrade) || HighlightBuyButton.Instance.isAnim || UnlockAnimManager.Instance.isCutScene)
       return;
     Touch touch = Input.GetTouch(0);
     this.touchPos = (Vector2) Camera.main.ScreenToWorldPoint((Vector3) touch.position);

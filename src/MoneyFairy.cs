@@ -57,9 +57,7 @@ public class MoneyFairy : MonoBehaviour
     Vector3 cameraViewPosition1 = UtilityHandler.GetOutSideCameraViewPosition(UtilityHandler.Direction_Define.LEFT, this.gameObject);
     Vector3 cameraViewPosition2 = UtilityHandler.GetOutSideCameraViewPosition(UtilityHandler.Direction_Define.RIGHT, this.gameObject);
     float minThreshold = cameraViewPosition1.x + this.objectBound.size.x;
-    // The right margin subtracts the bound's height, not its width, so margins differ for
-    // non-square sprites.
-    float maxThreshold = cameraViewPosition2.x - this.objectBound.size.y;
+    float maxThreshold = cameraViewPosition2.x - this.objectBound.size.x;
     Vector3 targetPosition = new Vector3(UnityEngine.Random.Range(minThreshold, maxThreshold), UnityEngine.Random.Range(this.minY, this.maxY));
     UtilityHandler.MoveDOTweenSpline(this.gameObject, targetPosition, 1f, UtilityHandler.Direction_Define.LEFT, 3f, Ease.InOutQuad, (Action) (() =>
     {

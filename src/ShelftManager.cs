@@ -132,6 +132,8 @@ public class ShelftManager : MonoBehaviour
                 }
             }
 
+            if (listTrert.Count == 0)
+                return null;
             //Set random location to plant
             int rd = Random.Range(0, listTrert.Count);
             listTrert[rd].GetComponent<LocationItems>().havePlant = true;

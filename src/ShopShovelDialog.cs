@@ -204,16 +204,14 @@ public class ShopShovelDialog : BaseDialog
     }
     public void Exchange()
     {
-        // An exchange of zero shovels does nothing: no save, no animation, no tutorial step and no
-        // quest trigger.
-        if (MathScript.instance.Compares(numShovel, "0") == 1)
+        // An exchange of zero shovels, or one the money no longer pays for, does nothing: no save,
+        // no animation, no tutorial step and no quest trigger.
+        if (MathScript.instance.Compares(numShovel, "0") == 1 && MathScript.instance.Compares(GameplayManager.Instance.allMoney, numSun) >= 0)
         {
             string shovelTotal = DataAPIManager.instance.GetShovel();
             shovelTotal = MathScript.instance.Sum(shovelTotal, numShovel);
 
             string allMoney = GameplayManager.Instance.allMoney;
-            // The cost is the numSun selected earlier. It is not checked again against money that
-            // may have changed since then.
             allMoney = MathScript.instance.Subtract(allMoney, numSun);
 
             DataAPIManager.instance.SaveShovel(shovelTotal);

@@ -271,7 +271,9 @@ public class SimpleResourcesManager : Singleton_Template<SimpleResourcesManager>
         if(m_PrefabsPool.ContainsKey(prefabName)) {
             PREFAB_STRUCT curstruct = m_PrefabsPool[prefabName];
             curstruct.m_Count -= 1;
-            m_PrefabsPool[prefabName] = curstruct;
+            if (isForce || curstruct.m_Count <= 0)
+                m_PrefabsPool.Remove(prefabName);
+            else m_PrefabsPool[prefabName] = curstruct;
         }
     }
 

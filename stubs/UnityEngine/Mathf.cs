@@ -11,6 +11,7 @@ namespace UnityEngine
 
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
+        public static float Abs(float f) => Math.Abs(f);
         public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
     }

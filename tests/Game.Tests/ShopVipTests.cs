@@ -80,6 +80,15 @@ public class ShopVipTests
             Click(shop.transform, "btn_exchange");
             Assert.Equal("10", GameplayManager.Instance.allMoney);
             Assert.Equal("3", DataAPIManager.instance.GetShovel());
+
+            // Max picks 2 for 40 sun; a pot bought before the exchange leaves too little: nothing is taken.
+            GameplayView.instance.UpdateMoney("40");
+            Click(shop.transform, "btn_max");
+            GameplayView.instance.GetComponentsInChildren<ButtonBuyItems>()[0].GetComponent<Button>().onClick.Invoke();
+            string left = GameplayManager.Instance.allMoney;
+            Assert.Equal(-1, MathScript.instance.Compares(left, "40"));
+            Click(shop.transform, "btn_exchange");
+            Assert.Equal((left, "3"), (GameplayManager.Instance.allMoney, DataAPIManager.instance.GetShovel()));
         });
     }
 

@@ -72,6 +72,12 @@ public class SpecialsTests : TestData
         Assert.True(Find("panels/panel_time/lock").gameObject.activeSelf);
         Assert.False(Find("panels/panel_time/unlock").gameObject.activeSelf);
         Assert.Equal("Unlock at level 5", Scenes.Label(Specials.transform, "panels/panel_time/lock/lblLock"));
+
+        // A tap on the slot behind the open dialog does not open it again on the VIP tab.
+        Input.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(slot.transform.position), phase = TouchPhase.Began });
+        EngineHost.Run(2);
+        Input.SetTouches();
+        Assert.True(Find("panels/panel_time").gameObject.activeSelf);
     }
 
     [Fact]
