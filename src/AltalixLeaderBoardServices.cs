@@ -360,9 +360,9 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
             string scoreString = scoreParts[1];
             string[] userRecordParts = scoreParts[3].Split(new string[] { "@$" }, System.StringSplitOptions.None);
             string[] userDatas = userRecordParts[0].Split(new string[] { "!&" }, System.StringSplitOptions.None);
-            string id = string.Empty;
-            string name = string.Empty;
-            string userProfile = string.Empty;
+            string id = userDatas[0];
+            string name = userDatas[1];
+            string userProfile = userDatas[2];
 
             if (ISAuthenticated() == true)
             {
@@ -393,9 +393,9 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
         string parame = "request=getrange" + "&package_game_name=" + leaderBoardId + "&user_id=-1&" + "from=0&to=" + topCount;
 
         string uri = apiUrl + Base64URL(parame);
-        UnityWebRequest uwr = UnityWebRequest.Get(uri);
+        using UnityWebRequest uwr = UnityWebRequest.Get(uri);
         yield return uwr.SendWebRequest();
-        if (uwr.isNetworkError)
+        if (uwr.isNetworkError || uwr.isHttpError)
         {
             string error = "Error: " + uwr.error;
             cb(false, error);
@@ -411,9 +411,9 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
         string parame = "request=get" + "&package_game_name=" + leaderBoardId + "&user_id=" + userID;
         Debug.Log("Submit url: " + parame);
         string uri = apiUrl + Base64URL(parame);
-        UnityWebRequest uwr = UnityWebRequest.Get(uri);
+        using UnityWebRequest uwr = UnityWebRequest.Get(uri);
         yield return uwr.SendWebRequest();
-        if (uwr.isNetworkError)
+        if (uwr.isNetworkError || uwr.isHttpError)
         {
             string error = "Error: " + uwr.error;
             cb(false, error);
@@ -453,9 +453,9 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
 
         Debug.Log("Submit url: " + parames);
         string uri = apiUrl + Base64URL(parames);
-        UnityWebRequest uwr = UnityWebRequest.Get(uri);
+        using UnityWebRequest uwr = UnityWebRequest.Get(uri);
         yield return uwr.SendWebRequest();
-        if (uwr.isNetworkError)
+        if (uwr.isNetworkError || uwr.isHttpError)
         {
             string error = "Error: " + uwr.error;
             cb(false, error);
@@ -477,16 +477,16 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
 
         Debug.Log("Submit url: " + parames);
         string uri = apiUrl + Base64URL(parames);
-        UnityWebRequest uwr = UnityWebRequest.Get(uri);
+        using UnityWebRequest uwr = UnityWebRequest.Get(uri);
         yield return uwr.SendWebRequest();
-        if (uwr.isNetworkError)
+        if (uwr.isNetworkError || uwr.isHttpError)
         {
             string error = "Error: " + uwr.error;
-            cb(false);
+            cb?.Invoke(false);
         }
         else
         {
-            cb(true);
+            cb?.Invoke(true);
         }
     }
 
@@ -501,16 +501,16 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
 
         Debug.Log("Submit url: " + parames);
         string uri = apiUrl + Base64URL(parames);
-        UnityWebRequest uwr = UnityWebRequest.Get(uri);
+        using UnityWebRequest uwr = UnityWebRequest.Get(uri);
         yield return uwr.SendWebRequest();
-        if (uwr.isNetworkError)
+        if (uwr.isNetworkError || uwr.isHttpError)
         {
             string error = "Error: " + uwr.error;
-            cb(false);
+            cb?.Invoke(false);
         }
         else
         {
-            cb(true);
+            cb?.Invoke(true);
         }
     }
     #endregion

@@ -20,7 +20,7 @@ public class FBHelper
 
     private static IEnumerator LoadImgEnumerator(string imgURL, Action<Texture2D> callback)
     {
-        var www = new WWW(imgURL);
+        using var www = new WWW(imgURL);
         yield return www;
         // On an error the callback gets null.
         callback(www.error != null ? null : www.texture);

@@ -177,9 +177,15 @@ public class GardenProfileDialog : BaseDialog
 						facebookLoginArea.gameObject.SetActive(false);
 						FB.API("me?fields=name", HttpMethod.GET, delegate(IGraphResult result)
 						{
-							// Assumes the Graph result carries a "name" entry; the lookup throws
-							// if it is missing.
-							string userName = result.ResultDictionary["name"].ToString();
+							// A failed request or one without a name hides the loading dialog and
+							// changes nothing.
+							object nameValue = null;
+							if (result.ResultDictionary == null || !result.ResultDictionary.TryGetValue("name", out nameValue))
+							{
+								Singleton_Template<DialogManager>.Instance.HideDialog(DialogIndex.uiLoading);
+								return;
+							}
+							string userName = nameValue.ToString();
 							DataAPIManager.instance.SaveName(userName);
 							DataAPIManager.instance.SaveFadeID(AccessToken.CurrentAccessToken.UserId);
 							Singleton_Template<AltalixLeaderBoardServices>.Instance.UpdateName(GameDefine.leaderBoardID, DataAPIManager.instance.GetUserID(), userName, delegate(bool ok)
@@ -187,9 +193,8 @@ public class GardenProfileDialog : BaseDialog
 								// VIP flag sent as 1 or 0 in the profile json.
 								int num = ((!Singleton_Template<LocalStatisticsTracker>.Instance.Data.playerData.isVipUser) ?
                                                                                                           0 : 1);
-                                // fbID is written without quotes, so the json only parses while
-                                // the user id is all digits.
-                                string json = "{\"fbID\":" + AccessToken.CurrentAccessToken.UserId + ",\"vip\":" + num + "}";
+                                // fbID goes in as a JSON string, so a long id keeps every digit.
+                                string json = "{\"fbID\":\"" + AccessToken.CurrentAccessToken.UserId + "\",\"vip\":" + num + "}";
                                 Singleton_Template<AltalixLeaderBoardServices>.Instance.UpdateProfile(GameDefine.leaderBoardID, DataAPIManager.instance.GetUserID(), json, delegate(bool ok2)
                                 {
                                     Singleton_Template<DialogManager>.Instance.HideDialog(DialogIndex.uiLoading);
@@ -259,17 +264,18 @@ public class GardenProfileDialog : BaseDialog
 				break;
 			}
 		}
-		// With nothing bought the lock sprite is shown. The label still uses bonusProduct, which
-		// is null (giving "LVL.") or keeps the value from an earlier opening.
+		// With nothing bought the lock sprite is shown and the label reads level 0.
 		if (productCount == 0)
 		{
 			img = Singleton_Template<SimpleResourcesManager>.Instance.GetSprite("product_lock");
 			iconProduct.sprite = img;
+			bonusProduct = "0";
 		}
 		if (discountCount == 0)
 		{
 			img = Singleton_Template<SimpleResourcesManager>.Instance.GetSprite("discount_lock");
 			iconDiscount.sprite = img;
+			bonusDiscount = "0";
 		}
 		levelText.text = level.ToString();
 		expText.text = exp + "/" + maxExp;
@@ -289,9 +295,8 @@ public class GardenProfileDialog : BaseDialog
 		rankOther.gameObject.SetActive(false);
 		rankOther.transform.parent.gameObject.SetActive(false);
 		UpdateLocalMainUserProfile();
-		// Shows the login area while authenticated; OnEndShowAnimation then sets the inverse once
-		// the show animation ends.
-		facebookLoginArea.gameObject.SetActive(Singleton_Template<AltalixLeaderBoardServices>.Instance.ISAuthenticated());
+		// Shows the login area while not authenticated, as OnEndShowAnimation does.
+		facebookLoginArea.gameObject.SetActive(!Singleton_Template<AltalixLeaderBoardServices>.Instance.ISAuthenticated());
 	}
 
 	private void UpdateLocalMainUserProfile()

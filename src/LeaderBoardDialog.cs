@@ -71,16 +71,22 @@ public class LeaderBoardDialog : BaseDialog
             {
                 facebookLoginArea.gameObject.SetActive(false);
                 var successCallback = new FacebookDelegate<IGraphResult>((IGraphResult result) => {
-                    // The "name" key is present because the request below asks only for
-                    // fields=name.
-                    var name = result.ResultDictionary["name"].ToString();
+                    // A failed request or one without a name hides the loading overlay and
+                    // changes nothing.
+                    object nameValue = null;
+                    if (result.ResultDictionary == null || !result.ResultDictionary.TryGetValue("name", out nameValue))
+                    {
+                        DialogManager.Instance.HideDialog(DialogIndex.uiLoading);
+                        return;
+                    }
+                    var name = nameValue.ToString();
                     DataAPIManager.instance.SaveName(name);
                     DataAPIManager.instance.SaveFadeID(AccessToken.CurrentAccessToken.UserId);
                     AltalixLeaderBoardServices.Instance.UpdateName(GameDefine.leaderBoardID, DataAPIManager.instance.GetUserID(), name, delegate (bool ok) {
                         var vip = LocalStatisticsTracker.Instance.Data.playerData.isVipUser ? 1 : 0;
-                        // fbID is written without quotes, so it goes in as a JSON number. vip is 1
+                        // fbID goes in as a JSON string, so a long id keeps every digit. vip is 1
                         // or 0.
-                        string profile = "{\"fbID\":" + AccessToken.CurrentAccessToken.UserId + ",\"vip\":" + vip + "}";
+                        string profile = "{\"fbID\":\"" + AccessToken.CurrentAccessToken.UserId + "\",\"vip\":" + vip + "}";
                         AltalixLeaderBoardServices.Instance.UpdateProfile(GameDefine.leaderBoardID, DataAPIManager.instance.GetUserID(), profile, delegate (bool ok2) {
                             DialogManager.Instance.HideDialog(DialogIndex.uiLoading);
                             // This runs whether or not the name and profile updates succeeded, so

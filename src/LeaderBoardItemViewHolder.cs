@@ -144,6 +144,8 @@ public class LeaderBoardItemViewHolder : frame8.Logic.Misc.Visual.UI.ScrollRectI
     private void UpdateFBAvatar(UserProfile userProfile)
     {
         string playerID = userProfile.fbID;
+        // The id the row shows now; a fetch answers into the row only while it still matches.
+        loadingAvatarId = playerID;
         if (playerID == "-1")
         {
             icon_avatar.sprite = avaDefault;
@@ -152,31 +154,30 @@ public class LeaderBoardItemViewHolder : frame8.Logic.Misc.Visual.UI.ScrollRectI
 
         if (!avatarList.ContainsKey(userProfile.fbID))
         {
-            loadingAvatarId = userProfile.fbID;
             isLoadingAvatar = true;
 
             icon_avatar.sprite = avaDefault; //tam goi default
-            FBHelper.GetFBProfiePicWithID(loadingAvatarId, (pictureTexture) =>
+            FBHelper.GetFBProfiePicWithID(playerID, (pictureTexture) =>
             {
                 isLoadingAvatar = false;
+                // Another row may have cached this id while the fetch was pending;
+                // Dictionary.Add would throw on a duplicate key.
                 if (pictureTexture != null)
                 {
-                    // Another row may have cached this id while the fetch was pending;
-                    // Dictionary.Add would throw on a duplicate key.
-                    if (!avatarList.ContainsKey(loadingAvatarId))
+                    if (!avatarList.ContainsKey(playerID))
                     {
                         Sprite sprite = Sprite.Create(pictureTexture as Texture2D, new Rect(0, 0, pictureTexture.width, pictureTexture.height), new Vector2(.5f, .5f));
-                        avatarList.Add(loadingAvatarId, sprite);
-                        icon_avatar.sprite = sprite;
+                        avatarList.Add(playerID, sprite);
                     }
                 }
-                else
+                else if (!avatarList.ContainsKey(playerID))
                 {
-                    icon_avatar.sprite = avaDefault;
                     // Caching the default for a failed fetch stops the same id from being
                     // requested again.
-                    avatarList.Add(loadingAvatarId, avaDefault);
+                    avatarList.Add(playerID, avaDefault);
                 }
+                if (loadingAvatarId == playerID)
+                    icon_avatar.sprite = avatarList[playerID];
             });
         }
         else

@@ -3,7 +3,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         readonly UnityWebRequest m_Request;
 
@@ -28,5 +28,7 @@ namespace UnityEngine
 
         // A blank texture: images are not decoded.
         public Texture2D texture => new Texture2D();
+
+        public void Dispose() => m_Request.Dispose();
     }
 }

@@ -115,6 +115,24 @@ public class LeaderboardTests
             EngineHost.RunSeconds(1, 0.25f);
             Assert.True(Visible(DialogIndex.uiConfirm) && !Visible(DialogIndex.uiLoading) && !Visible(DialogIndex.uiLeaderBoard));
             silent.Stop();
+            Thread.Sleep(200);
+            EngineHost.Run(5);
+
+            // A server that answers 500: the popup comes at once, not at the timeout.
+            var failing = new TcpListener(IPAddress.Loopback, 0);
+            failing.Start();
+            new Thread(() =>
+            {
+                byte[] reply = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 500 Internal Server Error\r\nContent-Length: 5\r\nConnection: close\r\n\r\nerror");
+                try { while (true) using (var client = failing.AcceptTcpClient()) { var s = client.GetStream(); s.Read(new byte[8192], 0, 8192); s.Write(reply, 0, reply.Length); } }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            PlayerPrefs.SetString("LEADERBOARD_URL", "http://127.0.0.1:" + ((IPEndPoint)failing.LocalEndpoint).Port + "/leaderboard?");
+            Click(DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiConfirm).transform, "confirm/btn_confirm");
+            Click(TopBar.instance.barLeaderBoard, "btnLeaderBoard");
+            Assert.True(Wait(() => Visible(DialogIndex.uiConfirm)));
+            Assert.False(Visible(DialogIndex.uiLoading) || Visible(DialogIndex.uiLeaderBoard));
+            failing.Stop();
         }
         finally { Clean(); }
     }
@@ -136,7 +154,7 @@ public class LeaderboardTests
             Text name = dialog.Find("main_user/lblName").GetComponent<Text>();
             Assert.True(Wait(() => name.text == FB.LocalUserName && !Visible(DialogIndex.uiLoading)), name.text);
             var row = server.Find(DataAPIManager.instance.GetUserID()).Value;
-            Assert.Equal((FB.LocalUserName, "{\"fbID\":" + FB.LocalUserId + ",\"vip\":0}"), (row.name, row.userParams));
+            Assert.Equal((FB.LocalUserName, "{\"fbID\":\"" + FB.LocalUserId + "\",\"vip\":0}"), (row.name, row.userParams));
             Assert.Equal((FB.LocalUserName, FB.LocalUserId), (DataAPIManager.instance.GetName(), DataAPIManager.instance.GetFadeID()));
             Assert.Equal(FB.LocalUserName, dialog.Find("list/content").GetChild(0).Find("lblName").GetComponent<Text>().text);
             Assert.False(dialog.Find("facebook_connect").gameObject.activeSelf);
