@@ -447,6 +447,7 @@ public class AdsManager : Singleton_Template<AdsManager>
                         skipRewardAdCallback();
                         skipRewardAdCallback = null;
                     }
+                    rewardAdsCallback = null;
                 });
                 break;
             case ShowResult.Failed:

@@ -39,6 +39,8 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
     /// </summary>
     int m_numSourcePool = 20;
     List<ClipInfo> m_ClipInfoList = new List<ClipInfo>();
+    // The deactivation timer of each pooled source's current sound.
+    Dictionary<AudioSource, int> m_SourceTimers = new Dictionary<AudioSource, int>();
     private SoundConfig soundConfig;
     private bool m_IsPauseBGMusic = false;
     public bool isPauseBGMusic
@@ -200,7 +202,7 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
     /// <summary>
     /// Background tracks loop on a pooled source, while effects free their source after the clip
     /// length. Each successful play adds a ClipInfo entry that holds a clip reference until it is
-    /// stopped.
+    /// stopped or, for an effect, until it ends.
     /// </summary>
     public void PlayMusic(string soundName, float volume = 1)
     {
@@ -238,6 +240,7 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
         AudioSource audio = GetGameObjectOfClip(clip, volume, isBGM);
         if (audio == null)
         {
+            UnloadAudioClip(soundName);
             return;
         }
 
@@ -260,6 +263,9 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
         newClipInfo.audioSource = audio;
         newClipInfo.clipName = soundName;
         m_ClipInfoList.Add(newClipInfo);
+        // An ended effect's entry goes with its clip reference, unless a stop has taken it.
+        if (!isBGM)
+            LeanTween.delayedCall(clip.length, () => { if (m_ClipInfoList.Remove(newClipInfo)) UnloadAudioClip(soundName); });
     }
 
 
@@ -306,6 +312,8 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
         {
             return;
         }
+        // A stop or the effects switch may have deactivated it.
+        audio.gameObject.SetActive(true);
 
         if (isBGM)
         {
@@ -323,6 +331,9 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
         newClipInfo.audioSource = audio;
         newClipInfo.clipName = soundName;
         m_ClipInfoList.Add(newClipInfo);
+        // An ended effect's entry goes with its clip reference, unless a stop has taken it.
+        if (!isBGM)
+            LeanTween.delayedCall(clip.length, () => { if (m_ClipInfoList.Remove(newClipInfo)) UnloadAudioClip(soundName); });
     }
 
     /// <summary>
@@ -360,10 +371,14 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
             for (int i = 0; i < size; i++)
             {
                 PlayMusic(listSound[i], totalDelay, data.VOLUME, isUsingOneSource);
-                // This extra load adds one reference per clip that is never released here. If a
-                // clip fails to load, cache is null and reading its length throws.
+                // Loaded only for its length, so the reference is released at once; a clip that
+                // fails to load adds no delay.
                 AudioClip cache = GetAudioClip(listSound[i]);
-                totalDelay += cache.length;
+                if (cache != null)
+                {
+                    totalDelay += cache.length;
+                    UnloadAudioClip(listSound[i]);
+                }
             }
         }
     }
@@ -413,8 +428,8 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
     }
 
     /// <summary>
-    /// Pauses, but does not deactivate, the background sources. Their pool slots therefore stay
-    /// occupied.
+    /// Pauses and deactivates the background sources, so their pool slots come back; TurnOnBGMusic
+    /// plays the track on a new one. The shared root source, which plays the effects, is left alone.
     /// </summary>
     public void TurnOffBGMusic()
     {
@@ -422,7 +437,11 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
         {
             if (IsBGMusic(m_ClipInfoList[i].clipName))
             {
-                m_ClipInfoList[i].audioSource.Pause();
+                if (m_ClipInfoList[i].audioSource != m_rootAudioSource)
+                {
+                    m_ClipInfoList[i].audioSource.Pause();
+                    m_ClipInfoList[i].audioSource.gameObject.SetActive(false);
+                }
                 UnloadAudioClip(m_ClipInfoList[i].clipName);
                 m_ClipInfoList.RemoveAt(i);
                 i--;
@@ -481,8 +500,8 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
     }
 
     /// <summary>
-    /// Stops every tracked source and releases its clip reference, but leaves the sources active,
-    /// so pooled slots are freed only by their own timers.
+    /// Stops and deactivates every tracked source, so its pool slot comes back, and releases its
+    /// clip reference.
     /// </summary>
     public void f_StopAllMusic()
     {
@@ -491,6 +510,7 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
             if (m_ClipInfoList[i].audioSource != null)
             {
                 m_ClipInfoList[i].audioSource.Stop();
+                m_ClipInfoList[i].audioSource.gameObject.SetActive(false);
                 UnloadAudioClip(m_ClipInfoList[i].clipName);
             }
         }
@@ -504,18 +524,19 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
 
     int currentAudioCursorPool;
     /// <summary>
-    /// The search starts at the cursor and does not wrap around. If the free slots all sit before
-    /// the cursor, this returns null even though the pool has room.
+    /// The search starts at the cursor and wraps around the pool; the cursor then moves past the
+    /// slot taken. Null only when every source is active.
     /// </summary>
     private AudioSource GetGameObjectOfClip(AudioClip clip, float volume, bool isLoop)
     {
         AudioSource source = null;
-        for (int i = currentAudioCursorPool; i < m_numSourcePool; i++)
+        for (int n = 0; n < m_numSourcePool; n++)
         {
+            int i = (currentAudioCursorPool + n) % m_numSourcePool;
             if (!m_audioSourcePool[i].gameObject.activeSelf)
             {
                 source = m_audioSourcePool[i];
-                currentAudioCursorPool++;
+                currentAudioCursorPool = i + 1;
                 if (currentAudioCursorPool == m_numSourcePool)
                 {
                     currentAudioCursorPool = 0;
@@ -533,14 +554,17 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
         source.loop = isLoop;
         source.gameObject.SetActive(true);
 
+        // The deactivation is timed by clip length. A slot stopped and reused early drops the
+        // timer of its earlier sound, so that timer cannot cut the newer one off.
+        int timerId;
+        if (m_SourceTimers.TryGetValue(source, out timerId))
+            LeanTween.cancel(timerId);
         if (!isLoop)
         {
-            // The deactivation is timed by clip length. If a slot is stopped and reused early,
-            // this callback can still deactivate the source for its newer sound.
-            LeanTween.delayedCall(clip.length, () =>
+            m_SourceTimers[source] = LeanTween.delayedCall(clip.length, () =>
             {
                 source.gameObject.SetActive(false);
-            });
+            }).id;
         }
 
         return source;

@@ -82,6 +82,14 @@ public class NoticeSoundStatsTests : TestData
         TopBar.instance.starImg.GetComponent<Button>().onClick.Invoke();
         EngineHost.Run(2);
         var profile = DialogManager.Instance.GetVisibleDialogById(DialogIndex.uiGarden_Profile).transform;
+        // Music off and on twice leaves one source playing it; effects off and on (after the
+        // profile button's click) still play on the shared source.
+        for (int i = 0; i < 4; i++) profile.Find("audios/BGM/Button").GetComponent<Button>().onClick.Invoke();
+        Assert.True(Playing("bg_music").Single().isPlaying);
+        for (int i = 0; i < 2; i++) profile.Find("audios/SOUNDS/Button").GetComponent<Button>().onClick.Invoke();
+        SimpleSoundManager.Instance.PlayMusic(GameDefine.SOUND_EVENT.click, true);
+        EngineHost.Run(2);
+        Assert.True(EngineHost.Roots.Single(r => r.name == "RootAudioSource").activeSelf);
         profile.Find("audios/SOUNDS/Button").GetComponent<Button>().onClick.Invoke();
         profile.Find("audios/BGM/Button").GetComponent<Button>().onClick.Invoke();
         SimpleSoundManager.Instance.PlayMusic(GameDefine.SOUND_EVENT.merge);
