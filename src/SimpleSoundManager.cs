@@ -39,8 +39,6 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
     /// </summary>
     int m_numSourcePool = 20;
     List<ClipInfo> m_ClipInfoList = new List<ClipInfo>();
-    // The deactivation timer of each pooled source's current sound.
-    Dictionary<AudioSource, int> m_SourceTimers = new Dictionary<AudioSource, int>();
     private SoundConfig soundConfig;
     private bool m_IsPauseBGMusic = false;
     public bool isPauseBGMusic
@@ -263,9 +261,16 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
         newClipInfo.audioSource = audio;
         newClipInfo.clipName = soundName;
         m_ClipInfoList.Add(newClipInfo);
-        // An ended effect's entry goes with its clip reference, unless a stop has taken it.
+        // An ended effect's entry goes with its clip reference and its source returns to the pool.
+        // A stop has taken the entry already, and the source may by then play a newer sound.
         if (!isBGM)
-            LeanTween.delayedCall(clip.length, () => { if (m_ClipInfoList.Remove(newClipInfo)) UnloadAudioClip(soundName); });
+            LeanTween.delayedCall(clip.length, () =>
+            {
+                if (!m_ClipInfoList.Remove(newClipInfo))
+                    return;
+                UnloadAudioClip(soundName);
+                audio.gameObject.SetActive(false);
+            });
     }
 
 
@@ -554,19 +559,7 @@ public class SimpleSoundManager : Singleton_Template<SimpleSoundManager>
         source.loop = isLoop;
         source.gameObject.SetActive(true);
 
-        // The deactivation is timed by clip length. A slot stopped and reused early drops the
-        // timer of its earlier sound, so that timer cannot cut the newer one off.
-        int timerId;
-        if (m_SourceTimers.TryGetValue(source, out timerId))
-            LeanTween.cancel(timerId);
-        if (!isLoop)
-        {
-            m_SourceTimers[source] = LeanTween.delayedCall(clip.length, () =>
-            {
-                source.gameObject.SetActive(false);
-            }).id;
-        }
-
+        // A non-looping source is deactivated by PlayMusic when its sound ends.
         return source;
     }
 }
