@@ -67,11 +67,11 @@ public class TopBar : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
-		Transform transform = base.transform.Find("barName");
-		barGem = base.transform.Find("barGem");
-		barShovel = base.transform.Find("barShovel");
-		barLeaderBoard = base.transform.Find("barLeaderboard");
-		starImg = transform.Find("imgStar");
+		Transform barName = transform.Find("barName");
+		barGem = transform.Find("barGem");
+		barShovel = transform.Find("barShovel");
+		barLeaderBoard = transform.Find("barLeaderboard");
+		starImg = barName.Find("imgStar");
 		diamondIcon = barGem.Find("iconGem");
 		shovelIcon = barShovel.Find("iconShovel");
 		btnAddGem = barGem.GetComponentInChildren<Button>();
@@ -105,7 +105,7 @@ public class TopBar : MonoBehaviour
 		{
 			Simple_Utility_Template.Singleton_Template<DialogManager>.Instance.ShowDialog(DialogIndex.uiLeaderBoard, null, false, null);
 		});
-		starImg.GetComponent<Button>().onClick.AddListener(PlayerProfig);
+		starImg.GetComponent<Button>().onClick.AddListener(PlayerProfile);
 	}
 
 	private void Start()
@@ -213,7 +213,7 @@ public class TopBar : MonoBehaviour
 		Simple_Utility_Template.Singleton_Template<DialogManager>.Instance.ShowDialog(DialogIndex.uiShop_Shovel, null, false, null);
 	}
 
-	public void PlayerProfig()
+	public void PlayerProfile()
 	{
 		// Profile does not open over the level-up or new-item dialogs.
 		if (!Simple_Utility_Template.Singleton_Template<DialogManager>.Instance.IsDialogVisible(DialogIndex.uiLevel_Up) && !Simple_Utility_Template.Singleton_Template<DialogManager>.Instance.IsDialogVisible(DialogIndex.uiNew))
