@@ -16,7 +16,7 @@ public class UINotify : Singleton_Template<UINotify>
         public string title;
         public Sprite reward;
         public int amount;
-        public float timeOUt;
+        public float timeOut;
     }
 
     private RectTransform m_rectTrans;
@@ -65,13 +65,13 @@ public class UINotify : Singleton_Template<UINotify>
         });
     }
 
-    private List<NotifyContent> pendingNotityContent = new List<NotifyContent>();
+    private List<NotifyContent> pendingNotifyContent = new List<NotifyContent>();
 
     /// <summary>
     /// If a banner is up, the content is queued unchanged and shown after the current one hides. A
     /// null header uses the prefab's sprite; a null reward or zero amount hides the reward group.
     /// </summary>
-    public void Show(Sprite iconHeader, string title, Sprite reward, int amout, float timeOut = 5)
+    public void Show(Sprite iconHeader, string title, Sprite reward, int amount, float timeOut = 5)
     {
         if (isShowUp)
         {
@@ -80,10 +80,10 @@ public class UINotify : Singleton_Template<UINotify>
                 iconHeader = iconHeader,
                 title = title,
                 reward = reward,
-                amount = amout,
-                timeOUt = timeOut
+                amount = amount,
+                timeOut = timeOut
             };
-            pendingNotityContent.Add(content);
+            pendingNotifyContent.Add(content);
             return;
         }
         if (iconHeader == null)
@@ -97,7 +97,7 @@ public class UINotify : Singleton_Template<UINotify>
 
         lblTitle.text = title;
 
-        if (reward == null || amout == 0)
+        if (reward == null || amount == 0)
         {
             rewardGroup.gameObject.SetActive(false);
         }
@@ -105,7 +105,7 @@ public class UINotify : Singleton_Template<UINotify>
         {
             rewardGroup.gameObject.SetActive(true);
             icon_Reward.sprite = reward;
-            alignGroupComp.SetText(amout.ToString());
+            alignGroupComp.SetText(amount.ToString());
         }
 
         isShowUp = true;
@@ -125,7 +125,7 @@ public class UINotify : Singleton_Template<UINotify>
     private void Show(NotifyContent notifyContent)
     {
         Show(notifyContent.iconHeader, notifyContent.title, notifyContent.reward, notifyContent.amount,
-            notifyContent.timeOUt);
+            notifyContent.timeOut);
 
         SimpleSoundManager.Instance.PlayMusic(GameDefine.SOUND_EVENT.notifyShowing, false);
     }
@@ -153,10 +153,10 @@ public class UINotify : Singleton_Template<UINotify>
             
             // The next queued item is removed only after Show runs, so Show must not queue it
             // again; isShowUp is cleared just before for that reason.
-            if (pendingNotityContent.Count > 0)
+            if (pendingNotifyContent.Count > 0)
             {
-                Show(pendingNotityContent[0]);
-                pendingNotityContent.RemoveAt(0);
+                Show(pendingNotifyContent[0]);
+                pendingNotifyContent.RemoveAt(0);
             }
         };
     }
