@@ -60,14 +60,14 @@ public class AchievementItemUIController : MonoBehaviour
 		int achivementLevel = Simple_Utility_Template.Singleton_Template<AchievementActionManager>.Instance.GetAchivementLevel(m_data.ACHIEVEMENT_ACTION);
 		CalcEngine.CalcEngine calcEngine = new CalcEngine.CalcEngine();
 		calcEngine.Variables["LVL"] = achivementLevel;
-		int num = Simple_Utility_Template.Singleton_Template<AchievementActionManager>.Instance.GetAchivementActionCount(m_data.ACHIEVEMENT_ACTION);
+		int count = Simple_Utility_Template.Singleton_Template<AchievementActionManager>.Instance.GetAchivementActionCount(m_data.ACHIEVEMENT_ACTION);
 		// The formula result must parse as an int or this throws.
-		int num2 = int.Parse(calcEngine.Evaluate(m_data.Target).ToString());
+		int target = int.Parse(calcEngine.Evaluate(m_data.Target).ToString());
 		currentRewardCount = int.Parse(calcEngine.Evaluate(m_data.Reward_amout).ToString());
 		// Progress is clamped to the target so the label and bar never pass full.
-		if (num >= num2)
+		if (count >= target)
 		{
-			num = num2;
+			count = target;
 			btnClaim.enabled = true;
 			btnClaim.GetComponent<Image>().material = null;
 		}
@@ -78,10 +78,10 @@ public class AchievementItemUIController : MonoBehaviour
 			btnClaim.GetComponent<Image>().material = material;
 		}
 		lblAmount.text = currentRewardCount.ToString();
-		txtDescription.text = string.Format(m_data.Description, num2);
-		lblTargetProgress.text = num + "/" + num2;
+		txtDescription.text = string.Format(m_data.Description, target);
+		lblTargetProgress.text = count + "/" + target;
 		// A target of 0 divides by zero, giving a non-finite fill amount.
-		progressBar.fillAmount = (float)num * 1f / (float)num2;
+		progressBar.fillAmount = (float)count / target;
 		icon.sprite = GameDefine.GetIconSpriteByItemId(m_data.ITEM_ID);
 	}
 

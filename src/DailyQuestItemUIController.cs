@@ -55,25 +55,25 @@ public class DailyQuestItemUIController : MonoBehaviour
 	public void UpdateUI()
 	{
 		int levelQuest = Simple_Utility_Template.Singleton_Template<LocalStatisticsTracker>.Instance.Data.dailyQuestData.GetLevelQuest(m_data.QUEST_ACTION);
-		int num = Simple_Utility_Template.Singleton_Template<LocalStatisticsTracker>.Instance.Data.dailyQuestData.GetQuestActionCount(m_data.QUEST_ACTION);
-		bool flag = Simple_Utility_Template.Singleton_Template<DailyQuestManager>.Instance.IsQuestHasClaimed(m_data.QUEST_ACTION);
+		int count = Simple_Utility_Template.Singleton_Template<LocalStatisticsTracker>.Instance.Data.dailyQuestData.GetQuestActionCount(m_data.QUEST_ACTION);
+		bool isClaimed = Simple_Utility_Template.Singleton_Template<DailyQuestManager>.Instance.IsQuestHasClaimed(m_data.QUEST_ACTION);
 		int target = m_data.Target;
 		currentRewardAmount = m_data.Reward_amout;
 		Material material = Simple_Utility_Template.Singleton_Template<SimpleResourcesManager>.Instance.GetMaterial("GrayScale");
 		reward.gameObject.SetActive(true);
 		// A claimed quest is shown complete and greyed, whatever its count.
-		if (flag)
+		if (isClaimed)
 		{
-			num = target;
+			count = target;
 			btnClaim.GetComponentInChildren<TextMeshProUGUI>().text = "CLAIMED";
 			btnClaim.enabled = false;
 			btnClaim.GetComponent<Image>().material = material;
 			reward.gameObject.SetActive(false);
 		}
-		else if (num >= target)
+		else if (count >= target)
 		{
 			// Reaching the target clamps progress and enables the claim.
-			num = target;
+			count = target;
 			btnClaim.GetComponent<Image>().material = null;
 			btnClaim.GetComponentInChildren<TextMeshProUGUI>().text = "CLAIM";
 			btnClaim.enabled = true;
@@ -87,9 +87,9 @@ public class DailyQuestItemUIController : MonoBehaviour
 		// en-US grouping, e.g. 12000 shows as "12,000" on any device locale.
 		lblAmount.text = currentRewardAmount.ToString("N0", new CultureInfo("en-US"));
 		txtDescription.text = string.Format(m_data.Description, target);
-		lblTargetProgress.text = num + "/" + target;
+		lblTargetProgress.text = count + "/" + target;
 		// A target of 0 divides by zero, giving a non-finite fill amount.
-		progressBar.fillAmount = (float)num * 1f / (float)target;
+		progressBar.fillAmount = (float)count / target;
 		icon.sprite = GameDefine.GetIconSpriteByItemId(m_data.ITEM_ID);
 	}
 
