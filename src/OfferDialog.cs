@@ -121,13 +121,13 @@ public class OfferDialog : BaseDialog
 	}
 
 	public void BuyGemBoost(){
-		var diamoon  = DataAPIManager.instance.GetDiamon();
-		if(diamoon >= gemPrice){
+		var gems  = DataAPIManager.instance.GetDiamon();
+		if(gems >= gemPrice){
 			// Boost is only granted when the balance covers the price; otherwise the click does
 			// nothing.
 			BuyBoost();
-			diamoon -= gemPrice;
-			DataAPIManager.instance.SaveDiamon(diamoon);
+			gems -= gemPrice;
+			DataAPIManager.instance.SaveDiamon(gems);
 			TopBar.instance.UpdateDiamon();
 		}
 	}

@@ -26,7 +26,7 @@ public class PromotionDialog : BaseDialog
 	private int id;
 	private BOOST_CONFIGData cf ;
 	private BoostData data;
-	private Transform bootItem;
+	private Transform boostItem;
 	private bool isAds = false;
 
 	[SerializeField] private List<Transform > listBoots = new List<Transform>();
@@ -40,7 +40,7 @@ public class PromotionDialog : BaseDialog
 		id = Random.Range(0, listBoots.Count);
 		cf = ConfigManager.Instance.BoostConfig.GetBoostInfoByID(id);
 		data =  DataAPIManager.instance.GetBoostData(id);
-		bootItem = null;
+		boostItem = null;
 		
 		Setup();
 	}
@@ -48,8 +48,8 @@ public class PromotionDialog : BaseDialog
 	private void Setup(){
 		// The item is turned off again in BuyBoost and OnClose so the next random pick starts from
 		// a hidden list.
-		bootItem = listBoots[id];
-		bootItem.gameObject.SetActive(true);
+		boostItem = listBoots[id];
+		boostItem.gameObject.SetActive(true);
 		nameText.text = cf.Name;
 		detailText.text = cf.Detail;
 		priceText.text = cf.Price.ToString();
@@ -67,11 +67,11 @@ public class PromotionDialog : BaseDialog
 	}
 
 	public void BuyBoostByDiamon(){
-		var diamoon  = DataAPIManager.instance.GetDiamon();
+		var gems  = DataAPIManager.instance.GetDiamon();
 		// Gems are charged before the boost is granted; with too few gems nothing happens.
-		if(diamoon >= cf.Price){
-			diamoon -= cf.Price;
-			DataAPIManager.instance.SaveDiamon(diamoon);
+		if(gems >= cf.Price){
+			gems -= cf.Price;
+			DataAPIManager.instance.SaveDiamon(gems);
 			TopBar.instance.UpdateDiamon();
 			BuyBoost();
 		}
@@ -100,12 +100,12 @@ public class PromotionDialog : BaseDialog
             OnBuyBoostHandle(id);
         }
 		DialogManager.Instance.HideDialog(this);
-		bootItem.gameObject.SetActive(false);
+		boostItem.gameObject.SetActive(false);
 	}
 
 	public void OnClose(){
 		DialogManager.Instance.HideDialog(this);
-		bootItem.gameObject.SetActive(false);
+		boostItem.gameObject.SetActive(false);
 	}
 
 }

@@ -75,14 +75,14 @@ public class uiEarning_Offline : BaseDialog
         // earnings are computed. Only the zero time is shown, and the claim state stays as it was.
         if (DateTime.Now > lastDateTimeOnl)
         {
-            ulong TimeFomulaOff;
+            ulong elapsedTicks;
             // Ticks are 100 ns, so /10000 gives ms and /1000 gives s. For example, 36,000,000,000
             // ticks is 3,600,000 ms, or 3600 s.
-            TimeFomulaOff = (ulong)DateTime.Now.Ticks - lastTimeOnl;
-            offlineTime = TimeFomulaOff / 10000;
+            elapsedTicks = (ulong)DateTime.Now.Ticks - lastTimeOnl;
+            offlineTime = elapsedTicks / 10000;
             seconds = (float)offlineTime / 1000;
-            int TreeLevel = DataAPIManager.instance.GetTreeOwn();
-            if (TreeLevel >0)
+            int treeCount = DataAPIManager.instance.GetTreeOwn();
+            if (treeCount >0)
             {
                 bool vip = LocalStatisticsTracker.Instance.Data.playerData.isVipUser;
                 int MaxLevel = DataAPIManager.instance.GetMaxLevel();
@@ -125,7 +125,7 @@ public class uiEarning_Offline : BaseDialog
             }
 
             // update time offline
-            double t = (double)seconds;
+            double t = seconds;
             string time = string.Empty;
             // Fixed-length units: a year is 336 days (29030400 s), a month is 28 days, and a week
             // is 7 days. Hours are always shown, even when zero.
@@ -205,14 +205,14 @@ public class uiEarning_Offline : BaseDialog
     {
         if (haveMoneyOff)
         {
-            long diamonTaget = DataAPIManager.instance.GetDiamon();
+            long gems = DataAPIManager.instance.GetDiamon();
             // Without enough gems nothing happens: no message is shown and the dialog stays open.
-            if (diamonTaget >= diamonPrice)
+            if (gems >= diamonPrice)
             {
                 // The triple reward is credited before the gems are deducted and saved.
                 MoneyReward(3);
-                diamonTaget -= diamonPrice;
-                DataAPIManager.instance.SaveDiamon(diamonTaget);
+                gems -= diamonPrice;
+                DataAPIManager.instance.SaveDiamon(gems);
                 TopBar.instance.UpdateDiamon();
                 //reward
 
@@ -220,7 +220,7 @@ public class uiEarning_Offline : BaseDialog
                 BundleRewardMovement.Instance.DoAnimRewardMovement(
                     icon,
                     Vector3.zero,
-                    (int)30,
+                    30,
                     TopBar.instance.diamondIcon.gameObject, 0.2f, 0.5f, 0.3f,
                     new BounceAnim(),
                     new MoveSplineAndFade(0.5f, 0.4f),
