@@ -28,7 +28,7 @@ public class GameplayView : BaseView
     [SerializeField] private TextMeshProUGUI moneyText;
     [SerializeField] private TextMeshProUGUI moneyPerSecondText;
     [SerializeField] private Transform listButton;
-    [SerializeField] private RectTransform profigRect;
+    [SerializeField] private RectTransform profitRect;
     public GameObject recycleBinRect;
     private bool recycleAnim;
     public string maxMoney;
@@ -101,7 +101,7 @@ public class GameplayView : BaseView
         notifyIcon = btnSpecial.transform.Find("notify").GetComponent<Image>();
         notifyIcon.gameObject.SetActive(false);
         notifyPosition = panelBuy.Find("notifyPosition");
-        profigRect = transform.Find("profits").GetComponent<RectTransform>();
+        profitRect = transform.Find("profits").GetComponent<RectTransform>();
         // Looked up under "tabs", so the bin moves with the tab strip when it slides.
         recycleBinRect = tabs.Find("RecycleBin").gameObject;
     }
@@ -251,8 +251,8 @@ public class GameplayView : BaseView
         if (LocalStatisticsTracker.Instance.Data.playerData.isVipUser)
             VipWatcherManager.Instance.CheckVipReward();
         // A BANNER_ADS property of 0 disables banners for everyone, the same as for VIP users.
-        var checkReplayableFlagBannerAds = (ConfigManager.Instance.GameProperties.GetValueOfProperties(GameDefine.GameProperty.BANNER_ADS) == 0);
-        if (LocalStatisticsTracker.Instance.Data.playerData.isVipUser || checkReplayableFlagBannerAds)
+        var isBannerAdsOff = (ConfigManager.Instance.GameProperties.GetValueOfProperties(GameDefine.GameProperty.BANNER_ADS) == 0);
+        if (LocalStatisticsTracker.Instance.Data.playerData.isVipUser || isBannerAdsOff)
         {
             SetUpBannerAds(false);
         }

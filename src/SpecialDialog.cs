@@ -81,8 +81,7 @@ public class SpecialDialog : BaseDialog
         {
             // Any non-null param is assumed to be a SpeicalDialogParam. Passing another kind
             // throws an invalid cast.
-            var focusIndex = ((SpeicalDialogParam)param).FocusTabIndex;
-            currentFocusTabIndex = focusIndex;
+            currentFocusTabIndex = ((SpeicalDialogParam)param).FocusTabIndex;
         }
         else
         {

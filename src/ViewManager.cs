@@ -31,8 +31,8 @@ public class ViewManager : MonoBehaviour
 		// under the enum name.
 		for (int i = 0; i < 2; i++)
 		{
-			ViewIndex currentView = (ViewIndex) i;
-			string prefabPath = currentView.ToString();
+			ViewIndex viewIndex = (ViewIndex) i;
+			string prefabPath = viewIndex.ToString();
 			GameObject go =
 				Instantiate(Resources.Load("View/" + prefabPath, typeof(GameObject))) as
 					GameObject;
@@ -41,7 +41,7 @@ public class ViewManager : MonoBehaviour
 			// Zero offsets stretch the view to fill its parent.
 			rectTransform.offsetMin = Vector2.zero;
 			rectTransform.offsetMax = Vector2.zero;
-			var view = go.GetComponent<BaseView>() as BaseView;
+			var view = go.GetComponent<BaseView>();
 			// Keyed by the view's own viewIndex, not the loop index; two prefabs with the same
 			// viewIndex make Add throw.
 			dicView.Add(view.viewIndex, view);
