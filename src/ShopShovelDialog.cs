@@ -59,15 +59,15 @@ public class ShopShovelDialog : BaseDialog
         numTotalSun = "0";
         numShovel = "0";
         // Starts the selection at zero shovels, so the cost shown is minSun times 0.
-        numSun = CatulatorSun(numShovel);
-        UpdateShoveNum();
+        numSun = CalculateSun(numShovel);
+        UpdateShovelNum();
         UpdateTotalSun();
     }
     /// <summary>
     /// Returns how many whole shovels the given sun buys, or "0" when sun is below the price of
     /// one. For example, 2500 sun at 1000 per shovel gives the rounded quotient of 2.5.
     /// </summary>
-    string CatulatorShovel(string sun)//Get Max
+    string CalculateShovel(string sun)//Get Max
     {
         string shovel = "0";
         if (MathScript.instance.Compares(sun, minSun) >= 0)
@@ -80,13 +80,13 @@ public class ShopShovelDialog : BaseDialog
         }
         return shovel;
     }
-    string CatulatorSun(string shovel)
+    string CalculateSun(string shovel)
     {
         string sun = "0";
         sun = MathScript.instance.Product(shovel, minSun);
         return sun;
     }
-    void UpdateShoveNum()
+    void UpdateShovelNum()
     {
         numShovelText.text = MathScript.instance.FormatNumbers(numShovel);
 
@@ -128,8 +128,8 @@ public class ShopShovelDialog : BaseDialog
         if (MathScript.instance.Compares(numTotalSun, minSun) >= 0 && MathScript.instance.Compares(MathScript.instance.Sum(numSun, minSun), numTotalSun) == -1)
         {
             numShovel = MathScript.instance.Sum(numShovel, "1");
-            numSun = CatulatorSun(numShovel);
-            UpdateShoveNum();
+            numSun = CalculateSun(numShovel);
+            UpdateShovelNum();
             UpdateTotalSun();
         }
     }
@@ -149,8 +149,8 @@ public class ShopShovelDialog : BaseDialog
         if (MathScript.instance.Compares(numShovel, "0") == 1)
         {
             numShovel = MathScript.instance.Subtract(numShovel, "1");
-            numSun = CatulatorSun(numShovel);
-            UpdateShoveNum();
+            numSun = CalculateSun(numShovel);
+            UpdateShovelNum();
             UpdateTotalSun();
         }
     }
@@ -184,9 +184,9 @@ public class ShopShovelDialog : BaseDialog
         numTotalSun = GameplayManager.Instance.allMoney;
         // Unlike BuyShovel, this allows spending up to the full amount, subject to how RoundString
         // rounds the quotient.
-        numShovel = CatulatorShovel(numTotalSun);
-        numSun = CatulatorSun(numShovel);
-        UpdateShoveNum();
+        numShovel = CalculateShovel(numTotalSun);
+        numSun = CalculateSun(numShovel);
+        UpdateShovelNum();
         UpdateTotalSun();
     }
     public void MinShovel()
@@ -197,8 +197,8 @@ public class ShopShovelDialog : BaseDialog
         if (MathScript.instance.Compares(numTotalSun, minSun) >= 0)
         {
             numShovel = "1";
-            numSun = CatulatorSun(numShovel);
-            UpdateShoveNum();
+            numSun = CalculateSun(numShovel);
+            UpdateShovelNum();
             UpdateTotalSun();
         }
     }
