@@ -48,12 +48,12 @@ public class LoadingView : BaseView
 		if (actionFill != null)
 			actionFill.Kill();
 		actionFill = progressBar.DOFillAmount(value, .5f);
-		var Progessrect = progressBarDot.anchoredPosition;
+		var dotPos = progressBarDot.anchoredPosition;
 		// The dot's x is progress times bar width, e.g. 0.5 on a 600-wide bar puts it at 300.
-		Progessrect.x = (currentProgress) * progressBar.GetComponent<RectTransform>().sizeDelta.x;
+		dotPos.x = (currentProgress) * progressBar.GetComponent<RectTransform>().sizeDelta.x;
 		if (actionMove != null)
 			actionMove.Kill();
-        actionMove = progressBarDot.DOAnchorPos(Progessrect, .5f).OnComplete(() =>
+        actionMove = progressBarDot.DOAnchorPos(dotPos, .5f).OnComplete(() =>
         {
             if (animDone != null)
                 animDone();
@@ -69,11 +69,11 @@ public class LoadingView : BaseView
 		if (actionFill != null)
 			actionFill.Kill();
 		actionFill = progressBar.DOFillAmount(currentProgress,.5f) ;
-		var Progessrect = progressBarDot.anchoredPosition;
-		Progessrect.x = (currentProgress ) * progressBar.GetComponent<RectTransform>().sizeDelta.x;
+		var dotPos = progressBarDot.anchoredPosition;
+		dotPos.x = (currentProgress ) * progressBar.GetComponent<RectTransform>().sizeDelta.x;
 		if (actionMove != null)
 			actionMove.Kill();
-		actionMove = progressBarDot.DOAnchorPos(Progessrect, .5f);
+		actionMove = progressBarDot.DOAnchorPos(dotPos, .5f);
 	}
     
 }

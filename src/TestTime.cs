@@ -57,8 +57,8 @@ public class TestTime : MonoBehaviour
             ulong currentTime = (ulong)now.Ticks;
             // Ticks are 100 ns, so dividing by 10000 gives milliseconds. For example,
             // 90,000,000,000 ticks is 9,000,000 ms, which is 9000 s.
-            this.offlineTime = (ulong)((currentTime - lastTimeOnl) / 10000);
-            this.seconds = (float)this.offlineTime / 1000f;
+            this.offlineTime = (currentTime - lastTimeOnl) / 10000;
+            this.seconds = this.offlineTime / 1000f;
 
             //9999y 99m 99w 99d 99h 99m 99s
             const double SEC_IN_MIN = 60.0;
