@@ -109,12 +109,12 @@ public class GameplayView : BaseView
     private void Start()
     {
         // Subscribed once per instance and removed when the view is destroyed.
-        PlantNormal.OnDragHandle += IsMove;
+        PlantNormal.OnDragHandle += OnPlantDrag;
     }
 
     private void OnDestroy()
     {
-        PlantNormal.OnDragHandle -= IsMove;
+        PlantNormal.OnDragHandle -= OnPlantDrag;
     }
 
     public override void OnSetup(ViewParam param = null)
@@ -184,9 +184,9 @@ public class GameplayView : BaseView
         }
     }
 
-    private void IsMove(bool value)
+    private void OnPlantDrag(bool isDragging)
     {
-        if (value)
+        if (isDragging)
         {
             if (!recycleAnim)
             {
@@ -465,7 +465,7 @@ public class GameplayView : BaseView
         }
     }
 
-    internal void FocusButtonCreatePlane(int index)
+    internal void FocusButtonCreatePlant(int index)
     {
         TutorialManager.Instance.SetLockButtonsOfUI(transform, true);
         TutorialManager.Instance.FocusUI(buttonBuyTreeList[index].GetComponent<RectTransform>());

@@ -127,7 +127,7 @@ public class TutorialManager : Singleton_Template<TutorialManager>
         //Step focus pot
         tutorialStepCB.Add(() =>
         {
-            GameplayView.instance.FocusButtonCreatePlane(0);
+            GameplayView.instance.FocusButtonCreatePlant(0);
         });
 
         //Step2
@@ -143,7 +143,7 @@ public class TutorialManager : Singleton_Template<TutorialManager>
         tutorialStepCB.Add(() =>
         {
             GameplayManager.Instance.SetLockDragAllPlant(true);
-            GameplayView.instance.FocusButtonCreatePlane(0);
+            GameplayView.instance.FocusButtonCreatePlant(0);
         });
 
         //Step4
