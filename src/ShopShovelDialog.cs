@@ -226,15 +226,15 @@ public class ShopShovelDialog : BaseDialog
 
             // Flying icons are capped at 30, and out-of-range values are also forced to 30. Note
             // this uses the new shovel total, not the amount just bought.
-            var num = MathScript.instance.StringToNum(shovelTotal);
-            if (num > 30 || num < 0)
+            var iconCount = MathScript.instance.StringToNum(shovelTotal);
+            if (iconCount > 30 || iconCount < 0)
             {
-                num = 30;
+                iconCount = 30;
             }
             BundleRewardMovement.Instance.DoAnimRewardMovement(
                 icon,
                 Vector3.zero,
-                (int)num,
+                (int)iconCount,
                 TopBar.instance.shovelIcon.gameObject,
                 0.2f, 0.5f, 0.3f,
                 new RandomScaleUpAnim(2f),

@@ -176,7 +176,7 @@ public class TopBar : MonoBehaviour
 			if (exp < maxExp)
 			{
 				expText.text = exp + "/" + maxExp;
-				expProcess = (float)exp / (float)maxExp;
+				expProcess = (float)exp / maxExp;
 				expProcessImg.DOFillAmount(expProcess, 0.4f);
 				return;
 			}
