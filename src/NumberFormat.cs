@@ -13,13 +13,13 @@ public class NumberFormat : NumberList
     /// </summary>
     protected string FormatNumber(string num)
     {
-        int n = 0;
-        string m = new Regex("[0-9]+").Match(num).ToString();
-        if (num.Length == m.Length)
-            n = num.Length;
+        int digitCount = 0;
+        string digits = new Regex("[0-9]+").Match(num).ToString();
+        if (num.Length == digits.Length)
+            digitCount = num.Length;
         else
-            n = m.Length;
-        return RoundString(n, num);
+            digitCount = digits.Length;
+        return RoundString(digitCount, num);
     }
 
     /// <summary>
@@ -168,13 +168,12 @@ public class NumberFormat : NumberList
     /// Builds text such as "12345/1000" for the calculator. The result is formatted with at most
     /// one decimal and the suffix appended as literal text, giving "12.3k".
     /// </summary>
-    private string RoundFormula(string a, int b, string c)
+    private string RoundFormula(string number, int power, string suffix)
     {
-        string calu = a + "/" + NumberForRound(b.ToString());
-        StringToFormula stf = new StringToFormula();                  // calculator object
+        string formula = number + "/" + NumberForRound(power.ToString());
+        StringToFormula calculator = new StringToFormula();
         // Custom numeric formatting uses the current culture's decimal separator, so some locales
         // print "12,3k".
-        string mathValue = stf.Eval(calu).ToString("0.#"+c); 
-        return mathValue;
+        return calculator.Eval(formula).ToString("0.#"+suffix);
     }
 }

@@ -10,8 +10,6 @@ public class NumberList
     /// </summary>
     protected string NumberForRound(string n)
     {
-        string rn = string.Empty;
-        rn = MathScript.instance.Pow("10", n);
-        return rn;
+        return MathScript.instance.Pow("10", n);
     }
 }
