@@ -46,13 +46,12 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 		public DateTime claimVipTime;
 
 		public string InfoString() {
-			bool checkTrue = true;
 			string info = $"*****PlayerData ***** \n" +
 				$"=>Number of play time: {numberOfPlayTime}\n" +
 				$"=> LastPlayTime: {lastPlayTime.ToShortDateString()}\n" +
 				$"=> HasDoneTutorial: {hasDoneTutorial}\n" +
 				$"=> Tutorial Step: {tutorialStep}\n" +
-				$"=> Is VIP User: {isVipUser == checkTrue}\n" +
+				$"=> Is VIP User: {isVipUser}\n" +
 				$"=> VIP Type: {vipType}\n" +
 				$"=> Dialy Spin Count: {dialySpinCount}\n" +
 				$"=> Dialy Spin Free: {dialyFreeCount}\n" +
@@ -114,8 +113,7 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 				$"=>Number of spin time: {numberOfSpinTime}\n" +
 				$"=> Reward Count: \n";
 			for (int i = 0; i < 7; i++) {
-				string s = $"...Reward {i}: {amoutRecieveGift[i]}\n";
-				info += s;
+				info += $"...Reward {i}: {amoutRecieveGift[i]}\n";
 			}
 
 			return info;
@@ -140,8 +138,8 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 
 		public DailyQuestData() {
 			// Quests are indexed by casting Quest_Action to int, so this count must cover every
-			// Quest_Action value used with questStatus; InfoString assumes the same 8.
-			int numberOfAction = 8;
+			// Quest_Action value used with questStatus; InfoString reads the same count.
+			int numberOfAction = (int)Quest_Action.COUNT;
 			// Starts empty rather than null so Length checks in GetSaveDateOfQuest and InfoString
 			// work before any daily quest is set.
 			dailyQuestActionList = new int[] { };
@@ -149,7 +147,6 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 			doneQuest = new List<Quest_Action>();
 
 			for (int i = 0; i < numberOfAction; i++) {
-				Quest_Action quest = (Quest_Action)i;
 				QuestData newData;
 				newData = new QuestData();
 				newData.level = 1;
@@ -206,8 +203,7 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 		}
 
 		public int GetLevelQuest(Quest_Action quest) {
-			QuestData data = questStatus[(int)quest];
-			return data.level;
+			return questStatus[(int)quest].level;
 
 		}
 
@@ -221,8 +217,7 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 		}
 
 		public int GetQuestActionCount(Quest_Action quest) {
-			QuestData data = questStatus[(int)quest];
-			return data.actionCount;
+			return questStatus[(int)quest].actionCount;
 		}
 
 		public string InfoString() {
@@ -238,7 +233,7 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 				retVal += $"=>There is no quest available yet!\n";
 			}
 			// Debug All values
-			int count = 8;
+			int count = (int)Quest_Action.COUNT;
 			for (int i = 0; i < count; i++) {
 				Quest_Action quest = (Quest_Action)i;
 
@@ -264,12 +259,11 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 
 		public AchivementDataList() {
 			// Achievements are indexed by casting Achievement_Action to int, so this must cover
-			// every Achievement_Action value used; InfoString also assumes 20.
-			int numberOfAction = 20;
+			// every Achievement_Action value used; InfoString reads the same count.
+			int numberOfAction = (int)Achievement_Action.COUNT;
 			achivementStatus = new AchievementData[numberOfAction];
 
 			for (int i = 0; i < numberOfAction; i++) {
-				Quest_Action quest = (Quest_Action)i;
 				AchievementData newData;
 				newData = new AchievementData();
 				newData.level = 1;
@@ -306,7 +300,7 @@ public class LocalStatisticsTracker : Singleton_Template<LocalStatisticsTracker>
 			string retVal = $"*****ACHIEVEMENT DATA ***** \n"; ;
 
 			// Debug All values
-			int count = 20;
+			int count = (int)Achievement_Action.COUNT;
 			for (int i = 0; i < count; i++) {
 				Achievement_Action quest = (Achievement_Action)i;
 
