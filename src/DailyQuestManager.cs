@@ -29,11 +29,11 @@ public class DailyQuestManager : Singleton_Template< DailyQuestManager>
             for (int i = 0; i < questCount; i++)
             {
                 // Retries until it draws an action not yet chosen, so the day's quests are always
-                // distinct. Range(0, 8) gives 0 to 7. questCount must stay at 8 or below, or the
+                // distinct. Range(0, COUNT) gives 0 to 7. questCount must stay at 8 or below, or the
                 // loop never ends.
                 do
                 {
-                    action = ((GameDefine.Quest_Action)UnityEngine.Random.Range(0, 8));
+                    action = ((GameDefine.Quest_Action)UnityEngine.Random.Range(0, (int)GameDefine.Quest_Action.COUNT));
                 }
                 while (list.Contains((int)action));
                 list.Add((int)action);
@@ -59,8 +59,7 @@ public class DailyQuestManager : Singleton_Template< DailyQuestManager>
     public void TriggerAction(GameDefine.Quest_Action action)
     {
         int[] list = Singleton_Template<LocalStatisticsTracker>.Instance.Data.dailyQuestData.GetDailyQuestList();
-        int idx = -1;
-        idx = Array.FindIndex(list, (quest)=> {
+        int idx = Array.FindIndex(list, (quest)=> {
             return quest == (int)action;
         });
         // Actions not among today's quests, or any action while the feature is locked by level,

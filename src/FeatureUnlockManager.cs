@@ -18,7 +18,6 @@ public class FeatureUnlockManager : Singleton_Template<FeatureUnlockManager>
     }
     public UnlockFeatureConfigData[] GetFeaturesUnlock(int lvl)
     {
-        var rs = Singleton_Template<ConfigManager>.Instance.UnlockFeatureConfig.GetFeaturesUnlockByLevel(lvl);
-        return rs;
+        return Singleton_Template<ConfigManager>.Instance.UnlockFeatureConfig.GetFeaturesUnlockByLevel(lvl);
     }
 }
