@@ -25,7 +25,7 @@ public class ConfigManager : Singleton_Template<ConfigManager>
     private static readonly string unlockFeatureConfigPath = "Config/" + nameof(UnlockFeatureConfig);
     private static readonly string priceTypeConfigPath = "Config/" + nameof(PriceTyceConfig);
     private static readonly string treeLevelRandomPath = "Config/" + nameof(TreeLevelRandom);
-    private static readonly string gamePropertiesConfig = "Config/" + nameof(GameProperties);
+    private static readonly string gamePropertiesPath = "Config/" + nameof(GameProperties);
     private static readonly string priceGemLevelPath = "Config/" + nameof(PrivceGemLevelConfig);
     private static readonly string offerConfigPath = "Config/" + nameof(OfferConfig);
 
@@ -187,7 +187,7 @@ public class ConfigManager : Singleton_Template<ConfigManager>
             yield return new WaitForEndOfFrame();
         }
 
-        gameProperties = Resources.Load<GameProperties>(gamePropertiesConfig);
+        gameProperties = Resources.Load<GameProperties>(gamePropertiesPath);
         while (gameProperties == null)
         {
             yield return new WaitForEndOfFrame();

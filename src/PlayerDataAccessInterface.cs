@@ -68,12 +68,12 @@ interface PlayerDataAccessInterface
     bool GetBGMOption();
     void SaveFadeID(string fadeID);
     string GetFadeID();
-    void SaveUserID(string fadeID);
+    void SaveUserID(string userID);
     string GetUserID();
     /// <summary>
     /// Diamonds are stored as a long, unlike the string-based currencies above.
     /// </summary>
-    void SaveDiamon(long numberDiamion);
+    void SaveDiamon(long numberDiamon);
     long GetDiamon();
     void SaveShovel(string numberShovel);
     string GetShovel();
