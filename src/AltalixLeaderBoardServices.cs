@@ -182,7 +182,7 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
         return FB.IsLoggedIn;
     }
 
-    public void ISAnynomousAuthenticated(string leaderBoardID, string userID, System.Action<bool> cb)
+    public void ISAnonymousAuthenticated(string leaderBoardID, string userID, System.Action<bool> cb)
     {
         if (hasCheckLocalAuthen && isLocalAuthenticated)
         {
@@ -217,9 +217,9 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
             return;//"Invalide top count req"
         }
 
-        StartCoroutine(GetTopLeaderBoard((string)leaderBoardId, topCount, (bool isSucees, string record) =>
+        StartCoroutine(GetTopLeaderBoard((string)leaderBoardId, topCount, (bool isSuccess, string record) =>
         {
-            if (isSucees)
+            if (isSuccess)
             {
                 //parser data
                 string[] scoreParts = record.Split(new string[] { "~^" }, System.StringSplitOptions.None);
@@ -234,13 +234,13 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
                     string id = userDatas[0];
                     string name = userDatas[1];
                     string score = userDatas[2];
-                    string userProlie = "{\"fbID\":-1,\"vip\":0}";
+                    string userProfile = "{\"fbID\":-1,\"vip\":0}";
                     if (userDatas.Length > 3)
                     {
-                        userProlie = userDatas[3];
+                        userProfile = userDatas[3];
                     }
 
-                    LeaderBoardUserData userData = new LeaderBoardUserData(id, rank, score, name, userProlie);
+                    LeaderBoardUserData userData = new LeaderBoardUserData(id, rank, score, name, userProfile);
                     leaderBoards.Add(userData);
 
                     rank++;
@@ -260,9 +260,9 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
 
     public void LoadLocalUserProfile(object leaderBoardId, string userID, System.Action<LeaderBoardUserData> cb)
     {
-        StartCoroutine(GetUserLeaderBoardData((string)leaderBoardId, userID, ((bool isSucees, string record) =>
+        StartCoroutine(GetUserLeaderBoardData((string)leaderBoardId, userID, ((bool isSuccess, string record) =>
           {
-            if (isSucees)
+            if (isSuccess)
               {
                   //Parser data
                   string[] scoreParts = record.Split(new string[] { "~^" }, System.StringSplitOptions.None);
@@ -272,13 +272,13 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
                   string[] userDatas = userRecordParts[0].Split(new string[] { "!&" }, System.StringSplitOptions.None);
                   string id = userDatas[0];
                   string name = userDatas[1];
-                  string userProlie = userDatas[2];
+                  string userProfile = userDatas[2];
 
                   if (ISAuthenticated() == true)
                   {
                       FBHelper.GetFBProfiePicWithID(AccessToken.CurrentAccessToken.UserId, (Texture2D texture) =>
                       {
-                          var userData = new LeaderBoardUserData(id, curUserRank, scoreString, name, userProlie, texture);
+                          var userData = new LeaderBoardUserData(id, curUserRank, scoreString, name, userProfile, texture);
                           cb?.Invoke(userData);
                       });
                   }
@@ -300,7 +300,7 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
     public void SubmitScore(object leaderBoardId, string userID, string score, string userName, System.Action<bool, LeaderBoardUserData> cb = null)
     {
         submitCB = cb;
-        ISAnynomousAuthenticated((string)leaderBoardId,userID, (bool isAuthen) =>
+        ISAnonymousAuthenticated((string)leaderBoardId,userID, (bool isAuthen) =>
         {
             if (isAuthen)
             {
@@ -315,7 +315,7 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
     public void SubmitScore(object leaderBoardId, string userId, long score, string userName, System.Action<bool, LeaderBoardUserData> cb = null)
     {
         submitCB = cb;
-        ISAnynomousAuthenticated((string)leaderBoardId, userId, (bool isAuthen) =>
+        ISAnonymousAuthenticated((string)leaderBoardId, userId, (bool isAuthen) =>
         {
             if (isAuthen)
             {
@@ -348,7 +348,7 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
     }
     #endregion
 
-    #region APPAREN_SESSION
+    #region Submit Score Result
     private void OnHandleSubmitScoreDone(bool isSuccess, string record)
     { 
         Debug.Log("Record: " +record);
@@ -397,8 +397,7 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
         yield return uwr.SendWebRequest();
         if (uwr.isNetworkError || uwr.isHttpError)
         {
-            string error = "Error: " + uwr.error;
-            cb(false, error);
+            cb(false, "Error: " + uwr.error);
         }
         else
         {
@@ -415,8 +414,7 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
         yield return uwr.SendWebRequest();
         if (uwr.isNetworkError || uwr.isHttpError)
         {
-            string error = "Error: " + uwr.error;
-            cb(false, error);
+            cb(false, "Error: " + uwr.error);
         }
         else
         {
@@ -428,27 +426,25 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
     #region Post
     IEnumerator SubmitScorePost(string leaderBoardId, string userID, string userScore, string userName, bool isNewUser, System.Action<bool, string> cb)
     {
-        string parames = string.Empty;
+        string parames;
 
         if (isNewUser)
         {
             string params_str = "{\"fbID\":-1,\"vip\":0}";
-            string score = userScore;
             parames = string.Join("&", new string[] { "request=update",
                     "package_game_name=" + leaderBoardId,
                     "user_id=" + userID,
-                    "user_score=" + score,
+                    "user_score=" + userScore,
                     "type=1",
                     "user_name=" + userName,
                     "user_params=" + params_str});
         }
         else
         {
-            string score = userScore;
             parames = string.Join("&", new string[] { "request=updatescore",
                     "package_game_name=" + leaderBoardId,
                     "user_id=" + userID,
-                    "user_score=" + score});
+                    "user_score=" + userScore});
         }
 
         Debug.Log("Submit url: " + parames);
@@ -457,8 +453,7 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
         yield return uwr.SendWebRequest();
         if (uwr.isNetworkError || uwr.isHttpError)
         {
-            string error = "Error: " + uwr.error;
-            cb(false, error);
+            cb(false, "Error: " + uwr.error);
         }
         else
         {
@@ -468,9 +463,7 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
 
     IEnumerator UpdateNamePost(string leaderBoardId, string userID, string userName, System.Action<bool> cb)
     {
-        string parames = string.Empty;
-
-        parames = string.Join("&", new string[] { "request=updatename",
+        string parames = string.Join("&", new string[] { "request=updatename",
                 "package_game_name=" + leaderBoardId,
                 "user_id=" + userID,
                 "user_name=" + userName});
@@ -481,7 +474,6 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
         yield return uwr.SendWebRequest();
         if (uwr.isNetworkError || uwr.isHttpError)
         {
-            string error = "Error: " + uwr.error;
             cb?.Invoke(false);
         }
         else
@@ -492,9 +484,7 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
 
     IEnumerator UpdateProfilePost(string leaderBoardId, string userID, string userParams, System.Action<bool> cb)
     {
-        string parames = string.Empty;
-
-        parames = string.Join("&", new string[] { "request=updateparams",
+        string parames = string.Join("&", new string[] { "request=updateparams",
                 "package_game_name=" + leaderBoardId,
                 "user_id=" + userID,
                 "user_params=" + userParams});
@@ -505,7 +495,6 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
         yield return uwr.SendWebRequest();
         if (uwr.isNetworkError || uwr.isHttpError)
         {
-            string error = "Error: " + uwr.error;
             cb?.Invoke(false);
         }
         else
@@ -521,9 +510,7 @@ public class AltalixLeaderBoardServices : Singleton_Template<AltalixLeaderBoardS
     private string Base64URL(string url)
     {
         var bytes = System.Text.Encoding.UTF8.GetBytes(url);
-        string base64URLStr = "!&;" + System.Convert.ToBase64String(bytes);
-
-        return base64URLStr;
+        return "!&;" + System.Convert.ToBase64String(bytes);
 
     }
     #endregion
