@@ -116,31 +116,31 @@ public class GardenProfileDialog : BaseDialog
 
 	private void Awake()
 	{
-		Transform transform = base.transform.Find("profile");
-		Transform transform2 = transform.Find("rank");
-		rank1 = transform2.Find("rank_1");
-		rank2 = transform2.Find("rank_2");
-		rank3 = transform2.Find("rank_3");
-		rankOther = transform2.Find("rank_others");
-		Transform transform3 = transform.Find("avatar");
-		avatar = transform3.Find("icon_avatar").GetComponent<Image>();
-		frameGold = transform3.Find("frame_gold").GetComponent<Image>();
-		frameNormal = transform3.Find("frame_normal").GetComponent<Image>();
-		facebookLoginArea = base.transform.Find("facebook_connect");
+		Transform profile = transform.Find("profile");
+		Transform rank = profile.Find("rank");
+		rank1 = rank.Find("rank_1");
+		rank2 = rank.Find("rank_2");
+		rank3 = rank.Find("rank_3");
+		rankOther = rank.Find("rank_others");
+		Transform avatarGroup = profile.Find("avatar");
+		avatar = avatarGroup.Find("icon_avatar").GetComponent<Image>();
+		frameGold = avatarGroup.Find("frame_gold").GetComponent<Image>();
+		frameNormal = avatarGroup.Find("frame_normal").GetComponent<Image>();
+		facebookLoginArea = transform.Find("facebook_connect");
 		facebookLoginArea.Find("btn_connect").GetComponent<Button>().onClick.AddListener(HandleLoginFacebook);
-		btnRestorePurchase = base.transform.Find("btn_restore_purchase").GetComponent<Button>();
+		btnRestorePurchase = transform.Find("btn_restore_purchase").GetComponent<Button>();
 		// Hiding through DialogManager keeps its dialog bookkeeping in step with this view.
-		Button component = base.transform.Find("btn_cancel").GetComponent<Button>();
-		component.onClick.AddListener(delegate
+		Button btnCancel = transform.Find("btn_cancel").GetComponent<Button>();
+		btnCancel.onClick.AddListener(delegate
 		{
 			Singleton_Template<DialogManager>.Instance.HideDialog(this);
 		});
-		upgrade = base.transform.Find("upgrades");
+		upgrade = transform.Find("upgrades");
 		product = upgrade.Find("slot_product (1)");
 		discount = upgrade.Find("slot_discount (1)");
 		iconProduct = product.Find("icon").GetComponent<Image>();
 		iconDiscount = discount.Find("icon").GetComponent<Image>();
-		audios = base.transform.Find("audios");
+		audios = transform.Find("audios");
 		bGM = audios.Find("BGM");
 		sound = audios.Find("SOUNDS");
 		bgmButton = bGM.Find("Button").GetComponent<Button>();
@@ -191,10 +191,10 @@ public class GardenProfileDialog : BaseDialog
 							Singleton_Template<AltalixLeaderBoardServices>.Instance.UpdateName(GameDefine.leaderBoardID, DataAPIManager.instance.GetUserID(), userName, delegate(bool ok)
 							{
 								// VIP flag sent as 1 or 0 in the profile json.
-								int num = ((!Singleton_Template<LocalStatisticsTracker>.Instance.Data.playerData.isVipUser) ?
+								int vip = ((!Singleton_Template<LocalStatisticsTracker>.Instance.Data.playerData.isVipUser) ?
                                                                                                           0 : 1);
                                 // fbID goes in as a JSON string, so a long id keeps every digit.
-                                string json = "{\"fbID\":\"" + AccessToken.CurrentAccessToken.UserId + "\",\"vip\":" + num + "}";
+                                string json = "{\"fbID\":\"" + AccessToken.CurrentAccessToken.UserId + "\",\"vip\":" + vip + "}";
                                 Singleton_Template<AltalixLeaderBoardServices>.Instance.UpdateProfile(GameDefine.leaderBoardID, DataAPIManager.instance.GetUserID(), json, delegate(bool ok2)
                                 {
                                     Singleton_Template<DialogManager>.Instance.HideDialog(DialogIndex.uiLoading);
@@ -229,7 +229,7 @@ public class GardenProfileDialog : BaseDialog
 		maxExp = (int)Singleton_Template<ConfigManager>.Instance.LevelConfig.GetValueByLevel(level).Maxexp;
 		// Fraction for the progress bar fill, e.g. 30 exp of 120 max gives 0.25. A zero Maxexp
 		// yields infinity or NaN.
-		process = (float)exp / (float)maxExp;
+		process = (float)exp / maxExp;
 		SetButtonMusic();
 		namePlayer = DataAPIManager.instance.GetName();
 		sunPerSecond = Singleton_Template<GameplayManager>.Instance.moneyPerSec;
@@ -241,23 +241,23 @@ public class GardenProfileDialog : BaseDialog
 		// "product_2".
 		for (int i = 0; i < Singleton_Template<ConfigManager>.Instance.BonusConfig.dataArray.Length; i++)
 		{
-			BONUS_CONFIGData bONUS_CONFIGData = Singleton_Template<ConfigManager>.Instance.BonusConfig.dataArray[i];
-			switch (bONUS_CONFIGData.UPDATEID)
+			BONUS_CONFIGData bonusConfigData = Singleton_Template<ConfigManager>.Instance.BonusConfig.dataArray[i];
+			switch (bonusConfigData.UPDATEID)
 			{
 			case 0u:
-				if (DataAPIManager.instance.GetBonusData((int)bONUS_CONFIGData.UPDATEID, bONUS_CONFIGData.Level).isBought)
+				if (DataAPIManager.instance.GetBonusData((int)bonusConfigData.UPDATEID, bonusConfigData.Level).isBought)
 				{
-					img = Singleton_Template<SimpleResourcesManager>.Instance.GetSprite("product_" + (bONUS_CONFIGData.Level - 1));
-					bonusProduct = bONUS_CONFIGData.Level.ToString();
+					img = Singleton_Template<SimpleResourcesManager>.Instance.GetSprite("product_" + (bonusConfigData.Level - 1));
+					bonusProduct = bonusConfigData.Level.ToString();
 					iconProduct.sprite = img;
 					productCount++;
 				}
 				break;
 			case 1u:
-				if (DataAPIManager.instance.GetBonusData((int)bONUS_CONFIGData.UPDATEID, bONUS_CONFIGData.Level).isBought)
+				if (DataAPIManager.instance.GetBonusData((int)bonusConfigData.UPDATEID, bonusConfigData.Level).isBought)
 				{
-					img = Singleton_Template<SimpleResourcesManager>.Instance.GetSprite("discount_" + (bONUS_CONFIGData.Level - 1));
-					bonusDiscount = bONUS_CONFIGData.Level.ToString();
+					img = Singleton_Template<SimpleResourcesManager>.Instance.GetSprite("discount_" + (bonusConfigData.Level - 1));
+					bonusDiscount = bonusConfigData.Level.ToString();
 					iconDiscount.sprite = img;
 					discountCount++;
 				}
@@ -305,12 +305,12 @@ public class GardenProfileDialog : BaseDialog
 		{
 			// Ranks 1–3 have dedicated badges; any other value, including 0 or negative, is
 			// written as a number.
-			int num = DataAPIManager.instance.GetRank();
-			switch (num)
+			int rank = DataAPIManager.instance.GetRank();
+			switch (rank)
 			{
 			default:
 				rankOther.gameObject.SetActive(true);
-				rankOther.GetComponentInChildren<TextMeshProUGUI>(true).text = num.ToString();
+				rankOther.GetComponentInChildren<TextMeshProUGUI>(true).text = rank.ToString();
 				break;
 			case 1:
 				rank1.gameObject.SetActive(true);
