@@ -162,14 +162,12 @@ public class LeaderBoardDialog : BaseDialog
                     if (pictureTexture != null)
                     {
                         this.currentUserAvatar = pictureTexture;
-                        var temp = Sprite.Create(currentUserAvatar, new Rect(0, 0, currentUserAvatar.width, currentUserAvatar.height), new Vector2(0.5f, 0.5f));
-                        m_mainUserAvatar.sprite = temp;
+                        m_mainUserAvatar.sprite = Sprite.Create(currentUserAvatar, new Rect(0, 0, currentUserAvatar.width, currentUserAvatar.height), new Vector2(0.5f, 0.5f));
                     }
                 });
             } else
             {
-                var temp = Sprite.Create(currentUserAvatar, new Rect(0, 0, currentUserAvatar.width, currentUserAvatar.height), new Vector2(0.5f, 0.5f));
-                m_mainUserAvatar.sprite = temp;
+                m_mainUserAvatar.sprite = Sprite.Create(currentUserAvatar, new Rect(0, 0, currentUserAvatar.width, currentUserAvatar.height), new Vector2(0.5f, 0.5f));
             }
         }
 
@@ -180,8 +178,8 @@ public class LeaderBoardDialog : BaseDialog
         else if (userData.PlayerRank == 3) m_mainUserRank3.gameObject.SetActive(true);
         else {
             m_mainUserRank.gameObject.SetActive(true);
-            var m_mainUserRankText = m_mainUserRank.GetComponentInChildren<TextMeshProUGUI>();
-            m_mainUserRankText.text = userData.PlayerRank.ToString();
+            var rankText = m_mainUserRank.GetComponentInChildren<TextMeshProUGUI>();
+            rankText.text = userData.PlayerRank.ToString();
         }
 
         // isVIP is always true, so the gold frame shows exactly when the player is VIP and the

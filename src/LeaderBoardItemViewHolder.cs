@@ -166,7 +166,7 @@ public class LeaderBoardItemViewHolder : frame8.Logic.Misc.Visual.UI.ScrollRectI
                 {
                     if (!avatarList.ContainsKey(playerID))
                     {
-                        Sprite sprite = Sprite.Create(pictureTexture as Texture2D, new Rect(0, 0, pictureTexture.width, pictureTexture.height), new Vector2(.5f, .5f));
+                        Sprite sprite = Sprite.Create(pictureTexture, new Rect(0, 0, pictureTexture.width, pictureTexture.height), new Vector2(.5f, .5f));
                         avatarList.Add(playerID, sprite);
                     }
                 }
@@ -182,8 +182,7 @@ public class LeaderBoardItemViewHolder : frame8.Logic.Misc.Visual.UI.ScrollRectI
         }
         else
         {
-            Sprite sprite1 = avatarList[userProfile.fbID];
-            icon_avatar.sprite = sprite1;
+            icon_avatar.sprite = avatarList[userProfile.fbID];
         }
     }
 
