@@ -108,21 +108,16 @@ public class RemoteConfigManager : Singleton_Template<RemoteConfigManager>
         switch (type)
         {
             case "string":
-                ConfigValue config1 = FirebaseRemoteConfig.GetValue(key);
-                return config1.StringValue;
+                return FirebaseRemoteConfig.GetValue(key).StringValue;
             case "long":
-                ConfigValue config2 = FirebaseRemoteConfig.GetValue(key);
-                return config2.LongValue;
+                return FirebaseRemoteConfig.GetValue(key).LongValue;
             case "double":
-                ConfigValue config3 = FirebaseRemoteConfig.GetValue(key);
-                return config3.DoubleValue;
+                return FirebaseRemoteConfig.GetValue(key).DoubleValue;
             case "bool":
-                ConfigValue config4 = FirebaseRemoteConfig.GetValue(key);
-                return config4.BooleanValue;
+                return FirebaseRemoteConfig.GetValue(key).BooleanValue;
         }
 
-        ConfigValue config = FirebaseRemoteConfig.GetValue(key);
-        return config.StringValue;
+        return FirebaseRemoteConfig.GetValue(key).StringValue;
     }
 
     void Start()

@@ -13,8 +13,7 @@ public class UISoundEvent : MonoBehaviour
 
 	private void Awake()
 	{
-		var m_button = GetComponent<Button>();
-		m_button.onClick.AddListener(PlaySoundByEventID);
+		GetComponent<Button>().onClick.AddListener(PlaySoundByEventID);
 	}
 
 	private void PlaySoundByEventID()
