@@ -31,8 +31,8 @@ public class InternetConntectionWatcher : Singleton_Template<InternetConntection
 
     private void LateUpdate()
     {
-        TimeSpan todayFromClock4 = DateTime.UtcNow.Subtract(m_dtLastTimeCheckWifi);
-        if (todayFromClock4.TotalSeconds > 300){
+        TimeSpan sinceLastCheck = DateTime.UtcNow.Subtract(m_dtLastTimeCheckWifi);
+        if (sinceLastCheck.TotalSeconds > 300){
             // DateTime.Now is local time, while the comparison above uses UtcNow. The coroutine
             // overwrites this with UtcNow at once, so the value lasts only until the coroutine
             // runs.
@@ -50,10 +50,10 @@ public class InternetConntectionWatcher : Singleton_Template<InternetConntection
         // internet access.
         if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork || Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
         {
-            WWW url = new WWW("http://www.google.com");
-            yield return url;
+            WWW www = new WWW("http://www.google.com");
+            yield return www;
 
-            if (!String.IsNullOrEmpty(url.error))
+            if (!String.IsNullOrEmpty(www.error))
             {
                 m_HasInternet = false;
             }
