@@ -130,11 +130,10 @@ public class AdsManager : Singleton_Template<AdsManager>
         AppLovin.SetSdkKey(APPLOVIN_SDK_KEY);
         AppLovin.InitializeSdk();
         AppLovin.SetRewardedVideoUsername(APPLOVIN_REWARDAD_USERNAME);
-        int framesToWaitEachInterval = 3;
         // Waits a few frames before registering the AppLovin listener and preloading. The listener
         // is named "AdsManager", so AppLovin events only reach onAppLovinEventReceived if this
         // object has that name.
-        StartCoroutine(UtilityHandler.WaitForFrames(framesToWaitEachInterval, () =>
+        StartCoroutine(UtilityHandler.WaitForFrames(3, () =>
         {
             Debug.Log("Has set Listener for applovin");
             AppLovin.SetUnityAdListener("AdsManager");

@@ -19,8 +19,6 @@ public class BootLoaderManager : MonoBehaviour
         // Keeps this object alive across the switch to "Main", so the coroutines it started are
         // not torn down with the boot scene.
         DontDestroyOnLoad(gameObject);
-        int timeToSkip = 100;
-        int timeSkipped = 0;
 
         StartCoroutine(ConfigManager.Instance.InitConfig(() =>
         {
