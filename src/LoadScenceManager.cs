@@ -57,7 +57,6 @@ public class LoadScenceManager : MonoBehaviour
     }
     public void LoadAsynScene(int index, Action callBack)
     {
-        LoadingViewparam viewparam = new LoadingViewparam(20);
         StartCoroutine(LoadAsynLoop(index, callBack));
     }
     public void LoadAsynScene(string scenceName, Action callBack)
