@@ -18,13 +18,12 @@ public class LeafControl : LeafNormal
     if (this.isDelay)
       return;
     // isDelay pauses growth; once time reaches timeLive the leaf collects and time resets to 0.
-    if ((double) this.time < (double) this.timeLive)
+    if (this.time < this.timeLive)
     {
       this.time += Time.deltaTime;
       // Growth is timed on 80% of the life, so the grown state is reached early: with timeLive 10,
       // progress hits 1 at 8 s.
-      double num = (double) this.time / (double) this.timeGrowInter;
-      this.LeafGrowAnim((float) num);
+      this.LeafGrowAnim(this.time / this.timeGrowInter);
     }
     else
       this.CollectMoney();

@@ -31,7 +31,7 @@ public class LeafNormal : MonoBehaviour
   public virtual void LeafGrowAnim(float time)
   {
     // Progress of 1 or more switches from the blend value to the grown state.
-    if ((double) time >= 1.0)
+    if (time >= 1.0f)
     {
       this.dataBinding.Again = false;
       this.dataBinding.Grow = true;
@@ -48,7 +48,7 @@ public class LeafNormal : MonoBehaviour
     this.dataBinding.Grow = false;
     this.dollar.gameObject.SetActive(false);
     this.root.isSaveMoney = false;
-    if ((UnityEngine.Object) this.gameObject != (UnityEngine.Object) null)
+    if (this.gameObject != null)
     {
       this.dollar.gameObject.SetActive(true);
       this.dataBinding.Harvert = true;
@@ -68,19 +68,17 @@ public class LeafNormal : MonoBehaviour
     this.collectionObj.transform.localRotation = obj.transform.localRotation;
     int direction = 1;
     // Coin flies left when the leaf is left of the plant's centre.
-    if ((double) this.dollar.transform.position.x < (double) this.plant.transform.position.x)
+    if (this.dollar.transform.position.x < this.plant.transform.position.x)
       direction = -1;
-    string s = string.Format("moneyDrop{0}", (object) this.id);
     // Needs a SOUND_EVENT member named moneyDrop plus the leaf id; Enum.Parse throws otherwise.
-    GameDefine.SOUND_EVENT type = (GameDefine.SOUND_EVENT) Enum.Parse(typeof (GameDefine.SOUND_EVENT), s);
+    GameDefine.SOUND_EVENT type = (GameDefine.SOUND_EVENT) Enum.Parse(typeof (GameDefine.SOUND_EVENT), string.Format("moneyDrop{0}", this.id));
     SimpleSoundManager.Instance.PlayMusic(type, true);
-    this.collectionObj.GetComponent<CollectingObject>().Setup(direction, (Action) (() =>
+    this.collectionObj.GetComponent<CollectingObject>().Setup(direction, () =>
     {
         // Money is counted only when the collect animation calls back.
         this.root.CountMoney();
         SimpleSoundManager.Instance.PlayMusic(GameDefine.SOUND_EVENT.collectMoney, false);
-        return;
-    }));
+    });
     string str = string.Empty;
     // Above 9999 the total uses MathScript's compact format; otherwise it is shown with thousands
     // separators.
@@ -88,8 +86,7 @@ public class LeafNormal : MonoBehaviour
       str = "+<sprite>earning_production_icon</sprite> " + MathScript.instance.FormatNumbers(this.root.TotalMoney);
     else
       str = $"+<sprite>earning_production_icon</sprite> {MathScript.instance.StringToNum(this.root.TotalMoney):n0}";
-    Vector3 vector3 = new Vector3(0.0f, 0.0f);
-    TextNotify.Instance.ShowTextNotify(str, this.plant.transform.position + vector3, "#2a960f");
+    TextNotify.Instance.ShowTextNotify(str, this.plant.transform.position + new Vector3(0.0f, 0.0f), "#2a960f");
   }
 
   /// <summary>
