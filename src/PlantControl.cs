@@ -25,25 +25,25 @@ public class PlantControl : PlantNormal
       {
         if (this.isDrag || this.gradePlant != GameplayManager.Instance.listTree.Count)
           return;
-        this.seftColor.color = (Color) new Color32((byte) 125, (byte) 125, (byte) 125, byte.MaxValue);
+        this.spriteRenderer.color = new Color32(125, 125, 125, byte.MaxValue);
         foreach (LocationLeafItems locationLeafItems in this.root.leafLocation)
-          locationLeafItems.transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().color = (Color) new Color32((byte) 125, (byte) 125, (byte) 125, byte.MaxValue);
+          locationLeafItems.transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().color = new Color32(125, 125, 125, byte.MaxValue);
       }
       else
       {
-        this.seftColor.color = (Color) new Color32((byte) 125, (byte) 125, (byte) 125, byte.MaxValue);
+        this.spriteRenderer.color = new Color32(125, 125, 125, byte.MaxValue);
         foreach (LocationLeafItems leafLocation in this.root.leafLocation)
-          leafLocation.transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().color = (Color) new Color32((byte) 125, (byte) 125, (byte) 125, byte.MaxValue);
+          leafLocation.transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().color = new Color32(125, 125, 125, byte.MaxValue);
       }
     }
     else
     {
       // Colours are restored only once, skipping the loop when already white.
-      if (this.seftColor.color == (Color) new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue))
+      if (this.spriteRenderer.color == new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue))
         return;
-      this.seftColor.color = (Color) new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+      this.spriteRenderer.color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
       foreach (LocationLeafItems leafLocation in this.root.leafLocation)
-        leafLocation.transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().color = (Color) new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+        leafLocation.transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
     }
   }
 
@@ -73,7 +73,7 @@ public class PlantControl : PlantNormal
     if (collision.gameObject.tag == "Plant" && this.isDrag)
     {
       this.isMerge = false;
-      this.plantMerge = (PlantControl) null;
+      this.plantMerge = null;
     }
     if (!(collision.gameObject.tag == "RecycleBin"))
       return;
@@ -98,7 +98,7 @@ public class PlantControl : PlantNormal
 
   public override void DeletePlant() => base.DeletePlant();
 
-  public override void DesTroy(GameObject gameObject, Action callBack) => base.DesTroy(gameObject, callBack);
+  public override void DesTroy(GameObject target, Action callBack) => base.DesTroy(target, callBack);
 
   private void OnMouseDrag()
   {
@@ -109,8 +109,8 @@ public class PlantControl : PlantNormal
         this.sunshineEffect.Clear();
         this.rb.MovePosition(new Vector3(this.touchMousePos.x - this.deltaX, this.touchMousePos.y - this.deltaY, 0.0f));
         // nextLocation must have been set by a trigger before dragging, or this throws.
-        if (this.nextLocation.GetComponent<LocationItems>().isLock && (UnityEngine.Object) this.plantMove != (UnityEngine.Object) null)
-          this.plantMove = (PlantControl) null;
+        if (this.nextLocation.GetComponent<LocationItems>().isLock && this.plantMove != null)
+          this.plantMove = null;
       }
     }
     else
@@ -153,7 +153,7 @@ public class PlantControl : PlantNormal
             this.currentLocation.GetComponent<LocationItems>().havePlant = true;
             DataAPIManager.instance.SaveTreeInfo(this.currentLocation.GetComponent<LocationItems>().id, this.gradePlant, this.money, true);
           }
-          else if ((UnityEngine.Object) this.plantMerge != (UnityEngine.Object) null && this.gradePlant < GameplayManager.Instance.listTree.Count)
+          else if (this.plantMerge != null && this.gradePlant < GameplayManager.Instance.listTree.Count)
           {
             this.currentLocation.GetComponent<LocationItems>().havePlant = false;
             this.MergePlant(this.plantMerge);

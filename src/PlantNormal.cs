@@ -21,7 +21,7 @@ public class PlantNormal : MonoBehaviour
 
     public PlantControl plantMerge;
     public PlantControl plantMove;
-    protected SpriteRenderer seftColor;
+    protected SpriteRenderer spriteRenderer;
     protected bool isDrag;
     protected bool isGround;
     protected bool isDelete;
@@ -63,7 +63,7 @@ public class PlantNormal : MonoBehaviour
         baseMoney = ConfigManager.Instance.TreeConfig.GetTreeInfoByID(id).Basesun;
         moneyCollect = "0";
         rb = GetComponent<Rigidbody2D>();
-        seftColor = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
         // Income per leaf cycle is the tree's base amount scaled by the grade's product value; all
         // money is kept as strings and combined through MathScript.
         money = MathScript.instance.Product(baseMoney, ConfigManager.Instance.CalculatorTreeConfig.GetValueByLevel(gradePlant).Productvalue);
@@ -290,16 +290,16 @@ public class PlantNormal : MonoBehaviour
             });
         }
     }
-    public virtual void DesTroy(GameObject gameObject, Action callBack)
+    public virtual void DesTroy(GameObject target, Action callBack)
     {
         // Destroyed immediately so the callback sees the plant already gone.
-        DestroyImmediate(gameObject);
+        DestroyImmediate(target);
         callBack?.Invoke();
     }
     public virtual void Click()
     {
         // With boost 3 bought, each tap adds twice the click bonus time to every leaf.
-        bool isBoost = DataAPIManager.instance.GetBoostData(3).bought;
+        bool isBoost = DataAPIManager.instance.GetBoostData((int)GameDefine.BoostID.MEGA_TAP).bought;
         if (isBoost)
         {
             root.AddTimeForLeaf(ConfigManager.Instance.TreeConfig.GetTreeInfoByID(id).Clickbonustime * 2);
@@ -341,7 +341,7 @@ public class PlantNormal : MonoBehaviour
     private void AddMoney(string money)
     {
         // With boost 2 bought, merge money is doubled before being added to the total.
-        bool isBoost = DataAPIManager.instance.GetBoostData(2).bought;
+        bool isBoost = DataAPIManager.instance.GetBoostData((int)GameDefine.BoostID.ULTRA_MERGE).bought;
         string result = GameplayManager.Instance.allMoney;
         if (isBoost)
         {
