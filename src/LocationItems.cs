@@ -22,10 +22,9 @@ public class LocationItems : MonoBehaviour
 
   private void Awake()
   {
-    Transform childTrans = this.transform.Find("pot_space");
-    this.potSpaceImg = childTrans.GetComponent<SpriteRenderer>();
+    this.potSpaceImg = this.transform.Find("pot_space").GetComponent<SpriteRenderer>();
     // Sets a default pot offset; CheckLock later overwrites it with the locked or unlocked offset.
-    this.SetupSotSpaceLocation();
+    this.SetupPotSpaceLocation();
   }
 
   public void Setup()
@@ -42,7 +41,7 @@ public class LocationItems : MonoBehaviour
     this.OpenWithTouch();
   }
 
-  private void SetupSotSpaceLocation() => this.potSpaceImg.transform.localPosition = new Vector3(0.0f, 0.08f, -1f);
+  private void SetupPotSpaceLocation() => this.potSpaceImg.transform.localPosition = new Vector3(0.0f, 0.08f, -1f);
 
   private void CheckPlant()
   {
@@ -97,9 +96,9 @@ public class LocationItems : MonoBehaviour
     // Mouse path: only a locked slot opens the offer, and only when no blocking dialog, buy
     // highlight or cutscene is active, the topmost 2D collider under the cursor is this slot's,
     // and the VIP feature is available.
-    if (!this.isLock || DialogManager.Instance.IsDialogVisible(DialogIndex.uiSpecials) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLeaderBoard) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiEarning_Offline) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiGarden_Profile) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLevel_Up) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLoading) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiNew) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiPromotion) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiRating) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiShop_Gem) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiShop_Shovel) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiUnlock) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiUpgrade) || HighlightBuyButton.Instance.isAnim || UnlockAnimManager.Instance.isCutScene || !((UnityEngine.Object) this.GetComponent<Collider2D>() == (UnityEngine.Object) Physics2D.OverlapPoint(this.touchMousePos)) || !FeatureUnlockManager.Instance.IsFeatureAvailable(GameDefine.FEATURE_ID.VIP))
+    if (!this.isLock || DialogManager.Instance.IsDialogVisible(DialogIndex.uiSpecials) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLeaderBoard) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiEarning_Offline) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiGarden_Profile) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLevel_Up) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLoading) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiNew) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiPromotion) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiRating) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiShop_Gem) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiShop_Shovel) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiUnlock) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiUpgrade) || HighlightBuyButton.Instance.isAnim || UnlockAnimManager.Instance.isCutScene || !(this.GetComponent<Collider2D>() == Physics2D.OverlapPoint(this.touchMousePos)) || !FeatureUnlockManager.Instance.IsFeatureAvailable(GameDefine.FEATURE_ID.VIP))
       return;
-    DialogManager.Instance.ShowDialog(DialogIndex.uiSpecials, (object) new SpeicalDialogParam(3));
+    DialogManager.Instance.ShowDialog(DialogIndex.uiSpecials, new SpeicalDialogParam(3));
   }
 
   private void OpenWithTouch()
@@ -109,9 +108,9 @@ public class LocationItems : MonoBehaviour
     if (!this.isLock || Input.touchCount <= 0 || DialogManager.Instance.IsDialogVisible(DialogIndex.uiSpecials) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLeaderBoard) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiEarning_Offline) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiGarden_Profile) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLevel_Up) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiLoading) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiNew) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiPromotion) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiRating) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiShop_Gem) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiShop_Shovel) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiUnlock) || DialogManager.Instance.IsDialogVisible(DialogIndex.uiUpgrade) || HighlightBuyButton.Instance.isAnim || UnlockAnimManager.Instance.isCutScene)
       return;
     Touch touch = Input.GetTouch(0);
-    this.touchPos = (Vector2) Camera.main.ScreenToWorldPoint((Vector3) touch.position);
-    if (touch.phase != UnityEngine.TouchPhase.Began || !((UnityEngine.Object) this.GetComponent<Collider2D>() == (UnityEngine.Object) Physics2D.OverlapPoint(this.touchPos)) || !FeatureUnlockManager.Instance.IsFeatureAvailable(GameDefine.FEATURE_ID.VIP))
+    this.touchPos = Camera.main.ScreenToWorldPoint(touch.position);
+    if (touch.phase != UnityEngine.TouchPhase.Began || !(this.GetComponent<Collider2D>() == Physics2D.OverlapPoint(this.touchPos)) || !FeatureUnlockManager.Instance.IsFeatureAvailable(GameDefine.FEATURE_ID.VIP))
       return;
-    DialogManager.Instance.ShowDialog(DialogIndex.uiSpecials, (object) new SpeicalDialogParam(3));
+    DialogManager.Instance.ShowDialog(DialogIndex.uiSpecials, new SpeicalDialogParam(3));
   }
 }
