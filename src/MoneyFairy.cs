@@ -24,7 +24,7 @@ public class MoneyFairy : MonoBehaviour
 
   private bool hasDropMoney;
 
-  private MoneyFairy.FairyState currentState;
+  private FairyState currentState;
 
   private void Awake()
   {
@@ -33,14 +33,14 @@ public class MoneyFairy : MonoBehaviour
     // Vertical flight range in world units.
     this.minY = -1.5f;
     this.maxY = 3f;
-    this.currentState = MoneyFairy.FairyState.IDLE;
+    this.currentState = FairyState.IDLE;
   }
 
   private void Update()
   {
     // Fly switches the state to FLYING, so a new flight starts only after the previous tween
     // finishes.
-    if (this.currentState == MoneyFairy.FairyState.IDLE)
+    if (this.currentState == FairyState.IDLE)
       this.Fly();
     if (!this.hasDropMoney)
       this.SpawnDropMoney();
@@ -53,29 +53,28 @@ public class MoneyFairy : MonoBehaviour
 
   private void Fly()
   {
-    this.currentState = MoneyFairy.FairyState.FLYING;
-    Vector3 cameraViewPosition1 = UtilityHandler.GetOutSideCameraViewPosition(UtilityHandler.Direction_Define.LEFT, this.gameObject);
-    Vector3 cameraViewPosition2 = UtilityHandler.GetOutSideCameraViewPosition(UtilityHandler.Direction_Define.RIGHT, this.gameObject);
-    float minThreshold = cameraViewPosition1.x + this.objectBound.size.x;
-    float maxThreshold = cameraViewPosition2.x - this.objectBound.size.x;
+    this.currentState = FairyState.FLYING;
+    Vector3 leftOutside = UtilityHandler.GetOutSideCameraViewPosition(UtilityHandler.Direction_Define.LEFT, this.gameObject);
+    Vector3 rightOutside = UtilityHandler.GetOutSideCameraViewPosition(UtilityHandler.Direction_Define.RIGHT, this.gameObject);
+    float minThreshold = leftOutside.x + this.objectBound.size.x;
+    float maxThreshold = rightOutside.x - this.objectBound.size.x;
     Vector3 targetPosition = new Vector3(UnityEngine.Random.Range(minThreshold, maxThreshold), UnityEngine.Random.Range(this.minY, this.maxY));
-    UtilityHandler.MoveDOTweenSpline(this.gameObject, targetPosition, 1f, UtilityHandler.Direction_Define.LEFT, 3f, Ease.InOutQuad, (Action) (() =>
+    UtilityHandler.MoveDOTweenSpline(this.gameObject, targetPosition, 1f, UtilityHandler.Direction_Define.LEFT, 3f, Ease.InOutQuad, () =>
     {
-        this.currentState = MoneyFairy.FairyState.IDLE;
-        return;
-    }));
+        this.currentState = FairyState.IDLE;
+    });
   }
 
   private void SpawnDropMoney()
   {
     this.hasDropMoney = true;
     this.countFrameDrop = 0;
-    float num = 0.4f;
+    float scatter = 0.4f;
     // Coins come from a spawn pool, not new instances.
     GameObject nextObject = CFX_SpawnSystem.GetNextObject(this.dropMoneyPrototype);
     Vector3 position = this.transform.position;
     // Scatters each coin up to 0.4 units left or right of the fairy.
-    position.x += UnityEngine.Random.Range(-num, num);
+    position.x += UnityEngine.Random.Range(-scatter, scatter);
     nextObject.transform.position = position;
   }
 
