@@ -46,9 +46,9 @@ public class TimeCollectItems : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		num = base.transform.Find("num");
+		num = transform.Find("num");
 		sunTextAlignGroup = num.GetComponent<AutoAlignTextIconGroup>();
-		buyButton = base.transform.Find("btn_gem").GetComponent<Button>();
+		buyButton = transform.Find("btn_gem").GetComponent<Button>();
 		buyButton.onClick.AddListener(delegate
 		{
 			BuySun();
@@ -63,7 +63,7 @@ public class TimeCollectItems : MonoBehaviour
 	{
 		this.id = id;
 		this.data = data;
-		sunPerSecond = Simple_Utility_Template.Singleton_Template<GameplayManager>.Instance.moneyPerSec;
+		sunPerSecond = GameplayManager.Instance.moneyPerSec;
 		sun = MathScript.instance.Product(sunPerSecond, data.Time);
 		sunTextAlignGroup.SetText(MathScript.instance.FormatNumbers(sun));
 		// Price is parsed from config text; a non-numeric value throws here.
@@ -84,7 +84,7 @@ public class TimeCollectItems : MonoBehaviour
 		long diamon = DataAPIManager.instance.GetDiamon();
 		if (diamon >= diamonPrice)
 		{
-			string money = Simple_Utility_Template.Singleton_Template<GameplayManager>.Instance.allMoney;
+			string money = GameplayManager.Instance.allMoney;
 			money = MathScript.instance.Sum(money, sun);
 			diamon -= diamonPrice;
 			DataAPIManager.instance.SaveDiamon(diamon);
@@ -96,23 +96,23 @@ public class TimeCollectItems : MonoBehaviour
 			}
 			// The icon count for the fly animation is capped at 30; a negative parse result is
 			// also treated as 30.
-			double num = MathScript.instance.StringToNum(sun);
-			if (num > 30.0 || num < 0.0)
+			double iconCount = MathScript.instance.StringToNum(sun);
+			if (iconCount > 30.0 || iconCount < 0.0)
 			{
-				num = 30.0;
+				iconCount = 30.0;
 			}
 			Sprite iconSpriteByItemId = GameDefine.GetIconSpriteByItemId(GameDefine.ITEM_ID.SUN);
-			GameObject gameObject = GameplayView.instance.GetCollectingMovingTarget().gameObject;
-			Simple_Utility_Template.Singleton_Template<BundleRewardMovement>.Instance.DoAnimRewardMovement(iconSpriteByItemId, Vector3.zero, (int)num, gameObject.gameObject, 0.2f, 0.5f, 0.3f, new RandomScaleUpAnim(2f), new MoveSplineAndFade(0.5f, 0.4f), new ZoomBounceAnim(gameObject.transform, 5, 0.2f), null);
+			GameObject target = GameplayView.instance.GetCollectingMovingTarget().gameObject;
+			BundleRewardMovement.Instance.DoAnimRewardMovement(iconSpriteByItemId, Vector3.zero, (int)iconCount, target, 0.2f, 0.5f, 0.3f, new RandomScaleUpAnim(2f), new MoveSplineAndFade(0.5f, 0.4f), new ZoomBounceAnim(target.transform, 5, 0.2f), null);
 		}
 		else
 		{
 			// Shortfall, e.g. price 50 with 20 gems shows "need more 30".
-			long num2 = diamonPrice - diamon;
-			Simple_Utility_Template.Singleton_Template<DialogManager>.Instance.ShowDialog(DialogIndex.uiConfirm, new ConfirmPopupParam("SHOPPING", "You need more " + num2 + " <sprite>iap_currency</sprite>\nBuy more?", true, delegate
+			long shortfall = diamonPrice - diamon;
+			DialogManager.Instance.ShowDialog(DialogIndex.uiConfirm, new ConfirmPopupParam("SHOPPING", "You need more " + shortfall + " <sprite>iap_currency</sprite>\nBuy more?", true, delegate
 			{
-				Simple_Utility_Template.Singleton_Template<DialogManager>.Instance.ShowDialog(DialogIndex.uiShop_Gem, null, false, null);
-			}, null, null), false, null);
+				DialogManager.Instance.ShowDialog(DialogIndex.uiShop_Gem);
+			}));
 		}
 	}
 }
