@@ -41,8 +41,8 @@ public class MapsManager : Singleton_Template<MapsManager>
 
   public void CheckAgainLocation(ShelftManager shelft)
   {
-    foreach (Transform listPlant in this.listPlant)
-      shelft.ResetLocation(listPlant);
+    foreach (Transform plant in this.listPlant)
+      shelft.ResetLocation(plant);
   }
 
   /// <summary>

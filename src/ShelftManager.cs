@@ -9,7 +9,7 @@ public class ShelftManager : MonoBehaviour
     public List<Transform> listShelft = new List<Transform>();
     public List<LocationItems> listLocation = new List<LocationItems>();
     //Private
-    private Transform location;
+    private Transform foundLocation;
     public int numPlant = 0;
     public int maxLocation = 0;
     private int id = 0;
@@ -116,7 +116,7 @@ public class ShelftManager : MonoBehaviour
 
     public Transform CheckShelftToAddPlant()
     {
-        List < Transform > listTrert = new List<Transform>();
+        List < Transform > freeLocations = new List<Transform>();
         if(numPlant < maxLocation)
         {
             foreach (Transform shelft in listShelft)
@@ -126,20 +126,20 @@ public class ShelftManager : MonoBehaviour
                 {
                     if (!location.havePlant && !location.isLock)
                     {
-                        this.location = location.transform;
-                        listTrert.Add(this.location);
+                        foundLocation = location.transform;
+                        freeLocations.Add(foundLocation);
                     }
                 }
             }
 
-            if (listTrert.Count == 0)
+            if (freeLocations.Count == 0)
                 return null;
             //Set random location to plant
-            int rd = Random.Range(0, listTrert.Count);
-            listTrert[rd].GetComponent<LocationItems>().havePlant = true;
+            int rd = Random.Range(0, freeLocations.Count);
+            freeLocations[rd].GetComponent<LocationItems>().havePlant = true;
             numPlant++;
             DataAPIManager.instance.SaveTreeOwn(numPlant);
-            return listTrert[rd];
+            return freeLocations[rd];
         }
         else
         {
@@ -171,9 +171,9 @@ public class ShelftManager : MonoBehaviour
             {
                 if(location.id == id)
                 {
-                    this.location = location.transform;
+                    foundLocation = location.transform;
                     location.havePlant = true;
-                    return this.location;
+                    return foundLocation;
                 }
             }
         }
@@ -224,10 +224,10 @@ public class ShelftManager : MonoBehaviour
                 }
                 else if (plant.tag == "Box")
                 {
-                    BoxControl plantControl = plant.GetComponent<BoxControl>();
-                    if (plantControl.idLocation == location.id)
+                    BoxControl box = plant.GetComponent<BoxControl>();
+                    if (box.idLocation == location.id)
                     {
-                        plantControl.locationCreate = location.transform;
+                        box.locationCreate = location.transform;
                         plant.position = new Vector3(location.transform.position.x, location.transform.position.y, 0);
                         location.havePlant = true;
                     }
