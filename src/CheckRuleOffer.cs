@@ -309,7 +309,7 @@ public class CheckRuleOffer : Singleton_Template<CheckRuleOffer>
     {
         OfferDialogParam param = new OfferDialogParam()
         {
-            cfData = ConfigManager.Instance.BoostConfig.GetBoostInfoByID(0)
+            cfData = ConfigManager.Instance.BoostConfig.GetBoostInfoByID((int)GameDefine.BoostID.GOLDEN_BOX)
         };
         DialogManager.Instance.ShowDialog(DialogIndex.uiOffer, param);
         showedBoxOffer = true;
@@ -366,7 +366,7 @@ public class CheckRuleOffer : Singleton_Template<CheckRuleOffer>
                 {
                     OfferDialogParam param = new OfferDialogParam()
                     {
-                        cfData = ConfigManager.Instance.BoostConfig.GetBoostInfoByID(1)
+                        cfData = ConfigManager.Instance.BoostConfig.GetBoostInfoByID((int)GameDefine.BoostID.SUPER_SPEED)
                     };
                     DialogManager.Instance.ShowDialog(DialogIndex.uiOffer, param);
                     showSpeedOffer = true;
@@ -451,7 +451,7 @@ public class CheckRuleOffer : Singleton_Template<CheckRuleOffer>
     {
         OfferDialogParam param = new OfferDialogParam()
         {
-            cfData = ConfigManager.Instance.BoostConfig.GetBoostInfoByID(2)
+            cfData = ConfigManager.Instance.BoostConfig.GetBoostInfoByID((int)GameDefine.BoostID.ULTRA_MERGE)
         };
         DialogManager.Instance.ShowDialog(DialogIndex.uiOffer, param);
         showedOffer = true;
@@ -505,7 +505,7 @@ public class CheckRuleOffer : Singleton_Template<CheckRuleOffer>
                         showTapOffer = true;
                         OfferDialogParam param = new OfferDialogParam()
                         {
-                            cfData = ConfigManager.Instance.BoostConfig.GetBoostInfoByID(3)
+                            cfData = ConfigManager.Instance.BoostConfig.GetBoostInfoByID((int)GameDefine.BoostID.MEGA_TAP)
                         };
                         DialogManager.Instance.ShowDialog(DialogIndex.uiOffer, param);
                         offerTapTimeSave = seconds;
@@ -579,8 +579,8 @@ public class CheckRuleOffer : Singleton_Template<CheckRuleOffer>
     {
         GameObject go = null;
         SaveAdsActionInfo info = null;
-        bool isInList = false;
-        // isInList ends up true when no entry matches the level; an entry is then made for this
+        bool notInList = false;
+        // notInList ends up true when no entry matches the level; an entry is then made for this
         // level.
         if (listSaveAdsButton.Count > 0)
         {
@@ -589,18 +589,18 @@ public class CheckRuleOffer : Singleton_Template<CheckRuleOffer>
                 if (level == tempInfo.level)
                 {
                     info = tempInfo;
-                    isInList = false;
+                    notInList = false;
                     break;
                 }
                 else
                 {
-                    isInList = true;
+                    notInList = true;
                 }
             }
 
-            if (isInList)
+            if (notInList)
             {
-                go = Instantiate(saveAdsInfo, transform) as GameObject;
+                go = Instantiate(saveAdsInfo, transform);
                 info = go.GetComponent<SaveAdsActionInfo>();
                 listSaveAdsButton.Add(info);
 
@@ -625,7 +625,7 @@ public class CheckRuleOffer : Singleton_Template<CheckRuleOffer>
         }
         else
         {
-            go = Instantiate(saveAdsInfo, transform) as GameObject;
+            go = Instantiate(saveAdsInfo, transform);
             info = go.GetComponent<SaveAdsActionInfo>();
             listSaveAdsButton.Add(info);
 

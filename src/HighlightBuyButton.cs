@@ -25,7 +25,7 @@ public class HighlightBuyButton : Singleton_Template<HighlightBuyButton>
     private Transform gem;
     private Transform money;
     private Transform speed;
-    private Transform earing;
+    private Transform earning;
 
     private AutoAlignTextIconGroup moneyText;
     private AutoAlignTextIconGroup gemText;
@@ -50,8 +50,8 @@ public class HighlightBuyButton : Singleton_Template<HighlightBuyButton>
         moneyText = money.GetComponent<AutoAlignTextIconGroup>();
         gemText = gem.GetComponent<AutoAlignTextIconGroup>();
         speed = transform.Find("attributes_speed");
-        earing = transform.Find("attributes_earning");
-        earningProcess = earing.Find("progress").GetComponent<Image>();
+        earning = transform.Find("attributes_earning");
+        earningProcess = earning.Find("progress").GetComponent<Image>();
         speedProcess = speed.Find("progress").GetComponent<Image>();
 
         saveLocation = transform.parent.Find("Save");
@@ -69,7 +69,7 @@ public class HighlightBuyButton : Singleton_Template<HighlightBuyButton>
     /// </summary>
     public void Setup(int level, string money, long gem, float fillEarning, float fillSpeed)
     {
-        GameObject go = Instantiate(saveInfoPrefab, saveLocation) as GameObject;
+        GameObject go = Instantiate(saveInfoPrefab, saveLocation);
         HighlightInfoSave info = go.GetComponent<HighlightInfoSave>();
         info.level = level;
         info.price = money;
@@ -79,7 +79,7 @@ public class HighlightBuyButton : Singleton_Template<HighlightBuyButton>
         listSaveInfo.Add(info);
     }
 
-    private void SetUpHiglight(HighlightInfoSave saveInfo)
+    private void SetUpHighlight(HighlightInfoSave saveInfo)
     {
         isAnim = true;
         // Prices above 9999999 use the short format; others show in full with thousands
@@ -110,7 +110,7 @@ public class HighlightBuyButton : Singleton_Template<HighlightBuyButton>
     {
         if(isAnim == false && UnlockAnimManager.Instance.isCutScene == false && saveLocation.childCount > 0)
         {
-            SetUpHiglight(listSaveInfo[0]);
+            SetUpHighlight(listSaveInfo[0]);
         }
     }
 
