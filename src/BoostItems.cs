@@ -132,7 +132,7 @@ public class BoostItems : MonoBehaviour
     {
         // Boost id 0 spawns boxes on the shelf, so it is refused when every location is already
         // taken.
-        if (id == 0 && ShelftManager.instance.numPlant >= ShelftManager.instance.maxLocation) {
+        if (id == (int)GameDefine.BoostID.GOLDEN_BOX && ShelftManager.instance.numPlant >= ShelftManager.instance.maxLocation) {
             TextNotify.Instance.ShowTextNotify(
                     "str_not_enough_space",
                     GameplayView.instance.NotifyPosition.position,
@@ -170,7 +170,7 @@ public class BoostItems : MonoBehaviour
     {
         long diamon = DataAPIManager.instance.GetDiamon();
         // Id 0 also needs a free shelf slot before any gems are charged.
-        if (id == 0) {
+        if (id == (int)GameDefine.BoostID.GOLDEN_BOX) {
             if (ShelftManager.instance.numPlant < ShelftManager.instance.maxLocation) {
                 if (diamon >= price) {
                     diamon = diamon - price;
@@ -227,25 +227,23 @@ public class BoostItems : MonoBehaviour
 
     private Sprite SetImg (int id)
     {
-        Sprite s = SimpleResourcesManager.Instance.GetSprite("effect_" + id);
-        return s;
+        return SimpleResourcesManager.Instance.GetSprite("effect_" + id);
     }
 
     
     private void BuyBoost ()
     {
         seconds = 0;
-        GameplayManager.Instance.ShowBoostCutScenen((GameDefine.BoostID)id);
+        GameplayManager.Instance.ShowBoostCutScene((GameDefine.BoostID)id);
         // The sound event name is built from id + 1, so id 0 maps to boostSoundCutScene1.
         // Enum.Parse throws if no event with that name exists.
-        string idSt = string.Format("boostSoundCutScene{0}", id + 1);
-        var tmpObject = (GameDefine.SOUND_EVENT)Enum.Parse(typeof(GameDefine.SOUND_EVENT), idSt);
-        SimpleSoundManager.Instance.PlayMusic(tmpObject);
+        var soundEvent = (GameDefine.SOUND_EVENT)Enum.Parse(typeof(GameDefine.SOUND_EVENT), string.Format("boostSoundCutScene{0}", id + 1));
+        SimpleSoundManager.Instance.PlayMusic(soundEvent);
         
         
         // Id 0 is an instant effect of 3 or 4 boxes, because the int Random.Range upper bound is
         // exclusive. It never sets bought or starts a countdown.
-        if (id == 0) {
+        if (id == (int)GameDefine.BoostID.GOLDEN_BOX) {
             int numBox = UnityEngine.Random.Range(3, 5);
             GameplayManager.Instance.CreateBoostBox(numBox);
             DailyQuestManager.Instance.TriggerAction(GameDefine.Quest_Action.USE_GOLDEN_BOX_BOOST);
@@ -296,7 +294,7 @@ public class BoostItems : MonoBehaviour
         // updates it here.
         BoostData boostData = DataAPIManager.instance.GetBoostData(id);
         lastBuyBoost = boostData.time;
-        if (id != 0) {
+        if (id != (int)GameDefine.BoostID.GOLDEN_BOX) {
             // Ticks are 100 ns each, so this gives elapsed milliseconds; 10,000 ticks make 1 ms.
             // If the clock moves before the saved time, the unsigned subtraction wraps to a huge
             // value and the boost expires at once.

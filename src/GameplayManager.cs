@@ -319,7 +319,7 @@ public class GameplayManager : Singleton_Template<GameplayManager>
             boost = false;
     }
 
-    public void ShowBoostCutScenen(GameDefine.BoostID id)
+    public void ShowBoostCutScene(GameDefine.BoostID id)
     {
         BoostCutSceneManager.Instance.ShowCutScene(SimpleResourcesManager.Instance.GetSprite("effect_" + (int)id));
     }
