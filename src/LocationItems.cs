@@ -1,4 +1,3 @@
-using System;
 using Simple_Utility_Template;
 using UnityEngine;
 
@@ -58,7 +57,7 @@ public class LocationItems : MonoBehaviour
         if (component.locationID == this.id)
         {
           // ClearList rebuilds MapsManager.listPlant after the plant goes.
-          component.DesTroy(component.gameObject, new Action(MapsManager.Instance.ClearList));
+          component.DesTroy(component.gameObject, MapsManager.Instance.ClearList);
           this.havePlant = false;
         }
       }

@@ -15,8 +15,7 @@ public class PlantsManager : MonoBehaviour
         // A child without LocationItems adds a null entry.
         foreach (Transform location in locations)
         {
-            var lc = location.GetComponent<LocationItems>();
-            listLocation.Add(lc);
+            listLocation.Add(location.GetComponent<LocationItems>());
         }
     }
 }

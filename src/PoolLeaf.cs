@@ -36,10 +36,10 @@ public class PoolLeaf : MonoBehaviour
             currentIndex = 0;
         }
 
-        GameObject newPos = lsPool[currentIndex];
-        newPos.SetActive(true);
+        GameObject spawned = lsPool[currentIndex];
+        spawned.SetActive(true);
 
-        return newPos;
+        return spawned;
     }
 
     public void DeSpawn(GameObject go)

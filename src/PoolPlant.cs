@@ -45,10 +45,10 @@ public class PoolPlant : MonoBehaviour
             }
         }
 
-        GameObject newPos = lsPool[currentIndex];
-        newPos.SetActive(true);
+        GameObject spawned = lsPool[currentIndex];
+        spawned.SetActive(true);
 
-        return newPos;
+        return spawned;
     }
 
     public void DeSpawn(GameObject go)
