@@ -34,7 +34,7 @@ public class TutorialManager : Singleton_Template<TutorialManager>
 
     Animator handAnimator;
 
-    bool isHandDrang = false;
+    bool isHandDrag = false;
     bool isDragDone = false;
     private void Awake()
     {
@@ -369,13 +369,13 @@ public class TutorialManager : Singleton_Template<TutorialManager>
          };
     }
 
-    public void FocusArea(Vector3 position,float scaleArena)
+    public void FocusArea(Vector3 position,float scaleArea)
     {
         tutorialFocusAreaMask.transform.position = position;
 
-        // The mask starts 0.5 larger than the target scale and bounces down to scaleArena.
-        tutorialFocusAreaMask.localScale = new Vector3(scaleArena+0.5f, scaleArena + 0.5f, scaleArena + 0.5f);
-        tutorialFocusAreaMask.DOScale(scaleArena, 0.5f).SetEase(Ease.OutBounce);
+        // The mask starts 0.5 larger than the target scale and bounces down to scaleArea.
+        tutorialFocusAreaMask.localScale = new Vector3(scaleArea+0.5f, scaleArea + 0.5f, scaleArea + 0.5f);
+        tutorialFocusAreaMask.DOScale(scaleArea, 0.5f).SetEase(Ease.OutBounce);
     }
     /// <summary>
     /// Loops forever with -1 loops, moving to from, pulsing the scale, then gliding to to, until
@@ -384,7 +384,7 @@ public class TutorialManager : Singleton_Template<TutorialManager>
     public void ShowHandDrag(Vector3 from, Vector3 to)
     {
         isDragDone = false;
-        isHandDrang = true;
+        isHandDrag = true;
         hand.localScale = new Vector3(1.2f, 1.2f, 1.0f);
         hand.position = from;
         // Kills the previous hand sequence so two loops do not fight over the hand transform.
@@ -410,7 +410,7 @@ public class TutorialManager : Singleton_Template<TutorialManager>
 
     public void ShowHandTouch(Vector3 touchPos, bool showHandTouchFx = true)
     {
-        isHandDrang = false;
+        isHandDrag = false;
         if (lastSeq != null)
             lastSeq.Kill();
         hand.gameObject.SetActive(true);
@@ -473,7 +473,7 @@ public class TutorialManager : Singleton_Template<TutorialManager>
     {
         if (isDone)
         {
-            isHandDrang = false;
+            isHandDrag = false;
             isDragDone = true;
             hand.gameObject.SetActive(false);
         }
@@ -485,7 +485,7 @@ public class TutorialManager : Singleton_Template<TutorialManager>
     /// </summary>
     private void Update()
     {
-        if (isHandDrang)
+        if (isHandDrag)
         {
             if (GameplayManager.Instance.plantIsDrag)
                 hand.gameObject.SetActive(false);
