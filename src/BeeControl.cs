@@ -62,7 +62,7 @@ public class BeeControl : MonoBehaviour
                 hasMusicOn = true;
                 SimpleSoundManager.Instance.PlayMusic(GameDefine.SOUND_EVENT.beeFlying);
             }
-            TurnFade();
+            TurnFace();
 
             // Reaching the last waypoint ends the run; isSetup turns false so EndOfPath is called
             // only once.
@@ -91,7 +91,7 @@ public class BeeControl : MonoBehaviour
     /// <summary>
     /// Flips the sprite toward the next waypoint: moving right gives x scale -0.6, otherwise 0.6.
     /// </summary>
-    void TurnFade()
+    void TurnFace()
     {
         // Skipped before the first waypoint and at the last, where index + 1 would fall outside
         // the array.

@@ -5,19 +5,19 @@ using UnityEngine;
 /// </summary>
 public class FindCamera : MonoBehaviour
 {
-    private Canvas seftCanvas;
+    private Canvas selfCanvas;
     private void Awake()
     {
-        seftCanvas = GetComponent<Canvas>();
+        selfCanvas = GetComponent<Canvas>();
     }
     void Update()
     {
         // Runs each frame until a camera is found. While Camera.main is null, the check repeats
         // every frame.
-        if (seftCanvas.worldCamera == null)
+        if (selfCanvas.worldCamera == null)
         {
-            seftCanvas.worldCamera = Camera.main;
-            seftCanvas.sortingLayerName = "UI";
+            selfCanvas.worldCamera = Camera.main;
+            selfCanvas.sortingLayerName = "UI";
         }
     }
 

@@ -8,7 +8,7 @@ public class LeafDataBinding : MonoBehaviour
   public Animator animator;
   private int Key_Grow;
   private int Key_Growing;
-  private int Key_Havert;
+  private int Key_Harvest;
   private int Key_Again;
 
   public bool Grow
@@ -16,9 +16,9 @@ public class LeafDataBinding : MonoBehaviour
     set => this.animator.SetBool(this.Key_Grow, value);
   }
 
-  public bool Harvert
+  public bool Harvest
   {
-    set => this.animator.SetBool(this.Key_Havert, value);
+    set => this.animator.SetBool(this.Key_Harvest, value);
   }
 
   public bool Again
@@ -39,7 +39,7 @@ public class LeafDataBinding : MonoBehaviour
     this.Key_Grow = Animator.StringToHash("grow");
     // The TimeGrow property drives the "time" parameter.
     this.Key_Growing = Animator.StringToHash("time");
-    this.Key_Havert = Animator.StringToHash("havert");
+    this.Key_Harvest = Animator.StringToHash("havert");
     this.Key_Again = Animator.StringToHash("again");
   }
 }

@@ -51,8 +51,8 @@ public class LeafNormal : MonoBehaviour
     if (this.gameObject != null)
     {
       this.dollar.gameObject.SetActive(true);
-      this.dataBinding.Harvert = true;
-      // Harvert is set and cleared in the same frame, then Again restarts growth.
+      this.dataBinding.Harvest = true;
+      // Harvest is set and cleared in the same frame, then Again restarts growth.
       this.ResetAnim();
     }
     if (!DialogManager.Instance.IsDialogVisible(DialogIndex.uiSpecials) && !DialogManager.Instance.IsDialogVisible(DialogIndex.uiLeaderBoard))
@@ -96,7 +96,7 @@ public class LeafNormal : MonoBehaviour
 
   private void ResetAnim()
   {
-    this.dataBinding.Harvert = false;
+    this.dataBinding.Harvest = false;
     this.dataBinding.Again = true;
   }
 }

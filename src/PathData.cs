@@ -14,7 +14,7 @@ public class PathData
     public static string info_lastTimeOff = "playerdata/playerInfo/lastTimeOnl";
     public static string info_lastDateTime = "playerdata/playerInfo/lastDateTimeOnl";
     public static string info_sound = "playerdata/playerInfo/soundOption";
-    public static string info_fadeID = "playerdata/playerInfo/faceID";
+    public static string info_faceID = "playerdata/playerInfo/faceID";
     public static string info_maxMoney = "playerdata/playerInfo/maxMoney";
     public static string info_vip = "playerdata/playerInfo/vip";
     public static string playerInventory = "playerdata/playerInventory";

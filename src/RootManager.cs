@@ -115,8 +115,8 @@ public class RootManager : MonoBehaviour
         totalMoneyPerSec = GameplayManager.Instance.moneyPerSec;
         // Per-second rate is the cycle total over the cycle time, e.g. 20 over 10 s → 2 per
         // second, added to the global rate.
-        string timePerSec = MathScript.instance.Quotient(totalMoney, time.ToString());
-        totalMoneyPerSec = MathScript.instance.Sum(totalMoneyPerSec, timePerSec);
+        string plantMoneyPerSec = MathScript.instance.Quotient(totalMoney, time.ToString());
+        totalMoneyPerSec = MathScript.instance.Sum(totalMoneyPerSec, plantMoneyPerSec);
         GameplayView.instance.UpdateSunPerSecond(totalMoneyPerSec);
     }
 
@@ -127,8 +127,8 @@ public class RootManager : MonoBehaviour
     public void MinusMoneyPerSecond()
     {
         totalMoneyPerSec = GameplayManager.Instance.moneyPerSec;
-        string timePerSec = MathScript.instance.Quotient(totalMoney, time.ToString());
-        totalMoneyPerSec = MathScript.instance.Subtract(totalMoneyPerSec, timePerSec);
+        string plantMoneyPerSec = MathScript.instance.Quotient(totalMoney, time.ToString());
+        totalMoneyPerSec = MathScript.instance.Subtract(totalMoneyPerSec, plantMoneyPerSec);
 
         GameplayView.instance.UpdateSunPerSecond(totalMoneyPerSec);
     }
