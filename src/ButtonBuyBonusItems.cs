@@ -39,7 +39,7 @@ public class ButtonBuyBonusItems : MonoBehaviour
     [SerializeField]
     private GameObject buyPreBonusFirst;
     [SerializeField]
-    private GameObject onwed;
+    private GameObject owned;
 
     private Sprite img;
 
@@ -73,7 +73,7 @@ public class ButtonBuyBonusItems : MonoBehaviour
         // early.
         Button = GetComponent<Button>();
         buyPreBonusFirst = transform.Find("Lock").gameObject;
-        onwed = transform.Find("Owned").gameObject;
+        owned = transform.Find("Owned").gameObject;
         num = transform.Find("num");
         bonusPriceText = num.GetChild(0).Find("lblPrice").GetComponent<TextMeshProUGUI>();
         iconImg = transform.Find("icon").GetComponent<Image>();
@@ -145,11 +145,11 @@ public class ButtonBuyBonusItems : MonoBehaviour
     {
         if (!value) {
             Button.interactable = true;
-            onwed.SetActive(false);
+            owned.SetActive(false);
             num.gameObject.SetActive(true);
         } else {
             Button.interactable = false;
-            onwed.SetActive(true);
+            owned.SetActive(true);
             num.gameObject.SetActive(false);
             // Moving a bought level to the end of the list pushes owned entries below the ones
             // still available to buy.

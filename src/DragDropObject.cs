@@ -15,18 +15,16 @@ public class DragDropObject: MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        Vector2 pos = eventData.position;
 		// With a perspective camera the position is taken at the camera's near plane; z is then
 		// set to 0 to stay on the 2D plane.
-		Vector3 worldPos = Camera.main.ScreenToWorldPoint(pos);
+		Vector3 worldPos = Camera.main.ScreenToWorldPoint(eventData.position);
         worldPos.z = 0;
         gameObject.transform.position = worldPos;
     }
 
     public void OnDrag(PointerEventData eventData)
     {
-        Vector2 pos = eventData.position;
-		Vector3 worldPos = Camera.main.ScreenToWorldPoint(pos);
+		Vector3 worldPos = Camera.main.ScreenToWorldPoint(eventData.position);
         worldPos.z = 0;
         gameObject.transform.position = worldPos;
     }

@@ -31,8 +31,8 @@ public class HighlightBuyButton : Singleton_Template<HighlightBuyButton>
     private AutoAlignTextIconGroup gemText;
 
     private Image icon;
-    private Image earningProcess;
-    private Image speedProcess;
+    private Image earningProgress;
+    private Image speedProgress;
 
     private string moneyValue;
     private long gemValue;
@@ -51,8 +51,8 @@ public class HighlightBuyButton : Singleton_Template<HighlightBuyButton>
         gemText = gem.GetComponent<AutoAlignTextIconGroup>();
         speed = transform.Find("attributes_speed");
         earning = transform.Find("attributes_earning");
-        earningProcess = earning.Find("progress").GetComponent<Image>();
-        speedProcess = speed.Find("progress").GetComponent<Image>();
+        earningProgress = earning.Find("progress").GetComponent<Image>();
+        speedProgress = speed.Find("progress").GetComponent<Image>();
 
         saveLocation = transform.parent.Find("Save");
         saveInfoPrefab = Resources.Load("Prefab/SaveLevel", typeof(GameObject)) as GameObject;
@@ -95,8 +95,8 @@ public class HighlightBuyButton : Singleton_Template<HighlightBuyButton>
 
         gemText.SetText(saveInfo.gem.ToString("n0"));
         icon.sprite = SimpleResourcesManager.Instance.GetSprite("pot_empty_" + saveInfo.level, string.Empty);
-        earningProcess.fillAmount = saveInfo.fillEarning;
-        speedProcess.fillAmount = saveInfo.fillSpeed;
+        earningProgress.fillAmount = saveInfo.fillEarning;
+        speedProgress.fillAmount = saveInfo.fillSpeed;
 
         GameplayManager.Instance.cutSceneBG.SetActive(true);
         dataBinding.In = true;

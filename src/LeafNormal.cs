@@ -61,11 +61,11 @@ public class LeafNormal : MonoBehaviour
       this.root.CountMoney();
   }
 
-  private void DoCollectionAnim(Transform obj)
+  private void DoCollectionAnim(Transform origin)
   {
     this.collectionObj = SimpleResourcesManager.Instance.GetNextObjectFromPool("collectObject", true);
-    this.collectionObj.transform.position = obj.transform.position;
-    this.collectionObj.transform.localRotation = obj.transform.localRotation;
+    this.collectionObj.transform.position = origin.position;
+    this.collectionObj.transform.localRotation = origin.localRotation;
     int direction = 1;
     // Coin flies left when the leaf is left of the plant's centre.
     if (this.dollar.transform.position.x < this.plant.transform.position.x)

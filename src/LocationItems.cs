@@ -53,21 +53,21 @@ public class LocationItems : MonoBehaviour
     {
       if (trans.tag == "Plant")
       {
-        PlantControl component = trans.GetComponent<PlantControl>();
-        if (component.locationID == this.id)
+        PlantControl plant = trans.GetComponent<PlantControl>();
+        if (plant.locationID == this.id)
         {
           // ClearList rebuilds MapsManager.listPlant after the plant goes.
-          component.DesTroy(component.gameObject, MapsManager.Instance.ClearList);
+          plant.DesTroy(plant.gameObject, MapsManager.Instance.ClearList);
           this.havePlant = false;
         }
       }
       else if (trans.tag == "Box")
       {
-        BoxControl component = trans.GetComponent<BoxControl>();
-        if (component.idLocation == this.id)
+        BoxControl box = trans.GetComponent<BoxControl>();
+        if (box.idLocation == this.id)
         {
           // Boxes are only hidden, not destroyed, then the plant list is rebuilt.
-          component.gameObject.SetActive(false);
+          box.gameObject.SetActive(false);
           MapsManager.Instance.CheckListPlant();
           this.havePlant = false;
         }
