@@ -159,7 +159,7 @@ public class PlantNormal : MonoBehaviour
                 {
                     // listTree is zero-based, so index numGrade points at the prefab for grade
                     // numGrade + 1; merging the top grade would index past the list.
-                    newPlant = Instantiate(GameplayManager.Instance.listTree[numGrade - 1 + 1], GameplayManager.Instance.transform).GetComponent<PlantControl>();
+                    newPlant = Instantiate(GameplayManager.Instance.listTree[numGrade], GameplayManager.Instance.transform).GetComponent<PlantControl>();
                     // Collider stays off until the scale pop finishes, blocking a drag on the new
                     // plant mid-animation.
                     newPlant.GetComponent<Collider2D>().enabled = false;
